@@ -1,0 +1,6 @@
+//Used by others to do calculation
+public abstract class BaseComponent 
+{
+	public abstract void Update ();
+	public abstract void FixedUpdate();
+}

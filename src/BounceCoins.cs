@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class BounceCoins : MonoBehaviour {
+	
+	public float range = 0.1f;
+	public float speed = 0.1f;
+	
+	private Transform myTrasform;
+	private Vector3 factor;
+	private bool anim;
+	private float baseFactor;
+	
+	/// <summary>
+	/// baseFactor is the resting scale; each earned-cash change restarts a pulse up to baseFactor +
+	/// range and back.
+	/// </summary>
+	void Start() {
+		myTrasform = transform;
+		baseFactor = myTrasform.localScale.x;
+		PlayerData.i.GetStat(StatType.CASH_EARNED).addListener(new Stat.ChangeLister(OnCashChange));
+	}
+	
+	void OnDisable() {
+		// Removal relies on Stat matching delegates by equality, since a new delegate instance is
+		// passed.
+		PlayerData.i.GetStat(StatType.CASH_EARNED).removeListener(new Stat.ChangeLister(OnCashChange));
+	}
+	
+	private void OnCashChange(float current, float total) {
+		factor.x = factor.y = baseFactor;
+		// The speed sign is reset because the previous pulse may have ended with it negative.
+		speed = Mathf.Abs(speed);
+		anim = true;
+	}
+	
+	void Update() {
+		if (anim) {
+			factor.y = factor.x = factor.x + speed * Time.deltaTime;
+			if (factor.x > baseFactor + range) {
+				speed *= -1f;
+			}
+			if (factor.x <= baseFactor) {
+				anim = false;
+			}
+			myTrasform.localScale = factor;
+		}
+	}
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Net;
+using UnityEngine;
+
+public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
+{
+    private AdCompletionDelegate callback;
+    public string flurryZone = "Offer Wall";
+    public int timeoutMs = 5000;
+
+    public void ShowInterstitial(AdCompletionDelegate callback) {
+        // A blocking network request on the calling thread; it can stall the frame until it
+        // returns or fails.
+        if (!IsConnectedToInternet()) {
+            if (AdController.IsDebugLog()) {
+                Debug.Log("FlurryAdControllerPlugin: not connected to the internet");
+            }
+            if (callback != null) {
+                callback(AdCompletionCode.NOTHING_TO_SHOW);
+            }
+            return;
+        }
+        // The callback stays set after it fires, so later Flurry events call it again.
+        this.callback = callback;
+        FlurryAndroid.displayAd(this.flurryZone, FlurryAdPlacement.INTERSTITIAL, (long) timeoutMs);
+    }
+
+    private void OnSpaceFailedToReceiveAd(string obj) {
+        if (AdController.IsDebugLog()) {
+            Debug.Log("OnSpaceFailedToReceiveAd: " + obj);
+        }
+        if (callback != null) {
+            callback(AdCompletionCode.NOTHING_TO_SHOW);
+        }
+    }
+
+    private void OnAdNotAvailable(string obj) {
+        if (AdController.IsDebugLog()) {
+            Debug.Log("OnAdNotAvailable: " + obj);
+        }
+        if (callback != null) {
+            callback(AdCompletionCode.NOTHING_TO_SHOW);
+        }
+    }
+
+    private void OnRenderFailed(string obj) {
+        if (AdController.IsDebugLog()) {
+            Debug.Log("OnRenderFailed: " + obj);
+        }
+        if (callback != null) {
+            callback(AdCompletionCode.NOTHING_TO_SHOW);
+        }
+    }
+
+    private void OnAdClosed(string obj) {
+        if (AdController.IsDebugLog()) {
+            Debug.Log("OnAdClosed: " + obj);
+        }
+        if (callback != null) {
+            // Closing the ad is counted as a successful show.
+            callback(AdCompletionCode.SUCCESS);
+        }
+    }
+
+    private void OnApplicationExitFromFlurry(string obj) {
+        if (AdController.IsDebugLog()) {
+            Debug.Log("OnApplicationExitFromFlurry: " + obj);
+        }
+        if (callback != null) {
+            callback(AdCompletionCode.NOTHING_TO_SHOW);
+        }
+    }
+
+    // Use this for initialization
+    private void Awake() {
+        FlurryPluginWrapper.Initalize();
+        FlurryAndroidManager.onAdClosedEvent += OnAdClosed;
+        FlurryAndroidManager.onRenderFailedEvent += OnRenderFailed;
+        FlurryAndroidManager.adNotAvailableForSpaceEvent += OnAdNotAvailable;
+        FlurryAndroidManager.spaceDidFailToReceiveAdEvent += OnSpaceFailedToReceiveAd;
+        FlurryAndroidManager.onApplicationExitEvent += OnApplicationExitFromFlurry;
+        // Handlers are added in Awake and never removed, so a destroyed plugin stays subscribed.
+        initialized = true;
+    }
+
+    private void Start() {}
+
+    public static bool IsConnectedToInternet() {
+        // Any failure, including a timeout, reads as not connected.
+        var req = WebRequest.Create("http://www.google.com");
+        req.Method = "HEAD";
+        WebResponse response = null;
+        try {
+            response = req.GetResponse();
+        }
+        catch (Exception) {
+            response = null;
+        }
+        if (response != null) {
+            response.Close();
+        }
+        return response != null;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour comes entirely from Car; the type exists so it can be told apart.
+/// </summary>
+public class Missile : Car
+{
+}

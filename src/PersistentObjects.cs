@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PersistentObjects : MonoBehaviour {
+	private bool previouslyInitialized = true;
+
+	void Awake() {
+	}
+
+	// Use this for initialization
+	void Start () {
+		if (!this.previouslyInitialized) {
+		}
+	}
+}

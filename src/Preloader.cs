@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Preloader : MonoBehaviour {
+	
+	void Awake () {
+		// Initializes the first nine LevelData.Level values by their index.
+		for(int i = 0; i < 9; i++){
+			LevelData.init((LevelData.Level)i);
+		}
+	}
+}
