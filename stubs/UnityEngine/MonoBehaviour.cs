@@ -1,0 +1,75 @@
+// Plain stand-in for the Unity engine's API (no rendering, no sound), written for this project: Component, Behaviour, MonoBehaviour.
+using System;
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject owner;
+		internal bool awoken, started, waking;
+
+		public GameObject gameObject { get { return owner; } }
+		public Transform transform { get { return owner.transform; } }
+		public Rigidbody rigidbody { get { return owner.GetComponent<Rigidbody>(); } }
+		public Renderer renderer { get { return owner.GetComponent<Renderer>(); } }
+		public Camera camera { get { return owner.GetComponent<Camera>(); } }
+		public string tag { get { return owner.tag; } set { owner.tag = value; } }
+
+		internal override string GetName() { return owner != null ? owner.name : base.GetName(); }
+		internal override void SetName(string value) { if (owner != null) owner.name = value; else base.SetName(value); }
+
+		internal bool IsEnabled { get { Behaviour b = this as Behaviour; return b == null || b.isEnabled; } }
+
+		public T GetComponent<T>() { return owner.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return owner.GetComponent(type); }
+		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
+		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool isEnabled = true;
+
+		public bool enabled
+		{
+			get { return isEnabled; }
+			set {
+				if (isEnabled == value) return;
+				isEnabled = value;
+				if (awoken && Host.IsLive(this) && owner.activeInHierarchy) Host.Send(this, value ? "OnEnable" : "OnDisable");
+			}
+		}
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
+
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			MethodInfo m = Host.FindMethod(GetType(), methodName, value != null);
+			if (m == null) throw new UnityException("Coroutine '" + methodName + "' couldn't be started!");
+			IEnumerator routine = Host.Call(this, m, value) as IEnumerator;
+			return routine == null ? null : Host.StartCoroutine(this, routine, methodName);
+		}
+
+		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, methodName); }
+		public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
+
+		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, 0f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { Host.CancelInvokes(this, null); }
+		public void CancelInvoke(string methodName) { Host.CancelInvokes(this, methodName); }
+		public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+}
