@@ -510,7 +510,7 @@ public abstract class BaseVehicle : MonoBehaviour
 			}
 		}
 		
-		if (newSegment.GetCurveType() == CurveType.line)
+		if (newSegment.GetCurveType() == BaseSegment.CurveType.Linear)
 		{
 			linearSegment = true;
 			

@@ -21,7 +21,7 @@ public class BezierRoadSegment:RoadSegment {
 	}
 	
 	public static BezierRoadSegment convertToWorld(int worldWidth, int worldHeight, int p1x, int p1y, int p2x, int p2y, int p3x, int p3y, int speedLimit, float timeToStop,int[] leadsTo,int zorder, int activeafter, uint allowedVehicles=0, bool small=true, bool addSensor=false) {
-		return new BezierRoadSegment(AppSettings.scaleX(p1x), AppSettings.scaleY(p1y), AppSettings.scaleX(p2x), AppSettings.scaleY(p2y), AppSettings.scaleX(p3x), AppSettings.scaleY(p3y), speedLimit, timeToStop,leadsTo,zorder,activeafter,(CarFlags)allowedVehicles,small,addSensor);
+		return new BezierRoadSegment(AppSettings.scaleX(p1x), AppSettings.scaleY(p1y), AppSettings.scaleX(p2x), AppSettings.scaleY(p2y), AppSettings.scaleX(p3x), AppSettings.scaleY(p3y), speedLimit, timeToStop,leadsTo,zorder,activeafter,(CarFlags)(allowedVehicles << 4) & CarFlags.SizeMask,small,addSensor);
 	}
 	
 	/// <summary>

@@ -578,9 +578,9 @@ public class Car : BaseVehicle  {
 	protected bool exploded = false;
 	private float explosionTimer = 0;
 	public void ApplyProp (Prop p) {
-		myTransform.position = new Vector3(p.pos[0],p.pos[1],p.pos[2]);
+		myTransform.position = new Vector3((float)p.pos[0],(float)p.pos[1],(float)p.pos[2]);
 		myTransform.rotation = Quaternion.identity;
-		myTransform.Rotate(0,0,p.rot, Space.Self);
+		myTransform.Rotate(0,0,(float)p.rot, Space.Self);
 		// Damage is copied directly, so no crash, explosion or frame change is triggered.
 		damage = (float)p.dam;
 	}

@@ -22,6 +22,10 @@ public enum CarFlags
     /// Covers only the size bits, so ANDing a car's flags with it drops the category bits.
     /// </summary>
     SizeMask = Size_Car | Size_Bus | Size_Van,
+
+    // Older names for the level data's size masks (bits 0-2, which convertToWorld shifts to 4-6).
+    Small = Size_Car,
+    Large = Size_Van,
 }
 
 public class CarData

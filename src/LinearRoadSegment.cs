@@ -25,7 +25,7 @@ public class LinearRoadSegment:RoadSegment {
 	public static LinearRoadSegment convertToWorld(int worldWidth, int worldHeight, int startX, int startY, int endX, int endY, int speedLimit, float timeToStop,int[] leadsTo,int zorder,int activeafter, uint allowedVehicles=0,bool small=true, bool addSensor=false) {	
 		return new LinearRoadSegment(AppSettings.scaleX(startX), AppSettings.scaleY(startY), 
 									 AppSettings.scaleX(endX), AppSettings.scaleY(endY),
-									 speedLimit, timeToStop,leadsTo,zorder,activeafter,(CarFlags)allowedVehicles,small,addSensor
+									 speedLimit, timeToStop,leadsTo,zorder,activeafter,(CarFlags)(allowedVehicles << 4) & CarFlags.SizeMask,small,addSensor
 		);
 	}
 	

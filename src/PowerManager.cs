@@ -47,7 +47,7 @@ public class PowerManager : MonoBehaviour {
     void Update()
     {
         // Leave if game is paused...
-        if (SceneGameManager.i.state != GameState.PLAY || SceneGameManager.simulationPaused)
+        if (SceneGameManager.i.state != SceneGameManager.STATE_NORMAL_PLAY || SceneGameManager.simulationPaused)
             return;
             
         if (breakState == SlowMoState.IN_PLAY)
@@ -91,7 +91,7 @@ public class PowerManager : MonoBehaviour {
     public static bool UseDoubleTapIfPossible()
     {
         // Only in Play
-        if (SceneGameManager.i.state != GameState.PLAY)
+        if (SceneGameManager.i.state != SceneGameManager.STATE_NORMAL_PLAY)
             return false;
 
         // NOrmal case

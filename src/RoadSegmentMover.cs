@@ -138,8 +138,8 @@ public class RoadSegmentMover : MonoBehaviour
             // samples are used.
             transform.Rotate(0, 0, segment.GetAngleAtStart());
         }
-        SegmentCurveType newType = newSegment.GetCurveType();
-        if (newType == SegmentCurveType.LINEAR)
+        BaseSegment.CurveType newType = newSegment.GetCurveType();
+        if (newType == BaseSegment.CurveType.Linear)
         {
             linearSegment = true;
             linCos = newSegment.GetCosAt(0);

@@ -181,7 +181,7 @@ public class ScoreUIManager : MonoBehaviour {
 	public static void ShowPlusOne() {
 		// The effect is reparented to the score label's parent and positioned in its local space,
 		// about 100 units above the label with some jitter.
-		GameObject scoreOne=VisualEffectManager.i.Show(VisualEffectEnum.SCORE_PLUS_ONE, Vector3.one, Quaternion.identity,0);
+		GameObject scoreOne=VisualEffectManager.i.Show(VisualEffectManager.PLUS_ONE, Vector3.one, Quaternion.identity,0);
 		
 		scoreOne.transform.parent=ins.labelScore.transform.parent;
 

@@ -78,7 +78,11 @@ public class VisualEffectManager : MonoBehaviour {
 	
 	void Start () {}
 	
-	public GameObject Show(int type, Vector3 position, Quaternion rotation, int location){
+	public GameObject Show(int type, Vector3 position){
+		return Show(type, position, Quaternion.identity);
+	}
+	
+	public GameObject Show(int type, Vector3 position, Quaternion rotation, int location = LOC_ABOVE){
 		GameObject go = ObjectPool.instance.GetObjectForType(prefabs[type],false);
 		go.GetComponent<ExpireObject>().Init();
 		go.transform.position = position;
@@ -91,7 +95,7 @@ public class VisualEffectManager : MonoBehaviour {
 		return go;
 	}
 	
-	public GameObject ShowAndPlayEZAnim(int type, Vector3 position, Quaternion rotation, int location){
+	public GameObject ShowAndPlayEZAnim(int type, Vector3 position, Quaternion rotation, int location = LOC_ABOVE){
 		GameObject go = Show(type,position,rotation,location);
 		
 		if(go!=null){

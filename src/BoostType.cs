@@ -1,0 +1,10 @@
+/// <summary>
+/// One boost per challenge mode (Globals.IsBoostActive).
+/// </summary>
+public enum BoostType
+{
+	Assassin,
+	Crash,
+	Save,
+	Survival,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Messages published through MessageCentral.
+/// </summary>
+public enum GameMessages
+{
+	ChallengeStarted,
+	ChallengeEnded,
+}

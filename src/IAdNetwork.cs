@@ -1,0 +1,4 @@
+public interface IAdNetwork
+{
+	bool IsReady();
+}

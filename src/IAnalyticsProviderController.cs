@@ -1,0 +1,5 @@
+public interface IAnalyticsProviderController
+{
+	void OnApplicationQuit();
+	void OnApplicationPause(bool pause);
+}

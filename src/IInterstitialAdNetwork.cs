@@ -1,0 +1,4 @@
+public interface IInterstitialAdNetwork : IAdNetwork
+{
+	void ShowInterstitial(AdCompletionDelegate callback);
+}
