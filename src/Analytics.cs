@@ -66,9 +66,9 @@ public class AnalyticsComponent : MonoBehaviour
 		amplitute.Init(this);
 		providers.Add(amplitute);
 
-		var playtomic = gameObject.AddComponent<PlaytomicController>();
-		playtomic.Init(this);
-		providers.Add(playtomic);
+		var mongo = gameObject.AddComponent<MongoAnalytics>();
+		mongo.Init(this, "0.8.2", AppSettings.STORE);
+		providers.Add(mongo);
 
 		CheckActivity();
 		// The new-player check waits half a second instead of running inside Awake.
@@ -213,7 +213,7 @@ public class AnalyticsComponent : MonoBehaviour
 		ins.onIap(ins, evt);
 	}
 
-	public static void Monetization(string name, int value)
+	public static void Monetization(string name, int value = 0)
 	{
 		var evt = new MonetizationEvent();
 		evt.userId = PlayerData.GetUserID();
@@ -307,6 +307,7 @@ public class AnalyticsComponent : MonoBehaviour
 		evt.sessions = (int)PlayerData.i.GetStat(StatType.SESSIONS_PLAYED).totalValue;
 		evt.totalCoinsEarned = (int)PlayerData.i.GetStat(StatType.CASH_EARNED).totalValue;
 		evt.firstVisit = PlayerData.i.GetStat(StatType.STORE_VISIT).totalValue == 1;
+		evt.iapList = iapStore;
 
 		ins.onStoreVisit(ins, evt);
 	}

@@ -32,13 +32,14 @@ public class ChartboostController : AdNetwork, IInterstitialAdNetwork {
     }
 
     /// <summary>
-    /// Only the fail-to-load handler ends a request; finish events are logged only.
+    /// The show and fail-to-load handlers end a request; finish events are logged only.
     /// </summary>
     private void OnEnable() {
         ChartBoostAndroidManager.didFailToLoadMoreAppsEvent += didFailToLoadMoreAppsEvent;
         ChartBoostAndroidManager.didFinishInterstitialEvent += didFinishInterstitialEvent;
         ChartBoostAndroidManager.didFinishMoreAppsEvent += didFinishMoreAppsEvent; 
         ChartBoostAndroidManager.didFailToLoadInterstitialEvent += didFailToLoadInterstitialEvent;
+        ChartBoostAndroidManager.didShowInterstitialEvent += didShowInterstitialEvent;
     }
 
     void OnDisable() {
@@ -46,6 +47,7 @@ public class ChartboostController : AdNetwork, IInterstitialAdNetwork {
         ChartBoostAndroidManager.didFinishInterstitialEvent -= didFinishInterstitialEvent;
         ChartBoostAndroidManager.didFinishMoreAppsEvent -= didFinishMoreAppsEvent; 
         ChartBoostAndroidManager.didFailToLoadInterstitialEvent -= didFailToLoadInterstitialEvent;
+        ChartBoostAndroidManager.didShowInterstitialEvent -= didShowInterstitialEvent;
     }
 
     void didFailToLoadMoreAppsEvent() {
@@ -80,10 +82,6 @@ public class ChartboostController : AdNetwork, IInterstitialAdNetwork {
         completionCallback = null;
     }
 
-    /// <summary>
-    /// Not subscribed in OnEnable, so it never runs and a shown interstitial does not report
-    /// SUCCESS.
-    /// </summary>
     void didShowInterstitialEvent(string location) {
         Log.ads("ChartBoost: didShowInterstitialEvent: " + location);
         if (completionCallback != null) {

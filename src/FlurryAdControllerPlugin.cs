@@ -87,7 +87,7 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
 
     public static bool IsConnectedToInternet() {
         // Any failure, including a timeout, reads as not connected.
-        var req = WebRequest.Create("http://www.google.com");
+        var req = WebRequest.Create(AppSettings.connectivityURL);
         req.Method = "HEAD";
         WebResponse response = null;
         try {

@@ -87,7 +87,7 @@ public class GameStore_Controller : MonoBehaviour {
             return;
         }
 
-        if (iap.ipd.owned && iap.data.consumable)
+        if (iap.ipd.owned && !iap.data.consumable)
         {
             CompletePurchaseAsFailed(FailReason.ALREADY_OWNED, "");
             return;

@@ -26,7 +26,7 @@ public sealed class MongoRestConnector : MonoBehaviour
 	private const string _persistancePrefsKey = "_ParseAnalyticsPlayerMemory";
 	private const string _visitCountPrefsKey = "_ParseAnalyticsVisitCount";
 	
-	private string baseURL = "http://analytics-host.example/";
+	private string baseURL = AppSettings.analyticsURL;
 
 	public string eventClassPrefix = String.Empty;
 	public string version = String.Empty;
