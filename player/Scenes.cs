@@ -3,20 +3,18 @@
 using System.Text;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	// A clean engine on the data folder, every scene registered, and "Loading" loaded.
 	public static void Start(string dataPath)
 	{
 		Host.Reset(dataPath);
 		Host.RegisterScene("Loading", Loading);
+		Host.RegisterScene("Menu2", Menu2);
+		Host.RegisterScene("Play", Play);
+		Host.RegisterScene("RestArea", RestArea);
 		Application.LoadLevel("Loading");
 		Host.Frame();
-	}
-
-	static void Loading()
-	{
-		new GameObject("preloader").AddComponent<Preloader>();
 	}
 
 	// What the screen shows: the loaded scenes and the active objects at their roots.
