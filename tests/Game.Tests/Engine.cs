@@ -1,11 +1,16 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from a clean engine on a fresh data folder.
+// Each test starts from a clean engine on a fresh data folder, with the game's static state as it
+// was when the program first started (the game keeps singletons and masters in static fields).
 public abstract class GameTest : IDisposable
 {
 	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -14,10 +19,72 @@ public abstract class GameTest : IDisposable
 	{
 		Directory.CreateDirectory(dataPath);
 		Host.Reset(dataPath);
+		StaticState.Restore();
 	}
 
 	public void Dispose()
 	{
+		Host.Reset(dataPath);
 		try { Directory.Delete(dataPath, true); } catch (IOException) { }
+	}
+}
+
+static class StaticState
+{
+	static List<KeyValuePair<FieldInfo, object>> first;
+
+	public static void Restore()
+	{
+		if (first == null)
+		{
+			first = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type t in typeof(PlayerData).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly)
+						first.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null), new Dictionary<object, object>())));
+			}
+			return;
+		}
+		foreach (var p in first) p.Key.SetValue(null, Copy(p.Value, new Dictionary<object, object>()));
+	}
+
+	// A deep copy of plain data: collections and the game's own objects are copied, the rest shared.
+	static object Copy(object v, Dictionary<object, object> done)
+	{
+		if (v == null || v is string || v is Delegate || v is UnityEngine.Object || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
+		object c;
+		if (done.TryGetValue(v, out c)) return c;
+		Type t = v.GetType();
+		if (v is Array a)
+		{
+			Array n = (Array)a.Clone();
+			done[v] = n;
+			for (int i = 0; i < a.Length; i++) n.SetValue(Copy(a.GetValue(i), done), i);
+			return n;
+		}
+		if (v is IDictionary d)
+		{
+			var n = (IDictionary)Activator.CreateInstance(t);
+			done[v] = n;
+			foreach (DictionaryEntry e in d) n[Copy(e.Key, done)] = Copy(e.Value, done);
+			return n;
+		}
+		if (v is IList l)
+		{
+			var n = (IList)Activator.CreateInstance(t);
+			done[v] = n;
+			foreach (object o in l) n.Add(Copy(o, done));
+			return n;
+		}
+		if (t.Assembly != typeof(PlayerData).Assembly) return v;
+		c = RuntimeHelpers.GetUninitializedObject(t);
+		done[v] = c;
+		for (Type b = t; b != null; b = b.BaseType)
+			foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				f.SetValue(c, Copy(f.GetValue(v), done));
+		return c;
 	}
 }
