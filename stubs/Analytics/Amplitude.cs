@@ -1,0 +1,46 @@
+// Stands in for the Amplitude Android SDK wrapper: records and prints each session and event it is given.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class AmplitudeAndroid
+{
+	public static readonly List<string> Recorded = new List<string>();
+
+	static AmplitudeAndroid()
+	{
+		Host.OnReset += Recorded.Clear;
+	}
+
+	static void Record(string line)
+	{
+		Recorded.Add(line);
+		Console.WriteLine("[Amplitude] " + line);
+	}
+
+	public static void Initialize(string apiKey, string userId)
+	{
+		Console.WriteLine("[Amplitude] initialized for user " + userId);
+	}
+
+	public static void StartSession()
+	{
+		Record("session start");
+	}
+
+	public static void EndSession()
+	{
+		Record("session end");
+	}
+
+	public static void UploadEvents()
+	{
+		Console.WriteLine("[Amplitude] events uploaded");
+	}
+
+	public static void LogEvent(string eventName, Dictionary<string, object> properties)
+	{
+		Record("event " + eventName + (properties == null ? "" : " {" + string.Join(", ", properties.Select(p => p.Key + "=" + p.Value)) + "}"));
+	}
+}
