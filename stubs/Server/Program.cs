@@ -1,4 +1,4 @@
-// Stands in for the game's data server and analytics event store, on loopback: GET serves the files of a folder, POST appends each body as a line to a file.
+// Stands in for the game's data server and analytics event store, on loopback: GET (and HEAD) serves the files of a folder, POST appends each body as a line to a file.
 using System;
 using System.IO;
 using System.Net;
@@ -48,18 +48,18 @@ public static class Server
 					File.AppendAllText(eventsFile, text.Replace("\r", "").Replace("\n", " ") + "\n");
 				response.ContentType = "application/json";
 				body = Encoding.UTF8.GetBytes("{\"ok\":true}");
-			} else if (request.HttpMethod == "GET") {
+			} else if (request.HttpMethod == "GET" || request.HttpMethod == "HEAD") {
 				string path = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(request.Url.AbsolutePath).TrimStart('/')));
 				if (path.StartsWith(root) && File.Exists(path)) {
 					response.ContentType = path.EndsWith(".json") ? "application/json" : "application/octet-stream";
 					body = File.ReadAllBytes(path);
-				} else {
+				} else if (!Directory.Exists(path)) {
 					response.StatusCode = 404;
 				}
 			} else {
 				response.StatusCode = 405;
 			}
-			if (body != null)
+			if (body != null && request.HttpMethod != "HEAD")
 				response.OutputStream.Write(body, 0, body.Length);
 		} catch (Exception e) {
 			Console.WriteLine("Server: " + e.Message);
