@@ -43,4 +43,22 @@ public static class Build
 		Host.RegisterPrefab(go.name, go);
 		return go;
 	}
+
+	// A dialog as DialogHelper (or a subclass) finds it, named "dialog " + dialogName: a "text" label and
+	// the "button ok/yes/no" buttons, each with a "Label" (with a font) and a "Background".
+	public static T Dialog<T>(string dialogName, GameObject parent) where T : DialogHelper
+	{
+		GameObject go = Obj("dialog " + dialogName, parent);
+		T d = go.AddComponent<T>();
+		d.dialogName = dialogName;
+		Label("text", go);
+		UIFont font = Add<UIFont>("font", go);
+		foreach (string b in new[] { "Ok", "Yes", "No" }) {
+			GameObject button = Button("button " + b.ToLower(), go, go, "OnButton" + b);
+			Label("Label", button).font = font;
+			Add<UISlicedSprite>("Background", button);
+			button.AddComponent<DialogButton>();
+		}
+		return d;
+	}
 }

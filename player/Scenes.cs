@@ -17,11 +17,24 @@ public static partial class Scenes
 		Host.Frame();
 	}
 
-	// What the screen shows: the loaded scenes and the active objects at their roots.
+	// What the screen shows: the loaded scenes, the text of every active label, each active car with
+	// its type and screen position, and the player's cash.
 	public static string Show()
 	{
 		var s = new StringBuilder();
 		s.Append("scenes: ").Append(string.Join(", ", Host.LoadedScenes)).Append('\n');
+		foreach (UILabel l in Host.Live<UILabel>())
+			if (l.enabled && l.gameObject.active && l.text != "") s.Append("label ").Append(l.name).Append(": ").Append(l.text).Append('\n');
+		foreach (SpriteText t in Host.Live<SpriteText>())
+			if (t.enabled && t.gameObject.active && t.Text != "") s.Append("text ").Append(t.name).Append(": ").Append(t.Text).Append('\n');
+		foreach (GameObject car in GameObject.FindGameObjectsWithTag("Car"))
+		{
+			BaseVehicle v = car.GetComponent<BaseVehicle>();
+			Vector3 p = Camera.allCameras[0].WorldToScreenPoint(car.transform.position);
+			s.Append("car ").Append(car.name).Append(' ').Append(v != null ? v.type.ToString() : "?")
+				.Append(" at ").Append(Mathf.Round(p.x)).Append(' ').Append(Mathf.Round(p.y)).Append('\n');
+		}
+		s.Append("cash: ").Append(PlayerData.i.currentCash).Append('\n');
 		return s.ToString();
 	}
 }

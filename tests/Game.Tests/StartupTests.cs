@@ -1,0 +1,26 @@
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The start-up chain through the player's own scene builders, with no data server listening.
+public class StartupTests : GameTest
+{
+	[Fact]
+	public void StartUpEndsOnTheMenuWithTheMastersFilled()
+	{
+		Scenes.Start(dataPath);
+		// The download's answer (here a refused connection) comes in from another thread.
+		for (int i = 0; i < 100 && !Host.LoadedScenes.Contains("Menu2"); i++)
+		{
+			Host.Run(0.2f);
+			Thread.Sleep(20);
+		}
+		Assert.Equal(new[] { "Menu2" }, Host.LoadedScenes);
+		Assert.Equal(28, ChallengeMaster.allChallenges.Count);
+		Assert.NotNull(ChallengeMaster.GetChallengeById("b10"));
+		Assert.NotNull(ItemMaster.GetItemById("double-tap"));
+		Assert.Equal(CarType.Bus, CarDataMaster.GetCarData(CarType.Bus).type);
+		Assert.NotNull(GameObject.Find("persistent objects/music(Clone)"));
+		Assert.True(ObjectPool.instance != null && GameStore_Controller.ins != null && GoogleStore_Controller.ins != null);
+	}
+}
