@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The game's services on this machine: the data download and the analytics events against the
+// server replacement on loopback, and in-app purchases on the billing stand-in.
+public class ServiceTests : GameTest
+{
+	readonly int port = Launcher.FreePort();
+	readonly string serverData, events;
+
+	public ServiceTests()
+	{
+		serverData = Path.Combine(dataPath, "server");
+		events = Path.Combine(serverData, "events.txt");
+		Directory.CreateDirectory(serverData);
+	}
+
+	const string A1 = "\"challengeId\":\"a1\",\"world\":0,\"order\":0,\"map\":\"Downtown\",\"mode\":\"save\",\"g1\":";
+
+	[Fact]
+	public void StartUpAppliesNewerServerDataAndFinishesWithoutAServer()
+	{
+		File.WriteAllText(Path.Combine(serverData, ServerDataManager.FILE_NAME), "{\"version\":5,"
+			+ "\"challenges\":" + InitialData.challengeData.Replace(A1 + "10,", A1 + "11,") + ","
+			+ "\"globals\":[{\"name\":\"coinsForVideo\",\"value\":1234}]}");
+		using (Server.Start(port, serverData, events))
+			Launcher.Launch(dataPath, port);
+		Assert.Equal(11, ChallengeMaster.GetChallengeById("a1").data.goals[0]);
+		Assert.Equal(1234, Globals.Data.coinsForVideo);
+		Assert.Equal(5, Globals.Data.serverDataVersion);
+
+		// The server is gone: start-up still reaches the menu, with the data the last download saved.
+		Launcher.Relaunch(dataPath, port);
+		Assert.Equal(11, ChallengeMaster.GetChallengeById("a1").data.goals[0]);
+		Assert.Equal(1234, Globals.Data.coinsForVideo);
+	}
+
+	[Fact]
+	public void AGameEventReachesTheEventStore()
+	{
+		using (Server.Start(port, serverData, events))
+		{
+			Launcher.Launch(dataPath, port);
+			AnalyticsComponent.StoreVisit(true);
+			for (int i = 0; i < 100 && !(File.Exists(events) && File.ReadAllText(events).Contains("store_visit")); i++)
+			{
+				Thread.Sleep(20);
+				Host.Frame();
+			}
+		}
+		string line = Array.Find(File.Exists(events) ? File.ReadAllLines(events) : new string[0], l => l.Contains("\"type\":\"store_visit\""));
+		Assert.NotNull(line);
+		Assert.Contains("\"userId\":\"" + PlayerData.GetUserID() + "\"", line);
+	}
+
+	// A purchase through the program's store controller; the billing stand-in answers on a later frame.
+	static string Buy(IAPItem iap)
+	{
+		string outcome = null;
+		GameStore_Controller.ins.PurchaseStoreIAP(iap, i => outcome = "paid", (i, reason, message) => outcome = reason.ToString());
+		for (int i = 0; i < 10 && outcome == null; i++) Host.Frame();
+		return outcome;
+	}
+
+	[Fact]
+	public void APurchaseNeedsPaymentAndANonConsumableIsBoughtOnce()
+	{
+		Launcher.Launch(dataPath, port);
+		Assert.True(GameStore_Controller.ins.IsReady());
+		IAPItem iap = IAPItemMaster.GetStoreItemById("late-insurance");
+		// The catalogue sells no non-consumable; this one becomes one.
+		iap.data.consumable = false;
+		Item certificate = ItemMaster.GetItemById("insurance-certificate");
+		int before = certificate.pd.quantity;
+
+		Assert.Equal("SDK_FAILED", Buy(iap));
+		Assert.Equal(before, certificate.pd.quantity);
+
+		GoogleIAB.TestPays = true;
+		Assert.Equal("paid", Buy(iap));
+		Assert.Equal(before + 1, certificate.pd.quantity);
+		Assert.Equal("ALREADY_OWNED", Buy(iap));
+		Assert.Equal(before + 1, certificate.pd.quantity);
+	}
+}
