@@ -355,7 +355,7 @@ public class MenuGameManager : MonoBehaviour {
 
 		int worldId = updatedChallenge.data.world;
 		
-		int page = updatedChallenge.GetMissionNumber()/ChallengeTilesLoader.NB_TILES_PER_PAGE;
+		int page = (updatedChallenge.GetMissionNumber()-1)/ChallengeTilesLoader.NB_TILES_PER_PAGE;
 		
 		// These animations play to their end state at once instead of animating.
 		panelBackButton.Play("bring in", true, true);

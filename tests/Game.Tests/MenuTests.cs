@@ -1,0 +1,192 @@
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The menu ("Menu2") as the player reaches it from start-up: main screen, worlds, the challenge
+// grid and its pages, and the way back from a round.
+public class MenuTests : GameTest
+{
+	void ToMenu()
+	{
+		Scenes.Start(dataPath);
+		for (int i = 0; i < 900 && !Host.LoadedScenes.Contains("Menu2"); i++) Frame();
+		Assert.Contains("Menu2", Host.LoadedScenes);
+		Host.Run(1.5f);
+	}
+
+	static void Frame()
+	{
+		Host.Frame();
+		Thread.Sleep(2);
+	}
+
+	static void Click(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		Assert.True(go != null, path);
+		UICamera.Notify(go, "OnClick", null);
+		Host.Run(1);
+	}
+
+	static string Text(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
+	static bool Shown(string path)
+	{
+		return GameObject.Find(path) != null;
+	}
+
+	// The current page's title, e.g. "Challenges 1-15".
+	static string PageTitle()
+	{
+		return ((ChallengeTilesLoader)Object.FindObjectOfType(typeof(ChallengeTilesLoader))).currentList.title.text;
+	}
+
+	[Fact]
+	public void MainMenuShowsSavedProgressOpensMailAndAsksBeforeQuitting()
+	{
+		ToMenu();
+		Challenge a1 = ChallengeMaster.GetChallengeById("a1");
+		a1.mpd.starsEarned = 1;
+		PlayerData.i.AddCash(750);
+		int cash = PlayerData.i.currentCash;
+		Host.Quit();
+		StaticState.Restore();
+
+		ToMenu();
+		Assert.Equal("v 0.8.2", Text("label version"));
+		Assert.Equal(cash.ToString(), Text("label coins"));
+		Assert.Equal("1", Text("label stars"));
+
+		Click("button feedback");
+		Assert.Contains("mailto:support@studio.example?subject=Bad%20Traffic%20feedback", Host.OpenedUrls);
+
+		// On the main screen the back button is slid away: the device's back key asks.
+		Host.PressKey(KeyCode.Escape);
+		Host.Run(1);
+		Assert.Equal("Time to go?", Text("dialog default/text"));
+		Click("dialog default/button no");
+		Assert.False(Shown("dialog default"));
+		Assert.False(Host.QuitRequested);
+		Host.PressKey(KeyCode.Escape);
+		Host.Run(1);
+		Click("dialog default/button yes");
+		Assert.True(Host.QuitRequested);
+	}
+
+	[Fact]
+	public void PlayGoesThroughWorldsToTheGridWhereOnlyOpenTilesReachTheExpiryCheck()
+	{
+		ToMenu();
+		Challenge a1 = ChallengeMaster.GetChallengeById("a1");
+		a1.mpd.bestScore = a1.data.goals[0];
+		Click("button play main");
+		Assert.True(Shown("Camera World Selection"));
+		Assert.Equal("1/18", Text("world 1/label completion"));
+		Assert.Equal("0/10", Text("world 2/label completion"));
+
+		Click("world 2/button play");
+		Assert.False(Shown("Camera World Selection"));
+		Assert.True(Shown("Camera Mission List"));
+		Assert.Equal("Challenges 1-10", PageTitle());
+		Click("button back/Image Button");
+		Assert.True(Shown("Camera World Selection"));
+		Assert.False(Shown("Camera Mission List"));
+
+		Click("world 1/button play");
+		Assert.Equal("Challenges 1-15", PageTitle());
+		Assert.True(Shown("panel A/tile 1/number"));
+		Assert.False(Shown("panel A/tile 1/details/lock"));
+		Assert.False(Shown("panel A/tile 2/number"));
+		Assert.True(Shown("panel A/tile 2/details/lock"));
+
+		Click("panel A/tile 2");
+		Assert.Null(MenuGameManager.i.selectedTileMissionId);
+		Click("panel A/tile 1");
+		Assert.Equal("a1", MenuGameManager.i.selectedTileMissionId);
+		// The expiry check stops it before the round: nothing is saved for the return, no round loads.
+		Assert.False(MenuGameManager.SaveVars.loadSave);
+		Assert.NotSame(ChallengeMaster.GetChallengeById("a1"), GameSetup.chal);
+		Assert.Equal(new[] { "Menu2" }, Host.LoadedScenes);
+
+		Click("button back/Image Button");
+		Assert.True(Shown("Camera World Selection"));
+		Click("button back/Image Button");
+		Assert.Equal(MenuGameManager.MenuState.MAIN_MENU, MenuGameManager.i.state);
+		Assert.False(Shown("Camera World Selection"));
+		Assert.False(Shown("dialog default"));
+	}
+
+	// A finger on the grid moved by dx pixels over a few frames, then lifted.
+	static void Drag(string path, float dx)
+	{
+		GameObject go = GameObject.Find(path);
+		UICamera.Notify(go, "OnPress", true);
+		for (int i = 0; i < 4; i++) {
+			UICamera.Notify(go, "OnDrag", new Vector2(dx / 4, 0));
+			Host.Frame();
+		}
+		UICamera.Notify(go, "OnPress", false);
+		Host.Run(2);
+	}
+
+	[Fact]
+	public void DraggingTheGridPagesIt()
+	{
+		ToMenu();
+		Click("button play main");
+		Click("world 1/button play");
+		Transform camera = GameObject.Find("Camera Mission List").transform;
+
+		Drag("panel A/tile 7", -800);
+		Assert.Equal(1, ChallengeTilesLoader.currentPanelIndex);
+		Assert.Equal("Challenges 16-18", PageTitle());
+		Assert.Equal(1400, camera.localPosition.x, 1);
+		Assert.True(Shown("panel B/tile 3"));
+		Assert.False(Shown("panel B/tile 4"));
+
+		// There is no page after the last: the grid springs back.
+		Drag("mission list/drag area", -800);
+		Assert.Equal(1, ChallengeTilesLoader.currentPanelIndex);
+		Assert.Equal(1400, camera.localPosition.x, 1);
+
+		Drag("panel B/tile 1", 800);
+		Assert.Equal(0, ChallengeTilesLoader.currentPanelIndex);
+		Assert.Equal("Challenges 1-15", PageTitle());
+		Assert.Equal(0, camera.localPosition.x, 1);
+	}
+
+	// A round of that challenge started as the menu starts it behind its expiry check, then left
+	// for the menu.
+	void PlayAndReturn(string id)
+	{
+		MenuGameManager.SaveVars.loadSave = true;
+		SceneTransitions.StartGame(ChallengeMaster.GetChallengeById(id));
+		for (int i = 0; i < 300 && !Host.LoadedScenes.Contains("Play"); i++) Frame();
+		Host.Run(1);
+		SceneTransitions.GoBack();
+		for (int i = 0; i < 300 && !Host.LoadedScenes.Contains("Menu2"); i++) Frame();
+		Host.Run(1);
+	}
+
+	[Fact]
+	public void ARoundReturnsToThePageOfItsChallenge()
+	{
+		ToMenu();
+		Click("button play main");
+		Click("world 1/button play");
+
+		PlayAndReturn("a15");
+		Assert.Equal(MenuGameManager.MenuState.CHALLENGES, MenuGameManager.i.state);
+		Assert.True(Shown("Camera Mission List"));
+		Assert.Equal(0, ChallengeTilesLoader.currentPanelIndex);
+		Assert.Equal("Challenges 1-15", PageTitle());
+
+		PlayAndReturn("a16");
+		Assert.Equal(1, ChallengeTilesLoader.currentPanelIndex);
+		Assert.Equal("Challenges 16-18", PageTitle());
+		Assert.False(MenuGameManager.SaveVars.loadSave);
+	}
+}
