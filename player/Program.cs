@@ -45,6 +45,7 @@ public static class Program
 			case "tap": Touch(F(w[1]), F(w[2]), F(w[1]), F(w[2])); break;
 			case "doubletap": Touch(F(w[1]), F(w[2]), F(w[1]), F(w[2])); Touch(F(w[1]), F(w[2]), F(w[1]), F(w[2])); break;
 			case "swipe": Touch(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
+			case "drag": Drag(string.Join(" ", w, 1, w.Length - 3), F(w[w.Length - 2]), F(w[w.Length - 1])); break;
 			case "key":
 				if (w[1] != "escape") throw new ArgumentException("unknown key: " + w[1]);
 				Host.PressKey(KeyCode.Escape);
@@ -54,7 +55,8 @@ public static class Program
 				// The menu's play button once past its expiry check (MenuGameManager.OnPlayMission).
 				Challenge c = ChallengeMaster.GetChallengeById(w[1]);
 				if (c == null) throw new ArgumentException("no challenge " + w[1]);
-				MenuGameManager.SaveVars.loadSave = true;
+				// The grid's page is restored on return, as from the grid, once a grid has set its page size.
+				MenuGameManager.SaveVars.loadSave = ChallengeTilesLoader.NB_TILES_PER_PAGE > 0;
 				SceneTransitions.StartGame(c);
 				Wait(0.1f);
 				break;
@@ -95,6 +97,21 @@ public static class Program
 		}
 		else UICamera.Notify(go, "OnClick", null);
 		Wait(0.1f);
+	}
+
+	// A finger dragging an NGUI object by (dx, dy) pixels: press, drag steps a frame apart, release.
+	static void Drag(string name, float dx, float dy)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null) throw new ArgumentException("no active object " + name);
+		UICamera.Notify(go, "OnPress", true);
+		for (int i = 0; i < 5; i++)
+		{
+			UICamera.Notify(go, "OnDrag", new Vector2(dx / 5, dy / 5));
+			Host.Frame();
+		}
+		UICamera.Notify(go, "OnPress", false);
+		Wait(2f);
 	}
 
 	// A finger down at (x1, y1) and up at (x2, y2), in screen pixels, handed as EZ GUI pointer events

@@ -24,9 +24,9 @@ public static partial class Scenes
 		var s = new StringBuilder();
 		s.Append("scenes: ").Append(string.Join(", ", Host.LoadedScenes)).Append('\n');
 		foreach (UILabel l in Host.Live<UILabel>())
-			if (l.enabled && l.gameObject.active && l.text != "") s.Append("label ").Append(l.name).Append(": ").Append(l.text).Append('\n');
+			if (l.enabled && Drawn(l) && l.text != "") s.Append("label ").Append(l.name).Append(": ").Append(l.text).Append('\n');
 		foreach (SpriteText t in Host.Live<SpriteText>())
-			if (t.enabled && t.gameObject.active && t.Text != "") s.Append("text ").Append(t.name).Append(": ").Append(t.Text).Append('\n');
+			if (t.enabled && Drawn(t) && t.Text != "") s.Append("text ").Append(t.name).Append(": ").Append(t.Text).Append('\n');
 		foreach (GameObject car in GameObject.FindGameObjectsWithTag("Car"))
 		{
 			BaseVehicle v = car.GetComponent<BaseVehicle>();
@@ -36,5 +36,19 @@ public static partial class Scenes
 		}
 		s.Append("cash: ").Append(PlayerData.i.currentCash).Append('\n');
 		return s.ToString();
+	}
+
+	// Active, and neither its nearest panel nor a camera above it is switched off.
+	static bool Drawn(Component c)
+	{
+		if (!c.gameObject.active) return false;
+		for (Transform t = c.transform; t != null; t = t.parent)
+		{
+			UIPanel panel = t.GetComponent<UIPanel>();
+			Camera cam = t.GetComponent<Camera>();
+			if (cam != null && !cam.enabled) return false;
+			if (panel != null) return panel.enabled;
+		}
+		return true;
 	}
 }
