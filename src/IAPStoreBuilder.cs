@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class IAPStoreBuilder : MonoBehaviour {
+public class IAPStoreBuilder : MonoBehaviour, IUpadatableList {
 
 	public GameObject listItem;
 	public UIDraggableCamera draggableCamera;
@@ -72,6 +72,8 @@ public class IAPStoreBuilder : MonoBehaviour {
 		}
          
     }
+	
+	public void UpdateList(){ UpdateListing(); }
 	
 	public static void UpdateListing(){
 		if(IAPStoreBuilder.onUpdateItems!=null){

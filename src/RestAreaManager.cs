@@ -126,8 +126,7 @@ public class RestAreaManager : MonoBehaviour {
 	}
 	
 	public void WatchVideo_ShowVideo(){
-	    // This event reports the rating amount, not the video amount.
-	    AnalyticsComponent.Monetization("watch-video",Globals.Data.coinsForRating);
+	    AnalyticsComponent.Monetization("watch-video",Globals.Data.coinsForVideo);
 		AdController.ShowVideoAd(WatchVideo_Completed);
 	}
 	
@@ -140,7 +139,7 @@ public class RestAreaManager : MonoBehaviour {
 		}else{
 			// Coins are added only when the reward dialog is dismissed.
 			DialogHelper.ShowDialog("give-coins", new string[] {amount+"", "OK",string.Empty,string.Empty },DialogType.ALERT,delegate(DialogResponse response2) {
-				AnalyticsComponent.Monetization("watch-video-completed",Globals.Data.coinsForRating);
+				AnalyticsComponent.Monetization("watch-video-completed",Globals.Data.coinsForVideo);
 				PlayerData.i.AddCash(amount,true);
 				SolvaRaAudioManager.PlayCoinRegister();
 			});
