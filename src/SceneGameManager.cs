@@ -418,6 +418,8 @@ public class SceneGameManager : MonoBehaviour
 		// covers the timers, scoring and injection.
 		if (Time.timeScale != 0 && !simulationPaused) {
 			UpdateGameState ();
+			TrackPerformance ();
+			cleanupCrashedCars ();
 		}
 	}
 

@@ -1,0 +1,241 @@
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// A round ("Play") through the program's own scenes: each mode to its end, the rules that the end
+// rests on, the results screen and its buttons, and the cars on the roads (moving, crashing, taps).
+public class RoundTests : GameTest
+{
+	static SceneGameManager Game { get { return SceneGameManager.i; } }
+
+	// The program from its start to the menu, then the challenge started as the menu's play button
+	// does once past its expiry check, with a fixed random sequence; the start dialogs are answered.
+	Challenge Play(string id, Action<ChallengeData> setup = null)
+	{
+		Start();
+		Challenge c = id != null ? ChallengeMaster.GetChallengeById(id) : GameSetup.chal;
+		c.data.seed = 5;
+		if (setup != null) setup(c.data);
+		MenuGameManager.SaveVars.loadSave = true;
+		SceneTransitions.StartGame(c);
+		Assert.True(Until(() => Game != null && Game.state == SceneGameManager.STATE_PREGAME, 1));
+		Assert.True(Until(() => Game.state == SceneGameManager.STATE_NORMAL_PLAY, 5));
+		return c;
+	}
+
+	void Start()
+	{
+		Scenes.Start(dataPath);
+		for (int i = 0; i < 300 && !Host.LoadedScenes.Contains("Menu2"); i++) { Thread.Sleep(5); Host.Frame(); }
+	}
+
+	// Frames until done or the game time runs out, answering any dialog's ok as the player would.
+	static bool Until(Func<bool> done, float seconds)
+	{
+		for (int f = 0; f < seconds / Host.FrameTime && !done(); f++)
+		{
+			Host.Frame();
+			if (f % 15 == 0) Click("button ok");
+		}
+		return done();
+	}
+
+	static void Click(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go != null) UICamera.Notify(go, "OnClick", null);
+	}
+
+	// The results screen has come in, down to its cleared or failed stamp.
+	static bool Over() { return GameObject.Find("Sprite (failed)") != null || GameObject.Find("Sprite (cleared)") != null; }
+
+	static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	static int Stat(StatType s) { return (int)PlayerData.i.GetStat(s).currentGameValue; }
+
+	static Car Inject(CarType type, int segment)
+	{
+		Assert.True(Game.InjectCar(type, LevelData.roads[GameSetup.currentLevelInt].segments[segment]));
+		return (Car)CarFactory.lastInjection;
+	}
+
+	static void NoTraffic(ChallengeData d)
+	{
+		d.carOnRoadInitial = d.carOnRoadMax = 0;
+		d.events = null;
+	}
+
+	[Fact]
+	public void SaveWonByCarsLeavingTheMapIsSavedLoggedAndOpensTheNextChallenge()
+	{
+		Challenge c = Play("a1", d => d.goals[0] = 3);
+		Assert.True(Until(() => Game.state == SceneGameManager.STATE_GAMEOVER_UI, 60));
+		int cash = Stat(StatType.CASH_EARNED);
+		Assert.True(Until(Over, 5));
+		Assert.Equal(3, Stat(StatType.CAR_SAVED));
+		Assert.Equal("3", Label("left/labels/score/value"));
+		Assert.Equal("CLEARED", Label("Sprite (cleared)"));
+		Assert.Null(GameObject.Find("Sprite (failed)"));
+		Assert.Equal("NEW BEST", Label("score/newbest/stamp"));
+		Host.Run(2);
+		Assert.Equal(cash.ToString(), Label("money/value"));
+		Assert.Contains(FlurryAndroid.Recorded, e => e.Contains("Challenge - Result - 0.01.Downtown.Save"));
+		Click("button next challenge");
+		Host.Run(0.5f);
+		Assert.Equal("a2", GameSetup.chal.data.id);
+
+		// What the round saved, read back by a new start of the program.
+		StaticState.Restore();
+		Start();
+		c = ChallengeMaster.GetChallengeById("a1");
+		Assert.Equal(3, c.mpd.bestScore);
+		Assert.Equal(1, c.mpd.starsEarned);
+		Assert.True(ChallengeMaster.GetChallengeById("a2").IsUnlocked());
+		Assert.Equal(1, (int)PlayerData.i.GetStat(StatType.CHALLENGES_CLEARED).totalValue);
+	}
+
+	[Fact]
+	public void SaveCrashWithoutInsuranceFailsKeepsTheBestScoreAndLeadsBack()
+	{
+		Challenge c = Play("a1");
+		c.mpd.bestScore = 50;
+		Assert.True(Until(() => Game.state != SceneGameManager.STATE_NORMAL_PLAY, 60));
+		Assert.Equal(SceneGameManager.STATE_AFTER_CRASH, Game.state);
+		Assert.True(Until(Over, 5));
+		Assert.Equal("FAILED", Label("Sprite (failed)"));
+		Assert.Null(GameObject.Find("score/newbest"));
+		Assert.Equal(50, c.mpd.bestScore);
+		Assert.False(ChallengeMaster.GetChallengeById("a2").IsUnlocked());
+		Assert.Null(GameObject.Find("button next challenge"));
+		Assert.Equal(1, (int)PlayerData.i.GetStat(StatType.CHALLENGES_FAILED).totalValue);
+		Click("button menu");
+		Host.Run(0.5f);
+		Assert.Equal(new[] { "Menu2" }, Host.LoadedScenes);
+	}
+
+	[Fact]
+	public void SaveCrashWithACertificateClearsTheCrashAndPlayGoesOn()
+	{
+		Item insurance = null;
+		Play("a1", d => { insurance = ItemMaster.GetItemById("insurance-certificate"); insurance.Unlock(); });
+		Assert.Equal(1, insurance.pd.quantity);
+		Assert.True(Until(() => GameObject.Find("button yes") != null, 60));
+		Assert.Equal(SceneGameManager.STATE_INSURANCE, Game.state);
+		Click("button yes");
+		Assert.True(Until(() => Game.state == SceneGameManager.STATE_NORMAL_PLAY, 10));
+		Assert.Equal(0, insurance.pd.quantity);
+		Assert.Equal(1, Stat(StatType.INSURANCE_USED));
+		Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("Car"), car => car.GetComponent<Car>().crashed);
+	}
+
+	[Fact]
+	public void SurvivalScoresTheSecondsPlayed()
+	{
+		Play("a3", d => d.goals[0] = 4);
+		Assert.True(Until(Over, 10));
+		Assert.Equal("0:04", Label("left/labels/score/value"));
+		Assert.Equal("CLEARED", Label("Sprite (cleared)"));
+	}
+
+	[Fact]
+	public void CrashScoresExplosionsUntilItsTimerRunsOutAndRestarts()
+	{
+		Play("a4", d => d.time = 8);
+		SceneGameManager first = Game;
+		float start = Time.time;
+		Assert.Equal("0:08", Label("label timer"));
+		Assert.True(Until(() => Game.state == SceneGameManager.STATE_GAMEOVER_UI, 10));
+		Assert.InRange(Time.time - start, 7.9f, 8.1f);
+		Assert.True(Until(Over, 5));
+		int exploded = Stat(StatType.CARS_EXPLODED);
+		Assert.True(exploded > 0);
+		Assert.Equal(exploded.ToString(), Label("left/labels/score/value"));
+		Assert.Equal("FAILED", Label("Sprite (failed)"));
+		Click("button restart");
+		Assert.True(Until(() => Game != first && Game.state == SceneGameManager.STATE_NORMAL_PLAY, 5));
+		Assert.Equal("a4", GameSetup.chal.data.id);
+	}
+
+	[Fact]
+	public void AssassinCountsTargetsAndEndsWhenOneEscapes()
+	{
+		Play("a8", d => ItemMaster.GetItemById("double-tap").Unlock());
+		Car target = null;
+		Assert.True(Until(() => (target = Target()) != null && Camera.main.WorldToViewportPoint(target.transform.position).x > 0.1f, 10));
+		Assert.True(target.selectGizmo.gameObject.active);
+		Vector3 at = Camera.allCameras[0].WorldToScreenPoint(target.transform.position);
+		Touch(at, POINTER_INFO.INPUT_EVENT.PRESS, POINTER_INFO.INPUT_EVENT.TAP, POINTER_INFO.INPUT_EVENT.PRESS);
+		Host.Run(0.2f);
+		Assert.Equal(1, Stat(StatType.CARS_EXPLODED));
+		Assert.Equal("1", Label("label score"));
+		Assert.True(Until(Over, 60));
+		Assert.Equal("FAILED", Label("Sprite (failed)"));
+	}
+
+	static Car Target()
+	{
+		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Car"))
+			if (go.GetComponent<Car>().type == GameSetup.chal.data.carType && !go.GetComponent<Car>().crashed) return go.GetComponent<Car>();
+		return null;
+	}
+
+	// A finger's events at a screen point, delivered to the control of GameInputManager.
+	static void Touch(Vector3 at, params POINTER_INFO.INPUT_EVENT[] events)
+	{
+		IUIObject control = (IUIObject)GameInputManager.i.GetComponent(typeof(IUIObject));
+		foreach (POINTER_INFO.INPUT_EVENT e in events)
+		{
+			control.OnInput(new POINTER_INFO { evt = e, devicePos = at, origPos = at, isTap = true });
+			Host.Frame();
+		}
+	}
+
+	[Fact]
+	public void AnInjectedCarMovesAlongItsRoadInFixedStepsAndIsSavedAtItsEnd()
+	{
+		Play(null, NoTraffic);
+		Car car = Inject(CarType.Blue, 1);
+		Vector3 start = car.transform.position;
+		Host.Run(1);
+		float step = car.scalarVelocity * Time.fixedDeltaTime;
+		Assert.Equal(50, car.totalDistanceCovered / step, 3);
+		Assert.Equal(start + new Vector3(car.totalDistanceCovered, 0, 0), car.transform.position);
+		Assert.True(Until(() => !car.gameObject.active, 10));
+		Assert.Equal(1, Stat(StatType.CAR_SAVED));
+		Assert.Equal("1", Label("label score"));
+	}
+
+	[Fact]
+	public void TwoCarsThatMeetCrashAndTheCrashEndsTheSaveRound()
+	{
+		Play("a1", NoTraffic);
+		// Across the crossing at (0.31, 0.72): 6.14 units for one, 3.34 for the other.
+		Car right = Speed(Inject(CarType.Blue, 1), 2f), up = Speed(Inject(CarType.Blue, 3), 2f * 3.34f / 6.14f);
+		Assert.True(Until(() => up.crashed || right.crashed, 5));
+		Assert.True(up.crashed);
+		Host.Frame();
+		Assert.Equal(SceneGameManager.STATE_AFTER_CRASH, Game.state);
+	}
+
+	static Car Speed(Car car, float speed)
+	{
+		car.intrinsicScalarSpeed = car.scalarVelocity = car.targetVelocity = speed;
+		return car;
+	}
+
+	[Fact]
+	public void ATapOnACarStopsIt()
+	{
+		Play("a1", NoTraffic);
+		Car car = Inject(CarType.Blue, 1);
+		Host.Run(1);
+		Touch(Camera.allCameras[0].WorldToScreenPoint(car.transform.position), POINTER_INFO.INPUT_EVENT.PRESS, POINTER_INFO.INPUT_EVENT.TAP);
+		Assert.True(car.IsStopped());
+		Host.Run(0.5f);
+		Vector3 at = car.transform.position;
+		Host.Run(1);
+		Assert.Equal(at, car.transform.position);
+		Assert.Equal(SceneGameManager.STATE_NORMAL_PLAY, Game.state);
+	}
+}
