@@ -1,0 +1,68 @@
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// A round through the program's own scenes: started from the menu as its play button does once past
+// the expiry check, and driven frame by frame.
+public abstract class RoundTest : GameTest
+{
+	protected static SceneGameManager Game { get { return SceneGameManager.i; } }
+
+	// The program from its start to the menu, then the challenge started as the menu's play button
+	// does once past its expiry check, with a fixed random sequence; the start dialogs are answered.
+	protected Challenge Play(string id, Action<ChallengeData> setup = null)
+	{
+		Start();
+		Challenge c = id != null ? ChallengeMaster.GetChallengeById(id) : GameSetup.chal;
+		c.data.seed = 5;
+		if (setup != null) setup(c.data);
+		MenuGameManager.SaveVars.loadSave = true;
+		SceneTransitions.StartGame(c);
+		Assert.True(Until(() => Game != null && Game.state == SceneGameManager.STATE_PREGAME, 1));
+		Assert.True(Until(() => Game.state == SceneGameManager.STATE_NORMAL_PLAY, 5));
+		return c;
+	}
+
+	protected void Start()
+	{
+		Scenes.Start(dataPath);
+		for (int i = 0; i < 300 && !Host.LoadedScenes.Contains("Menu2"); i++) { Thread.Sleep(5); Host.Frame(); }
+	}
+
+	// Frames until done or the game time runs out, answering any dialog's ok as the player would.
+	protected static bool Until(Func<bool> done, float seconds)
+	{
+		for (int f = 0; f < seconds / Host.FrameTime && !done(); f++)
+		{
+			Host.Frame();
+			if (f % 15 == 0) Click("button ok");
+		}
+		return done();
+	}
+
+	protected static void Click(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go != null) UICamera.Notify(go, "OnClick", null);
+	}
+
+	// The results screen has come in, down to its cleared or failed stamp.
+	protected static bool Over() { return GameObject.Find("Sprite (failed)") != null || GameObject.Find("Sprite (cleared)") != null; }
+
+	protected static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	protected static int Stat(StatType s) { return (int)PlayerData.i.GetStat(s).currentGameValue; }
+
+	protected static Car Inject(CarType type, int segment)
+	{
+		Assert.True(Game.InjectCar(type, LevelData.roads[GameSetup.currentLevelInt].segments[segment]));
+		return (Car)CarFactory.lastInjection;
+	}
+
+	protected static void NoTraffic(ChallengeData d)
+	{
+		d.carOnRoadInitial = d.carOnRoadMax = 0;
+		d.events = null;
+	}
+}
