@@ -44,7 +44,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects) Kill(go);
 			foreach (GameObject go in assets) Kill(go);
 			objects.Clear(); components.Clear(); destroyQueue.Clear(); assets.Clear(); pendingWake.Clear();
-			coroutines.Clear(); invokes.Clear(); scenes.Clear(); prefabs.Clear(); pendingLoads.Clear();
+			coroutines.Clear(); invokes.Clear(); scenes.Clear(); prefabs.Clear(); pendingLoads.Clear(); additiveRoots.Clear();
 			lock (mainQueue) mainQueue.Clear();
 			lock (pressed) pressed.Clear();
 			keysDown.Clear();
@@ -275,8 +275,12 @@ namespace UnityEngine
 			return load.op;
 		}
 
+		// The root objects of each scene loaded on top; the scene is no longer loaded once they are all gone.
+		static readonly Dictionary<string, List<GameObject>> additiveRoots = new Dictionary<string, List<GameObject>>();
+
 		static void RunLoads()
 		{
+			LoadedScenes.RemoveAll(n => additiveRoots.ContainsKey(n) && additiveRoots[n].TrueForAll(go => !go.IsLive));
 			while (pendingLoads.Count > 0) {
 				SceneLoad load = pendingLoads[0];
 				pendingLoads.RemoveAt(0);
@@ -293,8 +297,11 @@ namespace UnityEngine
 					loadedLevelName = load.name;
 				}
 				LoadedScenes.Add(load.name);
+				int before = objects.Count;
 				building = true;
 				try { build(); } finally { building = false; }
+				if (load.additive) additiveRoots[load.name] = objects.GetRange(before, objects.Count - before).FindAll(go => go.transform.parent == null);
+				else additiveRoots.Clear();
 				FlushWake();
 				load.op.done = true;
 			}
