@@ -110,7 +110,10 @@ namespace UnityEngine
 
 		public void Stop() { playing = false; }
 
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+		// The last one-shot clip, for the host to tell which sound was played.
+		internal static AudioClip lastOneShot;
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { lastOneShot = clip; }
 
 		void OnEnable() { if (playOnAwake && clip != null) Play(); }
 		void OnDisable() { playing = false; }
