@@ -156,20 +156,21 @@ public static partial class Scenes
 		Build.Label("level name", results);
 	}
 
-	// The pause panel slides in with its tween; its music and sound toggles show one state each.
+	// The pause panel slides in with its tween, under the camera that PausePanel switches on only
+	// while it is shown; its music and sound toggles show one state each. Each button has a label.
 	static void Pause(GameObject ui)
 	{
-		GameObject panel = Tween<TweenPosition>(Build.Obj("paused", ui)).gameObject;
-		panel.AddComponent<PausePanel>().uiCamera = Build.Add<Camera>("pause camera", ui);
+		Camera camera = Build.Add<Camera>("pause camera", ui);
+		GameObject panel = Tween<TweenPosition>(Build.Obj("paused", camera.gameObject)).gameObject;
+		panel.AddComponent<PausePanel>().uiCamera = camera;
+		Build.Label("title", panel, "PAUSED");
 		foreach (string state in new[] { " on", " off" })
 		{
-			Build.Button("music" + state, panel, panel, "OnMusicToggle");
-			Build.Button("sound" + state, panel, panel, "OnSFXToggle");
+			Build.Label("Label", Build.Button("music" + state, panel, panel, "OnMusicToggle"), "music" + state);
+			Build.Label("Label", Build.Button("sound" + state, panel, panel, "OnSFXToggle"), "sound" + state);
 		}
-		Build.Button("resume", panel, panel, "OnResumeButton");
-		Build.Button("quit", panel, panel, "OnQuitButton");
-		Build.Button("restart", panel, panel, "OnRestartButton");
-		Build.Button("help", panel, panel, "OnHelpButton");
+		foreach (string name in new[] { "resume", "quit", "restart", "help" })
+			Build.Label("Label", Build.Button(name, panel, panel, "On" + char.ToUpper(name[0]) + name.Substring(1) + "Button"), name);
 	}
 
 	// The round's dialogs, shown one at a time: insurance, new vehicle or power, the mode objective

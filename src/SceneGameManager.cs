@@ -1046,6 +1046,8 @@ public class SceneGameManager : MonoBehaviour
 		ResumeSimulation();
 
 		PowerButtonsManager.BringIn ();
+		BonusBar.Show();
+		SolvaRaAudioManager.ins.cityAmbiance.Play();
 	}
 
 
@@ -1162,6 +1164,7 @@ public class SceneGameManager : MonoBehaviour
 			if (opposingCarsCounter < 1) {
 				// inject special car and add counter
 				if (CarFactory.injectCar(cData.carType, null)) {
+					success = true;
 					carsOnTheRoad++;
 					opposingCarsCounter += dataOpposingCarPerTarget;
 				}
@@ -1169,6 +1172,7 @@ public class SceneGameManager : MonoBehaviour
 				// remove counter and inject any car
 				if (CarFactory.injectCar(generateCarType & ~cData.carType, null))
 				{
+					success = true;
 					carsOnTheRoad++;
 				    opposingCarsCounter -= 1f;
 				}
@@ -1182,8 +1186,6 @@ public class SceneGameManager : MonoBehaviour
 			}
 		}
 		
-		// In Assassin mode this always returns false, even when a car was injected, because
-		// success is only set on the non-Assassin path.
 		return success;
 	}
 	
