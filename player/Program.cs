@@ -55,6 +55,8 @@ public static class Program
 				// The menu's play button once past its expiry check (MenuGameManager.OnPlayMission).
 				Challenge c = ChallengeMaster.GetChallengeById(w[1]);
 				if (c == null) throw new ArgumentException("no challenge " + w[1]);
+				// An optional seed repeats the round's traffic (the game seeds from the clock otherwise).
+				if (w.Length > 2) c.data.seed = int.Parse(w[2]);
 				// The grid's page is restored on return, as from the grid, once a grid has set its page size.
 				MenuGameManager.SaveVars.loadSave = ChallengeTilesLoader.NB_TILES_PER_PAGE > 0;
 				SceneTransitions.StartGame(c);
