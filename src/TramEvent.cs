@@ -41,6 +41,8 @@ public class TramEvent : SceneEvent
 		while(!CarFactory.injectCar(CarType.Tram, null))
 			yield return null;
 		
+		SceneGameManager.NotifyVehicleAdded();
+		
 		while(Tram.onTheRoad > 0)
 			yield return null;
 		
