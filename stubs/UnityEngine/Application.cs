@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get { return Host.loadedLevelName; } }
 		public static bool isEditor { get { return false; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static string persistentDataPath { get { return Host.DataPath; } }
 
 		// Loads happen at the end of the frame, through the scene builders registered with Host.
 		public static void LoadLevel(string name) { Host.LoadScene(name, false); }
@@ -115,9 +114,7 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return false; } }
 		public static void Log(object message) { Console.WriteLine(Text(message)); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + Text(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + Text(message)); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
@@ -132,7 +129,6 @@ namespace UnityEngine
 		};
 
 		public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] ?? "" : ""; }
 	}
 
 	public sealed class WWW

@@ -9,8 +9,6 @@ namespace UnityEngine
 		public float orthographicSize = 3.84f;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture;
-		float aspectValue;
-		bool aspectSet;
 
 		// The first enabled camera tagged "MainCamera", else the first enabled camera.
 		public static Camera main
@@ -34,16 +32,9 @@ namespace UnityEngine
 			}
 		}
 
-		float PixelWidth { get { return (targetTexture != null ? targetTexture.width : Screen.width) * rect.width; } }
-		float PixelHeight { get { return (targetTexture != null ? targetTexture.height : Screen.height) * rect.height; } }
+		public float aspect { get { return rect.height == 0f ? 1f : Screen.width * rect.width / (Screen.height * rect.height); } }
 
-		public float aspect
-		{
-			get { return aspectSet ? aspectValue : PixelHeight == 0f ? 1f : PixelWidth / PixelHeight; }
-			set { aspectValue = value; aspectSet = true; }
-		}
-
-		public void ResetAspect() { aspectSet = false; }
+		public void ResetAspect() { }
 		public void Render() { }
 
 		public Vector3 ViewportToWorldPoint(Vector3 position)
@@ -60,15 +51,13 @@ namespace UnityEngine
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
-			float w = targetTexture != null ? targetTexture.width : Screen.width, h = targetTexture != null ? targetTexture.height : Screen.height;
-			return ViewportToWorldPoint(new Vector3((position.x / w - rect.x) / rect.width, (position.y / h - rect.y) / rect.height, position.z));
+			return ViewportToWorldPoint(new Vector3((position.x / Screen.width - rect.x) / rect.width, (position.y / Screen.height - rect.y) / rect.height, position.z));
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
-			float w = targetTexture != null ? targetTexture.width : Screen.width, h = targetTexture != null ? targetTexture.height : Screen.height;
 			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3((v.x * rect.width + rect.x) * w, (v.y * rect.height + rect.y) * h, v.z);
+			return new Vector3((v.x * rect.width + rect.x) * Screen.width, (v.y * rect.height + rect.y) * Screen.height, v.z);
 		}
 	}
 
@@ -126,13 +115,10 @@ namespace UnityEngine
 
 	public sealed class Texture2D : Texture
 	{
-		public readonly TextureFormat format;
-
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			this.width = width;
 			this.height = height;
-			this.format = format;
 		}
 
 		public void Apply() { }

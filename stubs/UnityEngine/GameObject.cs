@@ -11,7 +11,6 @@ namespace UnityEngine
 		readonly Transform trans;
 		string tagName = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool register)
 		{
@@ -32,11 +31,10 @@ namespace UnityEngine
 		// Unity 4: "active" reads the state in the hierarchy and sets the object's own state.
 		public bool activeSelf { get; internal set; } = true;
 		public bool activeInHierarchy { get { return activeSelf && (trans.parentT == null || trans.parentT.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
-		public void SetActive(bool value)
+		public bool active
 		{
-			if (activeSelf != value) ChangeActive(() => activeSelf = value);
+			get { return activeInHierarchy; }
+			set { if (activeSelf != value) ChangeActive(() => activeSelf = value); }
 		}
 
 		public void SetActiveRecursively(bool state)
@@ -90,7 +88,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in r.types) if (GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(r.type) == null) AddComponent(r.type);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
 			if (IsLive && activeInHierarchy) Host.Awaken(c);

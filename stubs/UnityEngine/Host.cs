@@ -58,6 +58,7 @@ namespace UnityEngine
 			Screen.fullScreen = true;
 			Screen.orientation = ScreenOrientation.LandscapeLeft;
 			RenderTexture.active = null;
+			AudioSource.lastOneShot = null;
 			Random.seed = 0;
 			DataPath = dataPath;
 			Directory.CreateDirectory(dataPath);
@@ -341,25 +342,13 @@ namespace UnityEngine
 			return ms.Length > 0 ? ms[0] : null;
 		}
 
-		internal static MethodInfo FindMethod(Type type, string name, bool hasArg)
-		{
-			Msg m = Pick(type, name, hasArg);
-			return m == null ? null : m.method;
-		}
-
-		internal static bool Send(Component c, string name, object arg = null, bool hasArg = false)
+		// A method that returns an IEnumerator runs on as a coroutine under the method's name.
+		internal static Coroutine Send(Component c, string name, object arg = null, bool hasArg = false)
 		{
 			Msg m = Pick(c.GetType(), name, hasArg);
-			if (m == null) return false;
+			if (m == null) return null;
 			IEnumerator routine = Invoke(c, m, arg) as IEnumerator;
-			if (routine != null && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, routine, null);
-			return true;
-		}
-
-		internal static object Call(object target, MethodInfo method, object arg)
-		{
-			ParameterInfo[] ps = method.GetParameters();
-			return Invoke(target, new Msg { method = method, count = ps.Length, param = ps.Length == 1 ? ps[0].ParameterType : null }, arg);
+			return routine != null && c is MonoBehaviour ? StartCoroutine((MonoBehaviour)c, routine, name) : null;
 		}
 
 		// Like the engine, an exception in one script is reported (on the error stream) and the frame goes on.
@@ -444,12 +433,6 @@ namespace UnityEngine
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
 		{
 			foreach (Invocation iv in invokes) if (iv.owner == (object)owner && (method == null || iv.method == method)) iv.cancelled = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (Invocation iv in invokes) if (!iv.cancelled && iv.owner == (object)owner && iv.method == method) return true;
-			return false;
 		}
 
 		static void RunInvokes()

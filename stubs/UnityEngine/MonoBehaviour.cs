@@ -1,7 +1,6 @@
 // Plain stand-in for the Unity engine's API (no rendering, no sound), written for this project: Component, Behaviour, MonoBehaviour.
 using System;
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -51,25 +50,12 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Host.FindMethod(GetType(), methodName, value != null);
-			if (m == null) throw new UnityException("Coroutine '" + methodName + "' couldn't be started!");
-			IEnumerator routine = Host.Call(this, m, value) as IEnumerator;
-			return routine == null ? null : Host.StartCoroutine(this, routine, methodName);
-		}
+		public Coroutine StartCoroutine(string methodName) { return Host.Send(this, methodName); }
 
 		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
 
 		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, 0f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Host.CancelInvokes(this, null); }
-		public void CancelInvoke(string methodName) { Host.CancelInvokes(this, methodName); }
-		public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

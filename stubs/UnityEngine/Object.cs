@@ -52,10 +52,6 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			if (typeof(GameObject).IsAssignableFrom(type)) {
-				foreach (GameObject go in Host.objects) if (go.IsLive && go.activeInHierarchy) return go;
-				return null;
-			}
 			int n = Host.components.Count;
 			for (int i = 0; i < n; i++) {
 				Component c = Host.components[i];
@@ -67,13 +63,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			Component comp = original as Component;
-			GameObject go = comp != null ? comp.gameObject : original as GameObject;
-			if (go == null) {
-				Object copy = (Object)original.MemberwiseClone();
-				copy.id = ++lastId;
-				return copy;
-			}
+			GameObject go = (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			GameObject clone = Shell(go, null, map);
 			clone.name = go.name + "(Clone)";
@@ -82,7 +72,7 @@ namespace UnityEngine
 				if (src != null && !(src is Transform)) CopyFields(src, pair.Value, map);
 			}
 			Host.Awaken(clone);
-			return comp != null ? map[comp] : clone;
+			return clone;
 		}
 
 		// Builds the copied hierarchy (objects, transforms and empty components), recording original -> copy.

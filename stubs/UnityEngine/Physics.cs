@@ -77,7 +77,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		public bool enabled = true;
 
 		// The rigidbody on this object or the nearest parent that has one.
 		public Rigidbody attachedRigidbody
@@ -118,33 +117,19 @@ namespace UnityEngine
 		internal override Vector3 LocalSize() { return size; }
 	}
 
-	// No mesh is kept: the collider is its object's renderer box, or a unit box under the object's scale.
-	public class MeshCollider : Collider
-	{
-		internal override Vector3 LocalSize()
-		{
-			Renderer r = gameObject.GetComponent<Renderer>();
-			return r != null ? r.localSize : Vector3.one;
-		}
-	}
+	// No mesh is kept: the collider is a unit box under the object's scale.
+	public class MeshCollider : Collider { }
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
-		// Size of the drawn thing in the object's own units (a unit box unless a stand-in sets it).
-		internal Vector3 localSize = Vector3.one;
-
-		public Bounds bounds { get { return Collider.Box(transform, Vector3.zero, localSize); } }
+		public Bounds bounds { get { return Collider.Box(transform, Vector3.zero, Vector3.one); } }
 	}
 
 	public class Collision
 	{
 		public GameObject gameObject;	// the other rigidbody's object, or the other collider's when it has none
 		public Rigidbody rigidbody;
-		public Collider collider;
-		public Vector3 relativeVelocity;	// the other's velocity less this one's
 		public Vector3 impactForceSum;
-		public Transform transform { get { return gameObject.transform; } }
 	}
 
 	// Each fixed step: moves free rigidbodies, then sends trigger and collision messages for the box
@@ -163,7 +148,7 @@ namespace UnityEngine
 
 		static bool Valid(Collider c)
 		{
-			return Host.IsLive(c) && c.enabled && c.gameObject.activeInHierarchy;
+			return Host.IsLive(c) && c.gameObject.activeInHierarchy;
 		}
 
 		static long Key(Collider a, Collider b)
@@ -249,21 +234,19 @@ namespace UnityEngine
 			// (a body without rigidbody, or a kinematic one, does not give way).
 			float ma = Mass(ra), mb = Mass(rb);
 			float mu = ma <= 0f ? mb : (mb <= 0f ? ma : ma * mb / (ma + mb));
-			Deliver(a, "OnCollisionEnter", Hit(b, rb, vb - va, mu));
-			Deliver(b, "OnCollisionEnter", Hit(a, ra, va - vb, mu));
+			Deliver(a, "OnCollisionEnter", Hit(b, rb, (vb - va) * mu));
+			Deliver(b, "OnCollisionEnter", Hit(a, ra, (va - vb) * mu));
 		}
 
 		static Vector3 Velocity(Rigidbody r) { return r == null || r.isKinematic ? Vector3.zero : r.velocity; }
 		static float Mass(Rigidbody r) { return r == null || r.isKinematic ? 0f : r.mass; }
 
-		static Collision Hit(Collider other, Rigidbody otherBody, Vector3 relative, float mu)
+		static Collision Hit(Collider other, Rigidbody otherBody, Vector3 impulse)
 		{
 			return new Collision {
 				gameObject = otherBody != null ? otherBody.gameObject : other.gameObject,
 				rigidbody = otherBody,
-				collider = other,
-				relativeVelocity = relative,
-				impactForceSum = relative * mu
+				impactForceSum = impulse
 			};
 		}
 	}

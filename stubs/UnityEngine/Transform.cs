@@ -30,11 +30,7 @@ namespace UnityEngine
 			set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
-
 		public Vector3 lossyScale { get { return parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
-
-		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 
 		// Setting the parent keeps the world position, rotation and scale, as Unity 4 does.
 		public Transform parent
@@ -80,23 +76,13 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
-		}
+		public void Translate(Vector3 translation) { position = position + TransformDirection(translation); }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(xAngle, yAngle, zAngle, Space.Self); }
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(xAngle, yAngle, zAngle);
-			if (relativeTo == Space.Self) lr = lr * q;
-			else rotation = q * rotation;
-		}
+		// Only Space.Self is passed.
+		public void Rotate(float xAngle, float yAngle, float zAngle) { lr = lr * Quaternion.Euler(xAngle, yAngle, zAngle); }
+		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(xAngle, yAngle, zAngle); }
 
 		public int childCount { get { return children.Count; } }
 		public int GetChildCount() { return children.Count; }

@@ -31,7 +31,6 @@ public class ControlTests : RoundTest
 		Assert.Equal(car.targetVelocity, car.scalarVelocity, 3);
 		Assert.Equal(1, Stat(StatType.CAR_SWIPED));
 
-		AudioSource.lastOneShot = null;
 		Control().OnInput(new POINTER_INFO { evt = E.PRESS, devicePos = new Vector3(100, 700, 0), isTap = true });
 		Assert.Same(GameInputManager.i.badTap, AudioSource.lastOneShot);
 		Assert.Equal(1, Stat(StatType.CAR_SWIPED));
