@@ -1,21 +1,12 @@
-// Stands in for the Amplitude Android SDK wrapper: records and prints each session and event it is given.
+// Stands in for the Amplitude Android SDK wrapper: prints each session and event it is given.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 
 public static class AmplitudeAndroid
 {
-	public static readonly List<string> Recorded = new List<string>();
-
-	static AmplitudeAndroid()
-	{
-		Host.OnReset += Recorded.Clear;
-	}
-
 	static void Record(string line)
 	{
-		Recorded.Add(line);
 		Console.WriteLine("[Amplitude] " + line);
 	}
 

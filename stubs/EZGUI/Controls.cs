@@ -14,23 +14,17 @@ public class SpriteRoot : MonoBehaviour
 	public float height = 1f;
 
 	Color mColor = Color.white;
-	bool mHidden;
 
 	public Color Color { get { return mColor; } set { mColor = value; } }
 
 	public void SetColor(Color c) { mColor = c; }
-
-	public void Hide(bool tf) { mHidden = tf; }
-
-	public bool IsHidden() { return mHidden; }
 }
 
-// A named run of frames played at framerate, once or in a loop.
+// A named run of frames, played once or in a loop.
 public class UVAnimation
 {
 	public string name;
 	public int frameCount = 1;
-	public float framerate = 15f;
 	public bool loop;
 }
 
@@ -38,15 +32,9 @@ public class AutoSpriteBase : SpriteRoot
 {
 	public UVAnimation[] textureAnimations = new UVAnimation[0];
 
+	// The animation shown (-1: the static frame) and its frame.
 	int mAnim = -1;
 	int mFrame;
-	bool mPlaying;
-	float mTimer;
-
-	// The animation shown (-1: the static frame), its frame, and whether it is playing.
-	public int animIndex { get { return mAnim; } }
-	public int frameIndex { get { return mFrame; } }
-	public bool IsAnimating() { return mPlaying; }
 
 	public void PlayAnim(int index) { PlayAnim(index, 0); }
 
@@ -55,8 +43,6 @@ public class AutoSpriteBase : SpriteRoot
 		if (index < 0 || index >= textureAnimations.Length) return;
 		mAnim = index;
 		mFrame = Mathf.Clamp(frame, 0, Mathf.Max(0, textureAnimations[index].frameCount - 1));
-		mTimer = 0f;
-		mPlaying = true;
 	}
 
 	public void PlayAnim(string name)
@@ -67,34 +53,18 @@ public class AutoSpriteBase : SpriteRoot
 
 	public void RevertToStatic()
 	{
-		mPlaying = false;
 		mAnim = -1;
 		mFrame = 0;
 	}
 
 	public void SetFrame(int anim, int frame)
 	{
-		mPlaying = false;
 		mAnim = anim;
 		mFrame = frame;
 	}
 
 	// A frame of the animation shown (the first one when none is).
 	public void SetFrame(int frame) { SetFrame(mAnim < 0 ? 0 : mAnim, frame); }
-
-	void Update()
-	{
-		if (!mPlaying) return;
-		UVAnimation a = textureAnimations[mAnim];
-		if (a.framerate <= 0f) return;
-		mTimer += Time.deltaTime;
-		while (mTimer >= 1f / a.framerate) {
-			mTimer -= 1f / a.framerate;
-			if (mFrame + 1 < a.frameCount) mFrame++;
-			else if (a.loop) mFrame = 0;
-			else { mPlaying = false; return; }
-		}
-	}
 }
 
 public class PackedSprite : AutoSpriteBase
@@ -103,18 +73,13 @@ public class PackedSprite : AutoSpriteBase
 
 public class SpriteText : MonoBehaviour
 {
-	public Color color = Color.white;
-
 	string mText = "";
-	float mSize = 1f;
 
 	public string Text { get { return mText; } set { mText = value ?? ""; } }
 
 	public float CharacterSpacing { get; set; } = 1f;
 
-	public float characterSize { get { return mSize; } }
-
-	public void SetCharacterSize(float size) { mSize = size; }
+	public void SetCharacterSize(float size) { }
 }
 
 // ---- input ----
@@ -129,7 +94,6 @@ public struct POINTER_INFO
 	public Vector3 origPos;         // where it went down
 	public Vector3 inputDelta;      // its move since the last event
 	public bool isTap;              // still close enough to origPos to count as a tap
-	public IUIObject targetObj;     // the control the event is delivered to
 }
 
 public delegate void EZInputDelegate(ref POINTER_INFO ptr);
@@ -140,7 +104,7 @@ public interface IUIObject
 	void OnInput(POINTER_INFO ptr);
 }
 
-// A control: hands each pointer event to its input delegates, then handles it itself.
+// A control: hands each pointer event to its input delegates.
 public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 {
 	public bool controlIsEnabled = true;
@@ -149,8 +113,6 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 
 	public void AddInputDelegate(EZInputDelegate del) { inputDelegate += del; }
 
-	public void RemoveInputDelegate(EZInputDelegate del) { inputDelegate -= del; }
-
 	public void SetInputDelegate(EZInputDelegate del) { inputDelegate = del; }
 
 	// Where a pointer event reaches the control (what the input manager calls for what is under
@@ -158,27 +120,12 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 	public void OnInput(POINTER_INFO ptr)
 	{
 		if (!controlIsEnabled || !gameObject.active) return;
-		ptr.targetObj = this;
 		if (inputDelegate != null) inputDelegate(ref ptr);
-		HandleInput(ref ptr);
-	}
-
-	protected virtual void HandleInput(ref POINTER_INFO ptr)
-	{
 	}
 }
 
-// A button: a TAP calls methodToInvoke on scriptWithMethodToInvoke's object.
 public class UIButtonBase : AutoSpriteControlBase
 {
-	public MonoBehaviour scriptWithMethodToInvoke;
-	public string methodToInvoke = "";
-
-	protected override void HandleInput(ref POINTER_INFO ptr)
-	{
-		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP && scriptWithMethodToInvoke != null && !string.IsNullOrEmpty(methodToInvoke))
-			scriptWithMethodToInvoke.gameObject.SendMessage(methodToInvoke, SendMessageOptions.DontRequireReceiver);
-	}
 }
 
 // ---- panels and lists ----

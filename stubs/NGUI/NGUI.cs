@@ -80,15 +80,15 @@ public class UIFont : MonoBehaviour
 	public enum SymbolStyle { None, Uncolored, Colored }
 
 	// Width of an average glyph, in line heights.
-	public float glyphWidth = 0.5f;
+	const float glyphWidth = 0.5f;
 
 	// Size of the text in line heights: the longest line's glyphs by the number of lines.
 	public Vector2 CalculatePrintedSize(string text, bool encoding, SymbolStyle symbolStyle)
 	{
-		return Measure(text, encoding, glyphWidth);
+		return Measure(text, encoding);
 	}
 
-	internal static Vector2 Measure(string text, bool encoding, float glyphWidth)
+	internal static Vector2 Measure(string text, bool encoding)
 	{
 		if (string.IsNullOrEmpty(text)) return Vector2.zero;
 		if (encoding) text = StripCodes(text);
@@ -136,7 +136,7 @@ public class UILabel : UIWidget
 	// Printed size in line heights (the label's scale is its line height in pixels).
 	public Vector2 relativeSize
 	{
-		get { return font != null ? font.CalculatePrintedSize(mText, supportEncoding, symbolStyle) : UIFont.Measure(mText, supportEncoding, 0.5f); }
+		get { return UIFont.Measure(mText, supportEncoding); }
 	}
 }
 
@@ -154,27 +154,19 @@ public class UIAnchor : MonoBehaviour
 {
 }
 
-// Lays out its active children top to bottom in child order, in rows of `columns` (0: one column).
+// Stacks its active children top to bottom in child order, each as tall as its widgets.
 public class UITable : MonoBehaviour
 {
-	public int columns = 0;
-	public Vector2 padding = Vector2.zero;
-
 	public void Reposition()
 	{
 		List<Transform> list = new List<Transform>();
 		foreach (Transform child in transform) if (child.gameObject.active) list.Add(child);
-		int cols = Mathf.Max(1, columns);
-		Vector3 scale = transform.lossyScale;
-		float x = 0f, y = 0f, rowHeight = 0f;
-		for (int i = 0; i < list.Count; i++) {
-			if (i > 0 && i % cols == 0) { x = 0f; y -= rowHeight + padding.y; rowHeight = 0f; }
-			Bounds b = NGUIMath.CalculateAbsoluteWidgetBounds(list[i]);
-			float w = scale.x != 0f ? b.size.x / Mathf.Abs(scale.x) : 0f;
-			float h = scale.y != 0f ? b.size.y / Mathf.Abs(scale.y) : 0f;
-			list[i].localPosition = new Vector3(x, y, list[i].localPosition.z);
-			x += w + padding.x;
-			rowHeight = Mathf.Max(rowHeight, h);
+		float scaleY = Mathf.Abs(transform.lossyScale.y);
+		float y = 0f;
+		foreach (Transform t in list) {
+			Bounds b = NGUIMath.CalculateAbsoluteWidgetBounds(t);
+			t.localPosition = new Vector3(0f, y, t.localPosition.z);
+			y -= scaleY != 0f ? b.size.y / scaleY : 0f;
 		}
 	}
 }
@@ -204,8 +196,6 @@ public class UICamera : MonoBehaviour
 
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
-		public Vector2 delta;
 		public ClickNotification clickNotification = ClickNotification.Always;
 	}
 
@@ -223,7 +213,6 @@ public class UICamera : MonoBehaviour
 	public static void Notify(GameObject go, string funcName, object obj)
 	{
 		if (blockInput || go == null) return;
-		if (obj is Vector2) currentTouch.delta = (Vector2)obj;
 		if (obj == null) go.SendMessage(funcName, SendMessageOptions.DontRequireReceiver);
 		else go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}
@@ -267,13 +256,11 @@ public class UIDragObject : MonoBehaviour
 }
 
 // A camera moved by dragging the widgets that carry a UIDragCamera.
-public class UIDraggableCamera : IgnoreTimeScale
+public class UIDraggableCamera : MonoBehaviour
 {
-	public Vector2 scale = Vector2.one;
-
 	public void Drag(Vector2 delta)
 	{
-		transform.localPosition += (Vector3)Vector2.Scale(delta, -scale);
+		transform.localPosition -= (Vector3)delta;
 	}
 }
 

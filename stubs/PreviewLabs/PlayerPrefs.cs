@@ -20,7 +20,7 @@ namespace PreviewLabs
 
 		static string FilePath
 		{
-			get { return Path.Combine(Host.DataPath ?? ".", FileName); }
+			get { return Path.Combine(Host.DataPath, FileName); }
 		}
 
 		// The file holds one JSON object: key -> [type letter, invariant text of the value].

@@ -24,7 +24,6 @@ namespace HTTP
 		public byte[] bytes;
 		public Response response;
 		public Exception exception;
-		public bool isDone;
 		readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
 
 		public Request(string method, string uri)
@@ -35,7 +34,6 @@ namespace HTTP
 
 		public string Text
 		{
-			get { return bytes == null ? null : Encoding.UTF8.GetString(bytes); }
 			set { bytes = value == null ? null : Encoding.UTF8.GetBytes(value); }
 		}
 
@@ -65,7 +63,6 @@ namespace HTTP
 				exception = e;
 			}
 			Host.Post(() => {
-				isDone = true;
 				if (callback != null)
 					callback(this);
 			});
