@@ -1,9 +1,10 @@
 /// <summary>
-/// Result of an ad request. The default value means nothing was shown, so SUCCESS is not 0.
+/// Result of an ad request. The default value is a failure (RestAreaManager treats it like
+/// NOTHING_TO_SHOW), so SUCCESS is not 0.
 /// </summary>
 public enum AdCompletionCode
 {
-	NOTHING_TO_SHOW,
 	NOT_READY,
+	NOTHING_TO_SHOW,
 	SUCCESS,
 }
