@@ -1,5 +1,4 @@
 using System.Collections;
-using LitJson;
 
 /// <summary>
 /// The game's bundled data, loaded by the masters on the first run and whenever dataVersion is
@@ -10,41 +9,12 @@ public static class InitialData
 	public static int dataVersion = 1;
 
 	/// <summary>
-	/// JSON text to plain values: arrays become ArrayLists, objects Hashtables, whole numbers int
-	/// (long when too big), other numbers double.
+	/// JSON text to plain values, as the server's data is read: arrays become ArrayLists, objects
+	/// Hashtables, numbers doubles.
 	/// </summary>
 	public static ArrayList ItemListFromJSON(string json)
 	{
-		return (ArrayList)FromJsonData(JsonMapper.ToObject(json));
-	}
-
-	static object FromJsonData(JsonData d)
-	{
-		if (d == null)
-			return null;
-		if (d.IsArray)
-		{
-			ArrayList list = new ArrayList();
-			for (int i = 0; i < d.Count; i++)
-				list.Add(FromJsonData(d[i]));
-			return list;
-		}
-		if (d.IsObject)
-		{
-			Hashtable h = new Hashtable();
-			foreach (string key in d.Keys)
-				h[key] = FromJsonData(d[key]);
-			return h;
-		}
-		if (d.IsString)
-			return (string)d;
-		if (d.IsBoolean)
-			return (bool)d;
-		if (d.IsInt)
-			return (int)d;
-		if (d.IsLong)
-			return (long)d;
-		return (double)d;
+		return (ArrayList)JSON.JsonDecode(json);
 	}
 
 	/// <summary>
