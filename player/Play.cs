@@ -148,7 +148,6 @@ public static partial class Scenes
 		GameObject right = Build.Obj("right", results);
 		right.AddComponent<UIAnchor>();
 		GameObject offset = Build.Obj("offset", right);
-		right.AddComponent<ShowWithParent>().child = offset;
 		Build.Button("button next challenge", offset, results, "OnNextLevelButton");
 		Build.Button("button store", offset, results, "OnButtonStore");
 
@@ -227,17 +226,5 @@ public static partial class Scenes
 		GameObject go = Build.Obj(name, parent);
 		go.active = false;
 		return go;
-	}
-}
-
-// Player-side: the results screen switches on its anchors and then the buttons inside them, but
-// not the holder between them ("right/offset"), which its Hide switched off with the rest.
-public class ShowWithParent : MonoBehaviour
-{
-	public GameObject child;
-
-	void OnEnable()
-	{
-		child.active = true;
 	}
 }

@@ -222,6 +222,7 @@ private GameObject btnNextLevel;
 		AnimatePosition.Do(scoreLabels.gameObject, EZAnimation.ANIM_MODE.FromTo, new Vector3(-200,0,0), Vector3.zero, new EZAnimation.Interpolator( EZAnimation.linear ), 0.5f, 0, null, null );
 
 		// bring in right side buttons
+		btnNextLevel.transform.parent.gameObject.active=true;
 		btnMenu.gameObject.SetActiveRecursively(true);
 		btnReplay.gameObject.SetActiveRecursively(true);
 		btnStore.gameObject.SetActiveRecursively(true);
