@@ -27,7 +27,8 @@ public static partial class Scenes
 			if (l.enabled && Drawn(l) && l.text != "") s.Append("label ").Append(l.name).Append(": ").Append(l.text).Append('\n');
 		foreach (SpriteText t in Host.Live<SpriteText>())
 			if (t.enabled && Drawn(t) && t.Text != "") s.Append("text ").Append(t.name).Append(": ").Append(t.Text).Append('\n');
-		foreach (GameObject car in GameObject.FindGameObjectsWithTag("Car"))
+		foreach (string tag in new[] { "Car", "Tram" })
+		foreach (GameObject car in GameObject.FindGameObjectsWithTag(tag))
 		{
 			BaseVehicle v = car.GetComponent<BaseVehicle>();
 			Vector3 p = Camera.allCameras[0].WorldToScreenPoint(car.transform.position);
