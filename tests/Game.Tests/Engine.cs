@@ -2,6 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -86,5 +89,44 @@ static class StaticState
 			foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				f.SetValue(c, Copy(f.GetValue(v), done));
 		return c;
+	}
+}
+
+// The player's launch as the tests use it: the game's network pointed at a loopback port (a closed
+// one unless a test serves it), then start-up up to the menu.
+static class Launcher
+{
+	// A loopback port that nothing listens on until a test starts the server replacement there.
+	public static int FreePort()
+	{
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	public static void Launch(string dataPath, int port)
+	{
+		AppSettings.dataServerURL = AppSettings.analyticsURL = AppSettings.connectivityURL = "http://127.0.0.1:" + port + "/";
+		Scenes.Start(dataPath);
+		// The download's answer comes in from another thread.
+		for (int i = 0; i < 100 && !Host.LoadedScenes.Contains("Menu2"); i++)
+		{
+			Host.Run(0.2f);
+			Thread.Sleep(20);
+		}
+		Assert.Contains("Menu2", Host.LoadedScenes);
+	}
+
+	// Quitting saves; the next launch is a new process on the same folder, with its bundled data
+	// changed by 'bundle'.
+	public static void Relaunch(string dataPath, int port, Action bundle = null)
+	{
+		Host.Quit();
+		Host.Reset(dataPath);
+		StaticState.Restore();
+		if (bundle != null) bundle();
+		Launch(dataPath, port);
 	}
 }

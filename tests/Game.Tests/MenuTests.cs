@@ -8,9 +8,7 @@ public class MenuTests : GameTest
 {
 	void ToMenu()
 	{
-		Scenes.Start(dataPath);
-		for (int i = 0; i < 900 && !Host.LoadedScenes.Contains("Menu2"); i++) Frame();
-		Assert.Contains("Menu2", Host.LoadedScenes);
+		Launcher.Launch(dataPath, Launcher.FreePort());
 		Host.Run(1.5f);
 	}
 

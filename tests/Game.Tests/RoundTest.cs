@@ -17,7 +17,7 @@ public abstract class RoundTest : GameTest
 		Challenge c = id != null ? ChallengeMaster.GetChallengeById(id) : GameSetup.chal;
 		c.data.seed = 5;
 		if (setup != null) setup(c.data);
-		MenuGameManager.SaveVars.loadSave = true;
+		MenuGameManager.SaveVars.loadSave = ChallengeTilesLoader.NB_TILES_PER_PAGE > 0;
 		SceneTransitions.StartGame(c);
 		Assert.True(Until(() => Game != null && Game.state == SceneGameManager.STATE_PREGAME, 1));
 		Assert.True(Until(() => Game.state == SceneGameManager.STATE_NORMAL_PLAY, 5));
@@ -26,8 +26,7 @@ public abstract class RoundTest : GameTest
 
 	protected void Start()
 	{
-		Scenes.Start(dataPath);
-		for (int i = 0; i < 300 && !Host.LoadedScenes.Contains("Menu2"); i++) { Thread.Sleep(5); Host.Frame(); }
+		Launcher.Launch(dataPath, Launcher.FreePort());
 	}
 
 	// Frames until done or the game time runs out, answering any dialog's ok as the player would.

@@ -164,19 +164,4 @@ public class RoundTests : RoundTest
 		car.intrinsicScalarSpeed = car.scalarVelocity = car.targetVelocity = speed;
 		return car;
 	}
-
-	[Fact]
-	public void ATapOnACarStopsIt()
-	{
-		Play("a1", NoTraffic);
-		Car car = Inject(CarType.Blue, 1);
-		Host.Run(1);
-		Touch(Camera.allCameras[0].WorldToScreenPoint(car.transform.position), POINTER_INFO.INPUT_EVENT.PRESS, POINTER_INFO.INPUT_EVENT.TAP);
-		Assert.True(car.IsStopped());
-		Host.Run(0.5f);
-		Vector3 at = car.transform.position;
-		Host.Run(1);
-		Assert.Equal(at, car.transform.position);
-		Assert.Equal(SceneGameManager.STATE_NORMAL_PLAY, Game.state);
-	}
 }

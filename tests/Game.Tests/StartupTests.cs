@@ -8,13 +8,7 @@ public class StartupTests : GameTest
 	[Fact]
 	public void StartUpEndsOnTheMenuWithTheMastersFilled()
 	{
-		Scenes.Start(dataPath);
-		// The download's answer (here a refused connection) comes in from another thread.
-		for (int i = 0; i < 100 && !Host.LoadedScenes.Contains("Menu2"); i++)
-		{
-			Host.Run(0.2f);
-			Thread.Sleep(20);
-		}
+		Launcher.Launch(dataPath, Launcher.FreePort());
 		Assert.Equal(new[] { "Menu2" }, Host.LoadedScenes);
 		Assert.Equal(28, ChallengeMaster.allChallenges.Count);
 		Assert.NotNull(ChallengeMaster.GetChallengeById("b10"));

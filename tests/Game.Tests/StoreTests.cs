@@ -8,8 +8,7 @@ public class StoreTests : GameTest
 {
 	void OpenStore(int cash)
 	{
-		Scenes.Start(dataPath);
-		for (int i = 0; i < 300 && !Host.LoadedScenes.Contains("Menu2"); i++) { Thread.Sleep(5); Host.Frame(); }
+		Launcher.Launch(dataPath, Launcher.FreePort());
 		Host.Run(1f);
 		PlayerData.i.AddCash(cash, false);
 		Click("button store");
