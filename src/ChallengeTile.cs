@@ -87,6 +87,7 @@ public class ChallengeTile : MonoBehaviour {
 
 			// this assumes we will always have at least one star if a mission has been accomplished
 			if (this.challenge.mpd.starsEarned > 0) {
+				this.goStars.gameObject.active = true;
 				this.starsScore[0].active = true;
 			}
 			this.number.gameObject.active = true;

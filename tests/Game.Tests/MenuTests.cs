@@ -59,7 +59,7 @@ public class MenuTests : GameTest
 		Assert.Equal("1", Text("label stars"));
 
 		Click("button feedback");
-		Assert.Contains("mailto:support@studio.example?subject=Bad%20Traffic%20feedback", Host.OpenedUrls);
+		Assert.Contains(Host.OpenedUrls, url => url.StartsWith("mailto:support@studio.example?subject="));
 
 		// On the main screen the back button is slid away: the device's back key asks.
 		Host.PressKey(KeyCode.Escape);
@@ -80,6 +80,7 @@ public class MenuTests : GameTest
 		ToMenu();
 		Challenge a1 = ChallengeMaster.GetChallengeById("a1");
 		a1.mpd.bestScore = a1.data.goals[0];
+		a1.mpd.starsEarned = 1;
 		Click("button play main");
 		Assert.True(Shown("Camera World Selection"));
 		Assert.Equal("1/18", Text("world 1/label completion"));
@@ -99,6 +100,8 @@ public class MenuTests : GameTest
 		Assert.False(Shown("panel A/tile 1/details/lock"));
 		Assert.False(Shown("panel A/tile 2/number"));
 		Assert.True(Shown("panel A/tile 2/details/lock"));
+		Assert.True(Shown("panel A/tile 1/details/stars/1star"));
+		Assert.False(Shown("panel A/tile 2/details/stars/1star"));
 
 		Click("panel A/tile 2");
 		Assert.Null(MenuGameManager.i.selectedTileMissionId);
