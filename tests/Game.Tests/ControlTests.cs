@@ -167,30 +167,10 @@ public class ControlTests : RoundTest
 
 	static Car[] Cars() { return GameObject.FindGameObjectsWithTag("Car").Select(g => g.GetComponent<Car>()).ToArray(); }
 
-	static IUIObject Control() { return (IUIObject)GameInputManager.i.GetComponent(typeof(IUIObject)); }
-
-	// A finger on the car, a frame an event: down and up where it is, or dragged dx pixels to the right.
-	static void Finger(Car car, float dx, params E[] events)
-	{
-		Vector3 at = Camera.allCameras[0].WorldToScreenPoint(car.transform.position);
-		foreach (E e in events)
-		{
-			bool moved = e == E.DRAG || e == E.RELEASE;
-			Control().OnInput(new POINTER_INFO { evt = e, devicePos = moved ? at + new Vector3(dx, 0, 0) : at, origPos = at, isTap = !moved });
-			Host.Frame();
-		}
-	}
-
 	// The upgrade owned (if any), and the vehicle's first-sight tutorial already seen.
 	static void Own(string upgrade, CarType seen)
 	{
 		if (upgrade != null) ItemMaster.GetItemById(upgrade).pd.Add(1);
 		ItemMaster.GetItemByCarType(seen).pd.tutorialShown = true;
-	}
-
-	static Car Speed(Car car, float speed)
-	{
-		car.intrinsicScalarSpeed = car.scalarVelocity = car.targetVelocity = speed;
-		return car;
 	}
 }

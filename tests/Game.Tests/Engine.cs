@@ -25,6 +25,24 @@ public abstract class GameTest : IDisposable
 		StaticState.Restore();
 	}
 
+	// A click on the object, then that many seconds of frames.
+	protected static void Click(string path, float seconds = 0)
+	{
+		GameObject go = GameObject.Find(path);
+		Assert.True(go != null, path);
+		UICamera.Notify(go, "OnClick", null);
+		Host.Run(seconds);
+	}
+
+	protected static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	// Frames until the object is shown (none by default), no dialog answered.
+	protected static bool Shown(string path, float seconds = 0)
+	{
+		for (int f = 0; f < seconds / Host.FrameTime && GameObject.Find(path) == null; f++) Host.Frame();
+		return GameObject.Find(path) != null;
+	}
+
 	public void Dispose()
 	{
 		Host.Reset(dataPath);

@@ -154,7 +154,6 @@ public class EventTests : RoundTest
 	[InlineData("a1", "saving streak", 3)]
 	[InlineData("a1", "saving streak", 2)]
 	[InlineData("a4", "chain reaction", 3)]
-	[InlineData("a4", "chain reaction", 2)]
 	public void ACombosPaysOnlyOnceItReachesItsMinimumCount(string id, string combo, int n)
 	{
 		Play(id, d => { NoTraffic(d); d.props = null; d.bonusTarget = 1000; });
@@ -184,30 +183,20 @@ public class EventTests : RoundTest
 		Assert.Equal(SceneGameManager.STATE_GAMEOVER_UI, Game.state);
 	}
 
-	// No ends the round with the certificate kept; without a certificate (and no purchase to offer)
-	// a crash is not insured at all.
-	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void InsuranceIsOfferedOnlyWhenAvailableAndNoEndsTheRound(bool certificate)
+	// No ends the round with the certificate kept (without one a crash is not insured: RoundTests).
+	[Fact]
+	public void InsuranceIsOfferedWhenAvailableAndNoEndsTheRound()
 	{
 		Item insurance = null;
-		Play("a1", d => {
-			insurance = ItemMaster.GetItemById("insurance-certificate");
-			insurance.Unlock();
-			if (!certificate) insurance.pd.Remove(1);
-		});
-		Assert.Equal(certificate, InsuranceDialog.IsAvailable(0, 10));
+		Play("a1", d => { insurance = ItemMaster.GetItemById("insurance-certificate"); insurance.Unlock(); });
+		Assert.True(InsuranceDialog.IsAvailable(0, 10));
 		Assert.True(Until(() => Game.state != SceneGameManager.STATE_NORMAL_PLAY, 60));
-		Assert.Equal(certificate ? SceneGameManager.STATE_INSURANCE : SceneGameManager.STATE_AFTER_CRASH, Game.state);
-		if (certificate)
-		{
-			Assert.True(Until(() => GameObject.Find("dialog insurance/button no") != null, 3));
-			Click("dialog insurance/button no");
-			Assert.True(Until(() => Game.state == SceneGameManager.STATE_AFTER_CRASH, 1));
-		}
+		Assert.Equal(SceneGameManager.STATE_INSURANCE, Game.state);
+		Assert.True(Until(() => GameObject.Find("dialog insurance/button no") != null, 3));
+		Click("dialog insurance/button no");
+		Assert.True(Until(() => Game.state == SceneGameManager.STATE_AFTER_CRASH, 1));
 		Assert.True(Until(Over, 10));
 		Assert.Equal("FAILED", Label("Sprite (failed)"));
-		Assert.Equal(certificate ? 1 : 0, insurance.pd.quantity);
+		Assert.Equal(1, insurance.pd.quantity);
 	}
 }

@@ -18,24 +18,6 @@ public class MenuTests : GameTest
 		Thread.Sleep(2);
 	}
 
-	static void Click(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.True(go != null, path);
-		UICamera.Notify(go, "OnClick", null);
-		Host.Run(1);
-	}
-
-	static string Text(string path)
-	{
-		return GameObject.Find(path).GetComponent<UILabel>().text;
-	}
-
-	static bool Shown(string path)
-	{
-		return GameObject.Find(path) != null;
-	}
-
 	// The current page's title, e.g. "Challenges 1-15".
 	static string PageTitle()
 	{
@@ -54,23 +36,23 @@ public class MenuTests : GameTest
 		StaticState.Restore();
 
 		ToMenu();
-		Assert.Equal("v 0.8.2", Text("label version"));
-		Assert.Equal(cash.ToString(), Text("label coins"));
-		Assert.Equal("1", Text("label stars"));
+		Assert.Equal("v 0.8.2", Label("label version"));
+		Assert.Equal(cash.ToString(), Label("label coins"));
+		Assert.Equal("1", Label("label stars"));
 
-		Click("button feedback");
+		Click("button feedback", 1);
 		Assert.Contains(Host.OpenedUrls, url => url.StartsWith("mailto:support@studio.example?subject="));
 
 		// On the main screen the back button is slid away: the device's back key asks.
 		Host.PressKey(KeyCode.Escape);
 		Host.Run(1);
-		Assert.Equal("Time to go?", Text("dialog default/text"));
-		Click("dialog default/button no");
+		Assert.Equal("Time to go?", Label("dialog default/text"));
+		Click("dialog default/button no", 1);
 		Assert.False(Shown("dialog default"));
 		Assert.False(Host.QuitRequested);
 		Host.PressKey(KeyCode.Escape);
 		Host.Run(1);
-		Click("dialog default/button yes");
+		Click("dialog default/button yes", 1);
 		Assert.True(Host.QuitRequested);
 	}
 
@@ -81,20 +63,20 @@ public class MenuTests : GameTest
 		Challenge a1 = ChallengeMaster.GetChallengeById("a1");
 		a1.mpd.bestScore = a1.data.goals[0];
 		a1.mpd.starsEarned = 1;
-		Click("button play main");
+		Click("button play main", 1);
 		Assert.True(Shown("Camera World Selection"));
-		Assert.Equal("1/18", Text("world 1/label completion"));
-		Assert.Equal("0/10", Text("world 2/label completion"));
+		Assert.Equal("1/18", Label("world 1/label completion"));
+		Assert.Equal("0/10", Label("world 2/label completion"));
 
-		Click("world 2/button play");
+		Click("world 2/button play", 1);
 		Assert.False(Shown("Camera World Selection"));
 		Assert.True(Shown("Camera Mission List"));
 		Assert.Equal("Challenges 1-10", PageTitle());
-		Click("button back/Image Button");
+		Click("button back/Image Button", 1);
 		Assert.True(Shown("Camera World Selection"));
 		Assert.False(Shown("Camera Mission List"));
 
-		Click("world 1/button play");
+		Click("world 1/button play", 1);
 		Assert.Equal("Challenges 1-15", PageTitle());
 		Assert.True(Shown("panel A/tile 1/number"));
 		Assert.False(Shown("panel A/tile 1/details/lock"));
@@ -103,42 +85,35 @@ public class MenuTests : GameTest
 		Assert.True(Shown("panel A/tile 1/details/stars/1star"));
 		Assert.False(Shown("panel A/tile 2/details/stars/1star"));
 
-		Click("panel A/tile 2");
+		Click("panel A/tile 2", 1);
 		Assert.Null(MenuGameManager.i.selectedTileMissionId);
-		Click("panel A/tile 1");
+		Click("panel A/tile 1", 1);
 		Assert.Equal("a1", MenuGameManager.i.selectedTileMissionId);
 		// The expiry check stops it before the round: nothing is saved for the return, no round loads.
 		Assert.False(MenuGameManager.SaveVars.loadSave);
 		Assert.NotSame(ChallengeMaster.GetChallengeById("a1"), GameSetup.chal);
 		Assert.Equal(new[] { "Menu2" }, Host.LoadedScenes);
 
-		Click("button back/Image Button");
+		Click("button back/Image Button", 1);
 		Assert.True(Shown("Camera World Selection"));
-		Click("button back/Image Button");
+		Click("button back/Image Button", 1);
 		Assert.Equal(MenuGameManager.MenuState.MAIN_MENU, MenuGameManager.i.state);
 		Assert.False(Shown("Camera World Selection"));
 		Assert.False(Shown("dialog default"));
 	}
 
-	// A finger on the grid moved by dx pixels over a few frames, then lifted.
+	// A finger on the grid moved by dx pixels over a few frames, then lifted (the player's drag).
 	static void Drag(string path, float dx)
 	{
-		GameObject go = GameObject.Find(path);
-		UICamera.Notify(go, "OnPress", true);
-		for (int i = 0; i < 4; i++) {
-			UICamera.Notify(go, "OnDrag", new Vector2(dx / 4, 0));
-			Host.Frame();
-		}
-		UICamera.Notify(go, "OnPress", false);
-		Host.Run(2);
+		Program.Run("drag " + path + " " + dx + " 0");
 	}
 
 	[Fact]
 	public void DraggingTheGridPagesIt()
 	{
 		ToMenu();
-		Click("button play main");
-		Click("world 1/button play");
+		Click("button play main", 1);
+		Click("world 1/button play", 1);
 		Transform camera = GameObject.Find("Camera Mission List").transform;
 
 		Drag("panel A/tile 7", -800);
@@ -176,8 +151,8 @@ public class MenuTests : GameTest
 	public void ARoundReturnsToThePageOfItsChallenge()
 	{
 		ToMenu();
-		Click("button play main");
-		Click("world 1/button play");
+		Click("button play main", 1);
+		Click("world 1/button play", 1);
 
 		PlayAndReturn("a15");
 		Assert.Equal(MenuGameManager.MenuState.CHALLENGES, MenuGameManager.i.state);

@@ -4,7 +4,7 @@ using Xunit;
 
 // Pausing a round (pause panel, help, restart, quit, the Back key, the saved music and sound
 // settings), the tutorials and objective dialogs a round shows, and the items that unlock at a
-// round's start and end, through the program's own "Play" scene.
+// round's start, through the program's own "Play" scene.
 public class PauseTests : RoundTest
 {
 	[Fact]
@@ -176,26 +176,6 @@ public class PauseTests : RoundTest
 		Assert.False(ItemMaster.GetItemById("vehicle-tnt").unlocked);
 	}
 
-	[Fact]
-	public void AWinUnlocksTheNextChallengesItemsAndTheNextRoundShowsTheDoubleTapTutorial()
-	{
-		Play("a1", d => { NoTraffic(d); d.goals[0] = 1; });
-		Item doubleTap = ItemMaster.GetItemById("double-tap");
-		Assert.False(doubleTap.unlocked);
-		Inject(CarType.Blue, 1);
-		Assert.True(Until(Over, 20));
-		Assert.True(doubleTap.unlocked);
-		Assert.Equal(3, doubleTap.pd.quantity);
-		Assert.False(ItemMaster.GetItemById("insurance-certificate").unlocked);
-
-		Click("button next challenge");
-		Host.Run(0.2f);
-		Assert.True(Shown("dialog double-tap tutorial", 2));
-		Assert.Equal("a2", GameSetup.chal.data.id);
-		Assert.Equal("Here are 3 free double taps!", Label("dialog double-tap tutorial/gift"));
-		Assert.Equal("+1 Save", Label("dialog double-tap tutorial/explanation"));
-	}
-
 	// The program to the menu, then a round started with no dialog answered.
 	void StartRound(string id)
 	{
@@ -204,13 +184,6 @@ public class PauseTests : RoundTest
 		c.data.seed = 5;
 		SceneTransitions.StartGame(c);
 		for (int f = 0; f < 30 && (Game == null || Game.state != SceneGameManager.STATE_PREGAME); f++) Host.Frame();
-	}
-
-	// Frames until the object is shown, no dialog answered.
-	static bool Shown(string name, float seconds)
-	{
-		for (int f = 0; f < seconds / Host.FrameTime && GameObject.Find(name) == null; f++) Host.Frame();
-		return GameObject.Find(name) != null;
 	}
 
 	static void Key()

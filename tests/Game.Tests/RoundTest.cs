@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using E = POINTER_INFO.INPUT_EVENT;
 
 // A round through the program's own scenes: started from the menu as its play button does once past
 // the expiry check, and driven frame by frame.
@@ -35,21 +36,13 @@ public abstract class RoundTest : GameTest
 		for (int f = 0; f < seconds / Host.FrameTime && !done(); f++)
 		{
 			Host.Frame();
-			if (f % 15 == 0) Click("button ok");
+			if (f % 15 == 0 && Shown("button ok")) Click("button ok");
 		}
 		return done();
 	}
 
-	protected static void Click(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		if (go != null) UICamera.Notify(go, "OnClick", null);
-	}
-
 	// The results screen has come in, down to its cleared or failed stamp.
 	protected static bool Over() { return GameObject.Find("Sprite (failed)") != null || GameObject.Find("Sprite (cleared)") != null; }
-
-	protected static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 	protected static int Stat(StatType s) { return (int)PlayerData.i.GetStat(s).currentGameValue; }
 
@@ -57,6 +50,26 @@ public abstract class RoundTest : GameTest
 	{
 		Assert.True(Game.InjectCar(type, LevelData.roads[GameSetup.currentLevelInt].segments[segment]));
 		return (Car)CarFactory.lastInjection;
+	}
+
+	protected static Car Speed(Car car, float speed)
+	{
+		car.intrinsicScalarSpeed = car.scalarVelocity = car.targetVelocity = speed;
+		return car;
+	}
+
+	protected static IUIObject Control() { return (IUIObject)GameInputManager.i.GetComponent(typeof(IUIObject)); }
+
+	// A finger on the car, a frame an event: down and up where it is, or dragged dx pixels to the right.
+	protected static void Finger(Car car, float dx, params E[] events)
+	{
+		Vector3 at = Camera.allCameras[0].WorldToScreenPoint(car.transform.position);
+		foreach (E e in events)
+		{
+			bool moved = e == E.DRAG || e == E.RELEASE;
+			Control().OnInput(new POINTER_INFO { evt = e, devicePos = moved ? at + new Vector3(dx, 0, 0) : at, origPos = at, isTap = !moved });
+			Host.Frame();
+		}
 	}
 
 	protected static void NoTraffic(ChallengeData d)

@@ -2,15 +2,18 @@ using System;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using E = POINTER_INFO.INPUT_EVENT;
 
 // A round ("Play") through the program's own scenes: each mode to its end, the rules that the end
 // rests on, the results screen and its buttons, and the cars on the roads (moving, crashing, taps).
 public class RoundTests : RoundTest
 {
 	[Fact]
-	public void SaveWonByCarsLeavingTheMapIsSavedLoggedAndOpensTheNextChallenge()
+	public void SaveWonByCarsLeavingTheMapIsSavedLoggedUnlocksItemsAndOpensTheNextChallenge()
 	{
 		Challenge c = Play("a1", d => d.goals[0] = 3);
+		Item doubleTap = ItemMaster.GetItemById("double-tap");
+		Assert.False(doubleTap.unlocked);
 		Assert.True(Until(() => Game.state == SceneGameManager.STATE_GAMEOVER_UI, 60));
 		int cash = Stat(StatType.CASH_EARNED);
 		Assert.True(Until(Over, 5));
@@ -19,12 +22,19 @@ public class RoundTests : RoundTest
 		Assert.Equal("CLEARED", Label("Sprite (cleared)"));
 		Assert.Null(GameObject.Find("Sprite (failed)"));
 		Assert.Equal("NEW BEST", Label("score/newbest/stamp"));
+		// The win unlocks the next challenge's items; the next round shows their tutorial.
+		Assert.True(doubleTap.unlocked);
+		Assert.Equal(3, doubleTap.pd.quantity);
+		Assert.False(ItemMaster.GetItemById("insurance-certificate").unlocked);
 		Host.Run(2);
 		Assert.Equal(cash.ToString(), Label("money/value"));
 		Assert.Contains(FlurryAndroid.Recorded, e => e.Contains("Challenge - Result - 0.01.Downtown.Save"));
 		Click("button next challenge");
 		Host.Run(0.5f);
+		Assert.True(Shown("dialog double-tap tutorial", 2));
 		Assert.Equal("a2", GameSetup.chal.data.id);
+		Assert.Equal("Here are 3 free double taps!", Label("dialog double-tap tutorial/gift"));
+		Assert.Equal("+1 Save", Label("dialog double-tap tutorial/explanation"));
 
 		// What the round saved, read back by a new start of the program.
 		StaticState.Restore();
@@ -43,6 +53,8 @@ public class RoundTests : RoundTest
 		c.mpd.bestScore = 50;
 		Assert.True(Until(() => Game.state != SceneGameManager.STATE_NORMAL_PLAY, 60));
 		Assert.Equal(SceneGameManager.STATE_AFTER_CRASH, Game.state);
+		Assert.False(InsuranceDialog.IsAvailable(0, 10));
+		Assert.Null(GameObject.Find("dialog insurance"));
 		Assert.True(Until(Over, 5));
 		Assert.Equal("FAILED", Label("Sprite (failed)"));
 		Assert.Null(GameObject.Find("score/newbest"));
@@ -105,8 +117,7 @@ public class RoundTests : RoundTest
 		Car target = null;
 		Assert.True(Until(() => (target = Target()) != null && Camera.main.WorldToViewportPoint(target.transform.position).x > 0.1f, 10));
 		Assert.True(target.selectGizmo.gameObject.active);
-		Vector3 at = Camera.allCameras[0].WorldToScreenPoint(target.transform.position);
-		Touch(at, POINTER_INFO.INPUT_EVENT.PRESS, POINTER_INFO.INPUT_EVENT.TAP, POINTER_INFO.INPUT_EVENT.PRESS);
+		Finger(target, 0, E.PRESS, E.TAP, E.PRESS);
 		Host.Run(0.2f);
 		Assert.Equal(1, Stat(StatType.CARS_EXPLODED));
 		Assert.Equal("1", Label("label score"));
@@ -119,17 +130,6 @@ public class RoundTests : RoundTest
 		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Car"))
 			if (go.GetComponent<Car>().type == GameSetup.chal.data.carType && !go.GetComponent<Car>().crashed) return go.GetComponent<Car>();
 		return null;
-	}
-
-	// A finger's events at a screen point, delivered to the control of GameInputManager.
-	static void Touch(Vector3 at, params POINTER_INFO.INPUT_EVENT[] events)
-	{
-		IUIObject control = (IUIObject)GameInputManager.i.GetComponent(typeof(IUIObject));
-		foreach (POINTER_INFO.INPUT_EVENT e in events)
-		{
-			control.OnInput(new POINTER_INFO { evt = e, devicePos = at, origPos = at, isTap = true });
-			Host.Frame();
-		}
 	}
 
 	[Fact]
@@ -157,11 +157,5 @@ public class RoundTests : RoundTest
 		Assert.True(up.crashed);
 		Host.Frame();
 		Assert.Equal(SceneGameManager.STATE_AFTER_CRASH, Game.state);
-	}
-
-	static Car Speed(Car car, float speed)
-	{
-		car.intrinsicScalarSpeed = car.scalarVelocity = car.targetVelocity = speed;
-		return car;
 	}
 }

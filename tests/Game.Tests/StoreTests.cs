@@ -1,4 +1,3 @@
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -11,25 +10,14 @@ public class StoreTests : GameTest
 		Launcher.Launch(dataPath, Launcher.FreePort());
 		Host.Run(1f);
 		PlayerData.i.AddCash(cash, false);
-		Click("button store");
-	}
-
-	static void Click(string name)
-	{
-		UICamera.Notify(GameObject.Find(name), "OnClick", null);
-		for (int i = 0; i < 20; i++) { Thread.Sleep(2); Host.Frame(); }
-	}
-
-	static string Label(string name)
-	{
-		return GameObject.Find(name).GetComponent<UILabel>().text;
+		Click("button store", 1);
 	}
 
 	[Fact]
 	public void BuyingWithCoinsTakesThePriceAndAddsTheItem()
 	{
 		OpenStore(1500);
-		Click("upgrade-devil-1");
+		Click("upgrade-devil-1", 1);
 		Assert.Equal(500, PlayerData.i.currentCash);
 		Assert.True(ItemMaster.GetItemById("upgrade-devil-1").pd.quantity > 0);
 		Assert.Equal("2500", Label("upgrade-devil-1 price"));
@@ -39,9 +27,9 @@ public class StoreTests : GameTest
 	public void AnItemTooDearIsRefusedAndLeadsToTheIAPList()
 	{
 		OpenStore(999);
-		Click("upgrade-devil-1");
+		Click("upgrade-devil-1", 1);
 		Assert.Equal("You don't have enough coins. Do you want to get some more?", Label("dialog rest area/text"));
-		Click("dialog rest area/button yes");
+		Click("dialog rest area/button yes", 1);
 		Assert.Equal(999, PlayerData.i.currentCash);
 		Assert.Equal(0, ItemMaster.GetItemById("upgrade-devil-1").pd.quantity);
 		Assert.NotNull(GameObject.Find("camera iap"));
@@ -53,7 +41,7 @@ public class StoreTests : GameTest
 	{
 		OpenStore(500);
 		Assert.False(ChallengeMaster.GetChallengesByWorld(0)[1].IsUnlocked());
-		Click("unlock-challenge-00");
+		Click("unlock-challenge-00", 1);
 		Assert.True(ChallengeMaster.GetChallengesByWorld(0)[1].IsUnlocked());
 		Assert.False(ChallengeMaster.GetChallengesByWorld(0)[2].IsUnlocked());
 		Assert.Equal(0, PlayerData.i.currentCash);
@@ -64,12 +52,12 @@ public class StoreTests : GameTest
 	{
 		OpenStore(0);
 		GoogleIAB.TestPays = true;
-		Click("store-iap");
-		Click("coins-small");
+		Click("store-iap", 1);
+		Click("coins-small", 1);
 		Assert.Equal("Purchase 'Pile of Coins' for $0.99", Label("dialog rest area/text"));
 		// Cleared here, so only the list's refresh after the purchase can write it again.
 		GameObject.Find("coins-small price").GetComponent<UILabel>().text = "";
-		Click("dialog rest area/button yes");
+		Click("dialog rest area/button yes", 1);
 		Assert.Equal(5000, PlayerData.i.currentCash);
 		Assert.StartsWith("Thanks!", Label("dialog rest area/text"));
 		Assert.Equal("$0.99", Label("coins-small price"));
