@@ -86,7 +86,7 @@ public class SpriteText : MonoBehaviour
 
 public struct POINTER_INFO
 {
-	public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, MOVE, MOVE_OFF, RELEASE_OFF, DRAG }
+	public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, MOVE_OFF, RELEASE_OFF, DRAG }
 
 	public int id;                  // finger (or mouse button) number
 	public INPUT_EVENT evt;
@@ -153,11 +153,9 @@ public class UIListItemContainer : MonoBehaviour, IUIListObject
 {
 }
 
-// Items are copies of a prefab laid out top to bottom, itemSpacing apart.
+// Items are copies of a prefab laid out top to bottom, one unit apart.
 public class UIScrollList : MonoBehaviour
 {
-	public float itemSpacing = 1f;
-
 	readonly List<IUIListObject> items = new List<IUIListObject>();
 
 	public IUIListObject CreateItem(GameObject prefab)
@@ -166,7 +164,7 @@ public class UIScrollList : MonoBehaviour
 		Vector3 scale = go.transform.localScale;
 		go.transform.parent = transform;
 		go.transform.localScale = scale;
-		go.transform.localPosition = new Vector3(0f, -items.Count * itemSpacing, 0f);
+		go.transform.localPosition = new Vector3(0f, -items.Count, 0f);
 		IUIListObject item = go.GetComponent(typeof(IUIListObject)) as IUIListObject;
 		if (item == null) item = go.AddComponent<UIListItemContainer>();
 		items.Add(item);

@@ -16,9 +16,6 @@ namespace JsonFx.Json
 	{
 		internal static readonly JsonSerializerOptions Options = new JsonSerializerOptions {
 			IncludeFields = true,
-			AllowTrailingCommas = true,
-			ReadCommentHandling = JsonCommentHandling.Skip,
-			NumberHandling = JsonNumberHandling.AllowReadingFromString,
 			Converters = { new JsonStringEnumConverter() },
 			TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { Shape } }
 		};

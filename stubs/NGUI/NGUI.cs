@@ -44,7 +44,6 @@ public class UIAtlas : MonoBehaviour
 	public class Sprite
 	{
 		public string name;
-		public Rect outer;
 	}
 
 	public List<Sprite> spriteList = new List<Sprite>();
@@ -60,15 +59,6 @@ public class UISprite : UIWidget
 {
 	public UIAtlas atlas;
 	public string spriteName;
-
-	// Takes the sprite's size in the atlas as its scale.
-	public override void MakePixelPerfect()
-	{
-		UIAtlas.Sprite s = atlas != null ? atlas.GetSprite(spriteName) : null;
-		if (s != null && s.outer.width > 0f && s.outer.height > 0f)
-			transform.localScale = new Vector3(s.outer.width, s.outer.height, 1f);
-		base.MakePixelPerfect();
-	}
 }
 
 public class UISlicedSprite : UISprite
@@ -252,7 +242,7 @@ public class UIImageButton : MonoBehaviour
 
 public class UIDragObject : MonoBehaviour
 {
-	public enum DragEffect { None, Momentum, MomentumAndSpring }
+	public enum DragEffect { None, MomentumAndSpring }
 }
 
 // A camera moved by dragging the widgets that carry a UIDragCamera.

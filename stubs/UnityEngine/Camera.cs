@@ -110,16 +110,11 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public int width, height;
 	}
 
 	public sealed class Texture2D : Texture
 	{
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 
 		public void Apply() { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
@@ -127,16 +122,10 @@ namespace UnityEngine
 
 	public sealed class RenderTexture : Texture
 	{
-		public int depth;
 		public bool isPowerOfTwo;
 		public static RenderTexture active { get; set; }
 
-		public RenderTexture(int width, int height, int depth)
-		{
-			this.width = width;
-			this.height = height;
-			this.depth = depth;
-		}
+		public RenderTexture(int width, int height, int depth) { }
 	}
 
 	public sealed class GUITexture : Behaviour

@@ -140,8 +140,6 @@ namespace UnityEngine
 			foreach (Transform child in go.trans.children) InChildren(child.gameObject, includeInactive, list);
 		}
 
-		public void SendMessage(string methodName) { Send(methodName, null, false); }
-		public void SendMessage(string methodName, object value) { Send(methodName, value, true); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Send(methodName, null, false); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Send(methodName, value, true); }
 

@@ -142,12 +142,6 @@ namespace UnityEngine
 			foreach (Component c in components.ToArray()) if (c is MonoBehaviour && c.awoken && IsLive(c)) Send(c, "OnApplicationQuit");
 		}
 
-		public static void Pause(bool paused)
-		{
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && c.awoken && IsLive(c) && c.owner.activeInHierarchy) Send(c, "OnApplicationPause", paused, true);
-		}
-
 		internal static IEnumerable<T> Live<T>() where T : Component
 		{
 			int n = components.Count;

@@ -5,19 +5,14 @@ namespace UnityEngine
 {
 	public enum RigidbodyConstraints
 	{
-		None = 0,
-		FreezePositionX = 2,
-		FreezePositionY = 4,
 		FreezePositionZ = 8,
 		FreezeRotationX = 16,
 		FreezeRotationY = 32,
 		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
-		FreezeAll = 126
+		FreezeRotation = 112
 	}
 
-	public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
+	public enum RigidbodyInterpolation { None = 0, Interpolate = 1 }
 
 	public class Rigidbody : Component
 	{
@@ -53,8 +48,6 @@ namespace UnityEngine
 
 		internal void Integrate(float dt)
 		{
-			if (Frozen(RigidbodyConstraints.FreezePositionX)) velocity.x = 0f;
-			if (Frozen(RigidbodyConstraints.FreezePositionY)) velocity.y = 0f;
 			if (Frozen(RigidbodyConstraints.FreezePositionZ)) velocity.z = 0f;
 			if (Frozen(RigidbodyConstraints.FreezeRotationX)) angularVelocity.x = 0f;
 			if (Frozen(RigidbodyConstraints.FreezeRotationY)) angularVelocity.y = 0f;
@@ -91,9 +84,8 @@ namespace UnityEngine
 		}
 
 		// World-aligned box around the collider under its object's position, rotation and scale.
-		public Bounds bounds { get { return Box(transform, LocalCenter(), LocalSize()); } }
+		public Bounds bounds { get { return Box(transform, Vector3.zero, LocalSize()); } }
 
-		internal virtual Vector3 LocalCenter() { return Vector3.zero; }
 		internal virtual Vector3 LocalSize() { return Vector3.one; }
 
 		internal static Bounds Box(Transform t, Vector3 center, Vector3 size)
@@ -110,10 +102,8 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		internal override Vector3 LocalCenter() { return center; }
 		internal override Vector3 LocalSize() { return size; }
 	}
 
