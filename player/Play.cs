@@ -56,7 +56,7 @@ public static partial class Scenes
 	}
 
 	// The HUD: score, goal, cash and timer labels, the bonus bar, boost, power buttons, event
-	// message, countdown, break timer and the two combos.
+	// message, countdown, break timer, the double taps left and the two combos.
 	static void Hud(GameObject ui, Camera camera, GameObject game)
 	{
 		GameObject hud = Build.Obj("hud", ui);
@@ -65,7 +65,7 @@ public static partial class Scenes
 		Build.Label("label score goal", hud);
 		Build.Label("label score description", hud);
 		Build.Label("label cash", hud).gameObject.AddComponent<InGameCashManager>();
-		Build.Obj("cash display coins", hud, -4.6f, 3.4f);
+		Build.Obj("cash display coins", hud, -4.6f, 3.4f).AddComponent<BounceCoins>();
 		Build.Obj("center ui anchor", hud);
 		Build.Add<UISprite>("on screen character", hud);
 		Build.Label("label timer", Build.Obj("timer bottom", hud));
@@ -96,6 +96,11 @@ public static partial class Scenes
 		DisplayTimer timer = Build.Add<DisplayTimer>("break timer", hud);
 		timer.timer = Build.Label("break time", timer.gameObject);
 		timer.subtitle = Build.Label("break subtitle", timer.gameObject);
+
+		ConsumableDisplay consumable = Build.Add<ConsumableDisplay>("consumable display", hud);
+		consumable.gameObject.AddComponent<PredefAnimation>();
+		consumable.label = Build.Label("label", consumable.gameObject);
+		consumable.itemId = "double-tap";
 
 		foreach (string combo in new[] { "chain reaction", "saving streak" })
 		{

@@ -35,6 +35,10 @@ public class RoundTests : RoundTest
 		Assert.Equal("a2", GameSetup.chal.data.id);
 		Assert.Equal("Here are 3 free double taps!", Label("dialog double-tap tutorial/gift"));
 		Assert.Equal("+1 Save", Label("dialog double-tap tutorial/explanation"));
+		// Once the objective is dismissed, the double taps left show for a moment.
+		Assert.True(Until(() => GameObject.Find("consumable display") != null, 5));
+		Assert.Equal("3 left", Label("consumable display/label"));
+		Assert.True(Until(() => GameObject.Find("consumable display") == null, 2.5f));
 
 		// What the round saved, read back by a new start of the program.
 		StaticState.Restore();
