@@ -83,7 +83,7 @@ public static class Prefabs
 	}
 
 	// A vehicle as BaseVehicle and Car look it up: tag "Car", a rigidbody, the sprite (with its
-	// damaged skin), the body, the front sensor, the bumper trigger ahead, the back trigger that
+	// damaged skin and brake lights), the body, the front sensor, the bumper trigger ahead, the back trigger that
 	// others' bumpers meet (layer AntiCollisionReceptor), the selection ring and the effects.
 	static GameObject Car<T>(string name, float length, float width) where T : Car
 	{
@@ -132,6 +132,7 @@ public static class Prefabs
 		sprite.gameObject.AddComponent<Renderer>();
 		sprite.width = length;
 		sprite.textureAnimations = new[] { new UVAnimation { name = "damage", frameCount = 3 } };
+		Build.Obj("lights", sprite.gameObject);
 		return go;
 	}
 
