@@ -61,7 +61,7 @@ public class InsuranceDialog : DialogHelper {
 		if (item != null) {
 			// The tutorial is awaited before the dialog so the two never overlap.
 			if (!item.pd.tutorialShown) {
-				yield return StartCoroutine(TutorialManager.ShowTutorial(item, Vector3.zero));
+				yield return SceneGameManager.i.StartCoroutine(TutorialManager.ShowTutorial(item, Vector3.zero));
 				item.pd.tutorialShown = true;
 			}
 			iapInsurance = IAPItemMaster.GetStoreItemById("late-insurance");

@@ -183,7 +183,8 @@ public class EventTests : RoundTest
 		Assert.Equal(SceneGameManager.STATE_GAMEOVER_UI, Game.state);
 	}
 
-	// No ends the round with the certificate kept (without one a crash is not insured: RoundTests).
+	// The certificate's reward tutorial comes first; no ends the round with the certificate kept
+	// (without one a crash is not insured: RoundTests).
 	[Fact]
 	public void InsuranceIsOfferedWhenAvailableAndNoEndsTheRound()
 	{
@@ -192,6 +193,8 @@ public class EventTests : RoundTest
 		Assert.True(InsuranceDialog.IsAvailable(0, 10));
 		Assert.True(Until(() => Game.state != SceneGameManager.STATE_NORMAL_PLAY, 60));
 		Assert.Equal(SceneGameManager.STATE_INSURANCE, Game.state);
+		Assert.True(Shown("dialog new something", 1));
+		Assert.StartsWith("Here is a reward for you: 1x Insurance!", Label("dialog new something/text"));
 		Assert.True(Until(() => GameObject.Find("dialog insurance/button no") != null, 3));
 		Click("dialog insurance/button no");
 		Assert.True(Until(() => Game.state == SceneGameManager.STATE_AFTER_CRASH, 1));
