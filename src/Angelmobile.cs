@@ -51,8 +51,10 @@ public class Angelmobile : Car
 	{
 		// The flag stays set until the factory accepts the car, so injection is retried on each
 		// update.
-		if (toBeShown && CarFactory.injectCar(CarType.Angel, null))
+		if (toBeShown && CarFactory.injectCar(CarType.Angel, null)) {
 			toBeShown = false;
+			SceneGameManager.NotifyVehicleAdded();
+		}
 	}
 
 	public static int GetDiscount()

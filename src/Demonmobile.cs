@@ -42,8 +42,10 @@ public class Demonmobile : Car
 	
 	public static void StaticUpdate()
 	{
-		if (toBeShown && CarFactory.injectCar(CarType.Demon, null))
+		if (toBeShown && CarFactory.injectCar(CarType.Demon, null)) {
 			toBeShown = false;
+			SceneGameManager.NotifyVehicleAdded();
+		}
 	}
 	
 	public static void Reset()

@@ -139,7 +139,7 @@ public class ControlTests : RoundTest
 	[InlineData("a4", CarType.Demon)]
 	public void TheAngelBeamsUpAndTheDemonBlowsUpTheCarsItMeets(string id, CarType type)
 	{
-		Play(id, d => { d.goals[0] = 50; d.props = null; });
+		Play(id, d => { NoTraffic(d); d.carOnRoadInitial = d.carOnRoadMax = 3; d.injectionTimer = 0.2f; d.multiCarInjectionChance = 0; d.goals[0] = 50; d.props = null; });
 		if (type == CarType.Angel) Angelmobile.Show(); else Demonmobile.Show();
 		Assert.True(Until(() => Cars().Any(c => c.type == type), 2));
 		Car character = Cars().First(c => c.type == type);
@@ -150,6 +150,11 @@ public class ControlTests : RoundTest
 		int before = Stat(counted);
 		Assert.True(Until(() => !met.gameObject.active, 1));
 		Assert.Equal(before + 1, Stat(counted));
+		// Counted in as it is counted out: once it has left, the traffic stays at its number.
+		Assert.True(Until(() => !character.gameObject.active, 20));
+		int most = 0;
+		Until(() => { most = Mathf.Max(most, Cars().Count(c => !c.crashed && c.type != CarType.Bank)); return false; }, 10);
+		Assert.Equal(3, most);
 	}
 
 	[Fact]
