@@ -8,9 +8,10 @@ using UnityEngine;
 ///   {"version": 2, "challenges": [...], "items": [...], "storeItems": [...], "iapItems": [...],
 ///    "cars": [...], "globals": [...]}
 /// "version" is compared with Globals.Data.serverDataVersion; each part is optional and is an array
-/// of the rows that its master's UpdateFromJSON reads, as in InitialData: challenges for
-/// ChallengeMaster, items for ItemMaster, storeItems for StoreItemMaster, iapItems for
-/// IAPItemMaster, cars for CarDataMaster and globals ({name, value}) for Globals.
+/// of the rows that its master's UpdateFromJSON reads, as in InitialData, applied in
+/// DataInitializer's order: challenges for ChallengeMaster, items for ItemMaster, storeItems for
+/// StoreItemMaster, iapItems for IAPItemMaster, cars for CarDataMaster and globals ({name, value})
+/// for Globals.
 /// </summary>
 public class ServerDataManager : MonoBehaviour {
 	public const string FILE_NAME = "gamedata.json";
@@ -70,16 +71,16 @@ public class ServerDataManager : MonoBehaviour {
 	}
 
 	static void Apply(Hashtable data) {
-		if (data.ContainsKey("cars"))
-			CarDataMaster.UpdateFromJSON((ArrayList)data["cars"]);
-		if (data.ContainsKey("items"))
-			ItemMaster.UpdateFromJSON((ArrayList)data["items"]);
 		if (data.ContainsKey("challenges"))
 			ChallengeMaster.UpdateFromJSON((ArrayList)data["challenges"]);
+		if (data.ContainsKey("items"))
+			ItemMaster.UpdateFromJSON((ArrayList)data["items"]);
 		if (data.ContainsKey("storeItems"))
 			StoreItemMaster.UpdateFromJSON((ArrayList)data["storeItems"]);
 		if (data.ContainsKey("iapItems"))
 			IAPItemMaster.UpdateFromJSON(JSON.JsonEncode(data["iapItems"]));
+		if (data.ContainsKey("cars"))
+			CarDataMaster.UpdateFromJSON((ArrayList)data["cars"]);
 		if (data.ContainsKey("globals"))
 			Globals.UpdateFromJSON((ArrayList)data["globals"]);
 	}
