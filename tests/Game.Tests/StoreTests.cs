@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // The store ("RestArea") over the menu, opened as the menu's store button does: buying with coins,
-// and in-app purchases.
+// in-app purchases, and coins for a video or a rating.
 public class StoreTests : GameTest
 {
 	void OpenStore(int cash)
@@ -61,5 +61,23 @@ public class StoreTests : GameTest
 		Assert.Equal(5000, PlayerData.i.currentCash);
 		Assert.StartsWith("Thanks!", Label("dialog rest area/text"));
 		Assert.Equal("$0.99", Label("coins-small price"));
+	}
+
+	// The ad stand-in plays the video to its end; its coins come when the reward is dismissed. A
+	// rating pays once.
+	[Fact]
+	public void AFinishedVideoAndTheFirstRatingPayTheirCoins()
+	{
+		OpenStore(0);
+		Click("store-video", 1);
+		Click("dialog rest area/button yes", 1);
+		Click("dialog give-coins/button ok", 1);
+		Assert.Equal(Globals.Data.coinsForVideo, PlayerData.i.currentCash);
+		for (int i = 0; i < 2; i++)
+		{
+			Click("store-rate", 1);
+			if (Shown("dialog rest area/button yes")) Click("dialog rest area/button yes", 1);
+		}
+		Assert.Equal(Globals.Data.coinsForVideo + Globals.Data.coinsForRating, PlayerData.i.currentCash);
 	}
 }
