@@ -57,7 +57,7 @@ public class PauseTests : RoundTest
 	}
 
 	[Fact]
-	public void RestartFromThePausePanelPlaysTheRoundAgainAndTheBackKeyLeavesTheResults()
+	public void RestartFromThePausePanelPlaysTheRoundAgainWithItsObjectiveAndTheBackKeyLeavesTheResults()
 	{
 		Play("a4", d => d.time = 3);
 		SceneGameManager first = Game;
@@ -65,6 +65,9 @@ public class PauseTests : RoundTest
 		Host.Frame();
 		Click("restart");
 		Assert.True(Until(() => Game != first && Game.state == SceneGameManager.STATE_PREGAME, 1));
+		// The next round of the same run: the objective again, the controls tutorial no more.
+		Assert.True(Shown("dialog objective", 2));
+		Assert.Null(GameObject.Find("dialog controls tutorial"));
 		Assert.True(Until(() => Game.state == SceneGameManager.STATE_NORMAL_PLAY, 5));
 		Assert.False(SceneGameManager.simulationPaused);
 		Assert.Equal("0:03", Label("label timer"));
@@ -111,7 +114,7 @@ public class PauseTests : RoundTest
 	}
 
 	[Fact]
-	public void StartTutorialsShowOnceByPriorityWhileTheRoundWaitsAndTheObjectiveEveryRound()
+	public void StartTutorialsShowByPriorityWhileTheRoundWaits()
 	{
 		StartRound("a1");
 		Assert.True(Shown("dialog controls tutorial", 1));
@@ -126,14 +129,6 @@ public class PauseTests : RoundTest
 		Assert.Equal(SceneGameManager.STATE_NORMAL_PLAY, Game.state);
 		Assert.False(SceneGameManager.simulationPaused);
 		Assert.True(ItemMaster.GetItemById("controls").pd.tutorialShown);
-
-		// The next round of the same run: the objective again, the controls no more.
-		SceneGameManager first = Game;
-		Game.OnRestartButton();
-		Host.Run(0.2f);
-		Assert.NotEqual(first, Game);
-		Assert.True(Shown("dialog objective", 2));
-		Assert.Null(GameObject.Find("dialog controls tutorial"));
 	}
 
 	[Fact]

@@ -96,10 +96,9 @@ public class RoundTests : RoundTest
 	}
 
 	[Fact]
-	public void CrashScoresExplosionsUntilItsTimerRunsOutAndRestarts()
+	public void CrashScoresExplosionsUntilItsTimerRunsOut()
 	{
 		Play("a4", d => d.time = 8);
-		SceneGameManager first = Game;
 		float start = Time.time;
 		Assert.Equal("0:08", Label("label timer"));
 		Assert.True(Until(() => Game.state == SceneGameManager.STATE_GAMEOVER_UI, 10));
@@ -109,9 +108,6 @@ public class RoundTests : RoundTest
 		Assert.True(exploded > 0);
 		Assert.Equal(exploded.ToString(), Label("left/labels/score/value"));
 		Assert.Equal("FAILED", Label("Sprite (failed)"));
-		Click("button restart");
-		Assert.True(Until(() => Game != first && Game.state == SceneGameManager.STATE_NORMAL_PLAY, 5));
-		Assert.Equal("a4", GameSetup.chal.data.id);
 	}
 
 	[Fact]

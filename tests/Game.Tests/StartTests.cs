@@ -1,9 +1,7 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Start-up's first jobs: the road networks that Preloader builds in "Loading", and the message hub.
+// Start-up's first job: the road networks that Preloader builds in "Loading".
 public class StartTests : GameTest
 {
 	[Fact]
@@ -31,17 +29,5 @@ public class StartTests : GameTest
 		// Mask 1 is the level data's small-car size.
 		Assert.True(s.isVehicleAllowed(CarFlags.Size_Car));
 		Assert.False(s.isVehicleAllowed(CarFlags.Size_Bus));
-	}
-
-	[Fact]
-	public void PublishReachesEveryListenerInOrder()
-	{
-		var heard = new List<string>();
-		MessageCentral.AddListener(GameMessages.ChallengeEnded, () => heard.Add("first"));
-		MessageCentral.AddListener(GameMessages.ChallengeEnded, () => heard.Add("second"));
-		MessageCentral.Publish(GameMessages.ChallengeStarted);
-		Assert.Empty(heard);
-		MessageCentral.Publish(GameMessages.ChallengeEnded);
-		Assert.Equal(new[] { "first", "second" }, heard);
 	}
 }

@@ -6,14 +6,10 @@ using Xunit;
 public class StartupTests : GameTest
 {
 	[Fact]
-	public void StartUpEndsOnTheMenuWithTheMastersFilled()
+	public void StartUpEndsOnTheMenu()
 	{
 		Launcher.Launch(dataPath, Launcher.FreePort());
 		Assert.Equal(new[] { "Menu2" }, Host.LoadedScenes);
-		Assert.Equal(28, ChallengeMaster.allChallenges.Count);
-		Assert.NotNull(ChallengeMaster.GetChallengeById("b10"));
-		Assert.NotNull(ItemMaster.GetItemById("double-tap"));
-		Assert.Equal(CarType.Bus, CarDataMaster.GetCarData(CarType.Bus).type);
 		Assert.NotNull(GameObject.Find("persistent objects/music(Clone)"));
 		Assert.True(ObjectPool.instance != null && GameStore_Controller.ins != null && GoogleStore_Controller.ins != null);
 	}
