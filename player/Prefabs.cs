@@ -83,8 +83,9 @@ public static class Prefabs
 	}
 
 	// A vehicle as BaseVehicle and Car look it up: tag "Car", a rigidbody, the sprite (with its
-	// damaged skin and brake lights), the body, the front sensor, the bumper trigger ahead, the back trigger that
-	// others' bumpers meet (layer AntiCollisionReceptor), the selection ring and the effects.
+	// damaged skin and brake lights), the body, the front sensor, the bumper trigger ahead, the back
+	// trigger that others' bumpers meet (layer AntiCollisionReceptor), the selection ring and the
+	// effects.
 	static GameObject Car<T>(string name, float length, float width) where T : Car
 	{
 		GameObject go = Vehicle<T>(name, "Car", length);
