@@ -43,14 +43,23 @@ public static partial class Scenes
 		Build.Dialog<DialogHelper>("give-coins", root);
 	}
 
-	// A coin store row: name, description, price, owned count, icon, lock, sold stamp and progress.
-	static GameObject StoreRow(UIAtlas atlas)
+	// A list row with its item script: clicked and dragged over the list's camera, and named after
+	// its item.
+	static T Row<T>(string name) where T : Component
 	{
-		GameObject row = Build.Obj("store row");
-		VirtualStoreItem item = row.AddComponent<VirtualStoreItem>();
+		GameObject row = Build.Obj(name);
+		T item = row.AddComponent<T>();
 		row.AddComponent<UIButtonMessage>();
 		row.AddComponent<UIDragCamera>();
 		row.AddComponent<RowName>();
+		return item;
+	}
+
+	// A coin store row: name, description, price, owned count, icon, lock, sold stamp and progress.
+	static GameObject StoreRow(UIAtlas atlas)
+	{
+		VirtualStoreItem item = Row<VirtualStoreItem>("store row");
+		GameObject row = item.gameObject;
 		item.labelName = Build.Label("name", row);
 		item.labelDescription = Build.Label("description", row);
 		item.labelPrice = Build.Label("price", row);
@@ -67,11 +76,8 @@ public static partial class Scenes
 	// An in-app purchase row: name, description, price, owned mark and icon.
 	static GameObject IAPRow(UIAtlas atlas)
 	{
-		GameObject row = Build.Obj("iap row");
-		IAPStoreItem item = row.AddComponent<IAPStoreItem>();
-		row.AddComponent<UIButtonMessage>();
-		row.AddComponent<UIDragCamera>();
-		row.AddComponent<RowName>();
+		IAPStoreItem item = Row<IAPStoreItem>("iap row");
+		GameObject row = item.gameObject;
 		item.labelName = Build.Label("name", row);
 		item.labelDescription = Build.Label("description", row);
 		item.labelPrice = Build.Label("price", row);
