@@ -508,9 +508,10 @@ public class SceneGameManager : MonoBehaviour
 			}
 
 			// Reaching the goal ends the round even if a crash or timeout happens in the same
-			// frame. The checks below may then still change the state again in this same frame.
+			// frame, so the checks below are skipped then.
 			if (score >= levelGoal) {
 				ChangeState(STATE_GAMEOVER_UI);
+				return;
 			}
 
 			CountdownManager.ScoreUpdate(score, levelGoal);

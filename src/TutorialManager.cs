@@ -162,7 +162,11 @@ public class TutorialManager : MonoBehaviour {
                     Item target = ItemMaster.GetItemById(targetType.itemId);
                     if(target != null)
                         ObjectiveDialog.Show(chal, "\n\nDon't let *ANY* target cars (shown above) through the intersections ", target.data.spriteName, ins.OnButtonOK);
+                    else
+                        tutorialComplete = true;
                 }
+                else
+                    tutorialComplete = true;
                 break;
                 
                 case "mode-save":

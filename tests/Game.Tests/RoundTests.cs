@@ -125,6 +125,31 @@ public class RoundTests : RoundTest
 		Assert.Equal("FAILED", Label("Sprite (failed)"));
 	}
 
+	// An Assassin target whose car has no item (the Tank) leaves the objective out; the round starts.
+	[Fact]
+	public void AnAssassinRoundWhoseTargetHasNoItemStarts()
+	{
+		Play("a8", d => d.carType = CarType.Tank);
+		Assert.Equal(SceneGameManager.STATE_NORMAL_PLAY, Game.state);
+	}
+
+	// The goal reached in the frame of a crash wins the round, and its end is counted once.
+	[Fact]
+	public void AGoalReachedInTheFrameOfACrashWinsTheRoundOnce()
+	{
+		Play("a1", d => { NoTraffic(d); d.goals[0] = 1; ItemMaster.GetItemById("double-tap").pd.Add(1); });
+		Car saved = Inject(CarType.Blue, 1), hit = Inject(CarType.Blue, 3);
+		Host.Run(0.3f);
+		saved.DoubleTap();
+		Assert.True(Until(() => Stat(StatType.CAR_SAVED) == 1, 2));
+		hit.ApplyExplosionDamage(hit.transform.position, 100, 0, 1);
+		Host.Frame();
+		Assert.Equal(SceneGameManager.STATE_GAMEOVER_UI, Game.state);
+		Assert.True(Until(Over, 5));
+		Assert.Equal("CLEARED", Label("Sprite (cleared)"));
+		Assert.Equal(1, (int)PlayerData.i.GetStat(StatType.CHALLENGES_PLAYED).totalValue);
+	}
+
 	static Car Target()
 	{
 		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Car"))
