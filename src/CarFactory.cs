@@ -23,7 +23,7 @@ public class CarFactory {
 			if (s == null) break;
 			nbTries++;
 		} while (!(s.IsEntranceOpen()) && (nbTries<20));
-		if ((s == null) || (nbTries>=20)) { // last should never happen
+		if ((s == null) || (nbTries>20)) { // last should never happen
 			return false;
 		}
 		if (!(s.IsEntranceOpen())) {
@@ -49,7 +49,7 @@ public class CarFactory {
 		}
 		
 		
-	    if ((data == null)  || (nbTries>=100)) {
+	    if ((data == null)  || (nbTries>100)) {
 			return false;
 		}
 		GameObject obj = ObjectPool.instance.GetObjectForType(data.prefabName, false);

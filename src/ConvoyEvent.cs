@@ -51,7 +51,7 @@ public class ConvoyEvent : SceneEvent
 		}
 		while(!s.IsEntranceOpen() && infiniteLoopCounter < 20);
 		
-		if(s != null && infiniteLoopCounter < 20 && s.IsEntranceOpen())
+		if(s != null && infiniteLoopCounter <= 20 && s.IsEntranceOpen())
 		{
 			int carsAdded = 0;
 			// All cars use the same road, and each frame tries to add one while the entrance is

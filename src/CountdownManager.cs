@@ -55,7 +55,8 @@ public class CountdownManager : MonoBehaviour
 		AnimateScale.Do(gameObject, EZAnimation.ANIM_MODE.To, new Vector3(1.0f,1.0f,1.0f), new EZAnimation.Interpolator(EZAnimation.linear),
 				ANIM_TIME, 0f);
 		yield return new WaitForSeconds(ANIM_TIME);
-		Hide();
+		// A newer count started meanwhile hides the label itself.
+		if (lastValue == value) Hide();
 	}
 	
 	void Hide()
