@@ -171,6 +171,28 @@ public class PauseTests : RoundTest
 		Assert.False(ItemMaster.GetItemById("vehicle-tnt").unlocked);
 	}
 
+	// The crashed animation of a lost Save round cut short by Hide mid-slide: played again, its cars
+	// slide to their own places, and once cut again nothing of it comes back.
+	[Fact]
+	public void TheCrashedAnimationCutShortByHideStaysHiddenAndPlaysAgainToItsPlaces()
+	{
+		Play("a1", NoTraffic);
+		CrashedAnimatin crashed = CrashedAnimatin.ins;
+		Vector3 place = crashed.leftCar.transform.localPosition;
+		Speed(Inject(CarType.Blue, 1), 2f);
+		Speed(Inject(CarType.Blue, 3), 2f * 3.34f / 6.14f);
+		Assert.True(Shown("crashed/left car", 10));
+		Host.Run(0.2f);
+		CrashedAnimatin.Hide();
+		crashed.StartCoroutine(crashed.Animate());
+		Host.Run(0.5f);
+		Assert.Equal(place, crashed.leftCar.transform.localPosition);
+		CrashedAnimatin.Hide();
+		Host.Run(0.5f);
+		Assert.Null(GameObject.Find("crashed/text"));
+		Assert.Null(GameObject.Find("crashed/left car"));
+	}
+
 	// The program to the menu, then a round started with no dialog answered.
 	void StartRound(string id)
 	{
