@@ -46,8 +46,8 @@ public class BonusBar : MonoBehaviour {
 		timeExtension = transform.Find("time extension");
 		trafficBreak = transform.Find("traffic break");
 		
-		// A bonus target above 999 turns the bar off for the challenge; Show uses >= 999, so
-		// exactly 999 is hidden by Show but not by Start.
+		// A bonus target above 999 turns the bar off for the challenge; Show keeps it off the same
+		// way.
 		if (GameSetup.chal.data.bonusTarget > 999) {
 			Hide();
 			this.gameObject.SetActiveRecursively(false);
@@ -66,7 +66,7 @@ public class BonusBar : MonoBehaviour {
 	}
 	
 	public static void Show() {
-		if (GameSetup.chal.data.bonusTarget >= 999)
+		if (GameSetup.chal.data.bonusTarget > 999)
 			return;
 		
 		ins.gameObject.SetActiveRecursively(true);

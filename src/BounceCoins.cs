@@ -17,7 +17,15 @@ public class BounceCoins : MonoBehaviour {
 	void Start() {
 		myTrasform = transform;
 		baseFactor = myTrasform.localScale.x;
+		// Only x and y pulse; the depth keeps its own scale.
+		factor = myTrasform.localScale;
 		PlayerData.i.GetStat(StatType.CASH_EARNED).addListener(new Stat.ChangeLister(OnCashChange));
+	}
+	
+	void OnEnable() {
+		// Start adds the listener the first time; this puts back the one OnDisable took off.
+		if (myTrasform != null)
+			PlayerData.i.GetStat(StatType.CASH_EARNED).addListener(new Stat.ChangeLister(OnCashChange));
 	}
 	
 	void OnDisable() {

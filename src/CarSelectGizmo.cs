@@ -20,7 +20,7 @@ public class CarSelectGizmo : MonoBehaviour {
 	public void Show(float scaleFactor) {
 		gameObject.active=true;
 		// pingPong makes the scale pulse back and forth instead of running once.
-		anim = AnimateScale.Do(gameObject, EZAnimation.ANIM_MODE.By, scaleFrom*scaleFactor, scaleTo*scaleFactor, EZAnimation.linear, -0.5f);
+		anim = AnimateScale.Do(gameObject, EZAnimation.ANIM_MODE.FromTo, scaleFrom*scaleFactor, scaleTo*scaleFactor, EZAnimation.linear, -0.5f);
 		anim.pingPong = true;
 	}
 	

@@ -36,6 +36,7 @@ public class GameOverCashAnimator : MonoBehaviour
 		{
 			timerToUpdate -= Time.deltaTime;
 			TickUp(challengeCash + completionBonus);
+			labelCompletionCash.text = "+" + completionBonus;
 		}
 		else
 		{

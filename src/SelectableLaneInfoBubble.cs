@@ -22,8 +22,10 @@ public class SelectableLaneInfoBubble : MonoBehaviour
 	
 	public void ShowAt(RoadSegment _segment)
 	{		
-		// Adds a delegate on every call, so reusing a pooled bubble stacks delegates.
+		// The delegate an earlier showing of this pooled bubble added is taken off first, so they do
+		// not stack.
 		IUIObject obj = (IUIObject) this.GetComponent(typeof(IUIObject));		
+		obj.RemoveInputDelegate(MyDelegate);
 		obj.AddInputDelegate(MyDelegate);
 				
 		segment = _segment;				
@@ -50,7 +52,7 @@ public class SelectableLaneInfoBubble : MonoBehaviour
 	public void OnBringInCompleted( EZAnimation anim )
 	{
 		// Pulses between scaleMax and scaleMin back and forth; it must be stopped before pooling.
-		pingpong = AnimateScale.Do(this.gameObject, EZAnimation.ANIM_MODE.By, scaleMax, scaleMin, EZAnimation.linear, -0.5f, 0, null, null); 
+		pingpong = AnimateScale.Do(this.gameObject, EZAnimation.ANIM_MODE.FromTo, scaleMax, scaleMin, EZAnimation.linear, -0.5f, 0, null, null); 
 		pingpong.pingPong = true;
 	}
 	

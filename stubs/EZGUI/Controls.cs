@@ -101,6 +101,7 @@ public delegate void EZInputDelegate(ref POINTER_INFO ptr);
 public interface IUIObject
 {
 	void AddInputDelegate(EZInputDelegate del);
+	void RemoveInputDelegate(EZInputDelegate del);
 	void OnInput(POINTER_INFO ptr);
 }
 
@@ -112,6 +113,8 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 	EZInputDelegate inputDelegate;
 
 	public void AddInputDelegate(EZInputDelegate del) { inputDelegate += del; }
+
+	public void RemoveInputDelegate(EZInputDelegate del) { inputDelegate -= del; }
 
 	public void SetInputDelegate(EZInputDelegate del) { inputDelegate = del; }
 
