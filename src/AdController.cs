@@ -73,9 +73,8 @@ public class AdController : MonoBehaviour {
         if (!IsReady()) {
             return false;
         }
-        // Checks all networks rather than only video ones, so this can report true when no video
-        // network is ready.
-        return ins.networks.Any(t => t.IsReady());
+        // True only when a ready video network has a video ad to show.
+        return ins.videoNetworks.Any(t => t.IsReady() && t.VideoAdAvailable());
     }
 
     public static void ShowVideoAd(AdCompletionDelegate callback) {
@@ -83,17 +82,18 @@ public class AdController : MonoBehaviour {
             callback(AdCompletionCode.NOT_READY);
             return;
         }
-        // The first ready video network in component order wins; if none is ready the callback
-        // never runs.
+        // The first ready video network in component order wins; if none is ready the caller is
+        // told nothing was shown.
         foreach (IVideoAdNetwork adNetwork in ins.videoNetworks) {
             if (adNetwork.IsReady()) {
                 if (ins.debugLog) {
                     Debug.Log("Showing ad from network " + adNetwork.GetType());
                 }
                 adNetwork.ShowVideoAd(callback);
-                break;
+                return;
             }
         }
+        callback(AdCompletionCode.NOTHING_TO_SHOW);
     }
 
     private static IEnumerator Delay_ShowInter(AdCompletionDelegate callback, float delay)
@@ -162,12 +162,12 @@ public class AdController : MonoBehaviour {
     }
 
     private static void InstertitialCompleted(AdCompletionCode code) {
-        if (ins.fullscreenCallback != null) {
-            ins.fullscreenCallback(code);
-        }
-        // Cleared after the callback, so a request made inside the callback is dropped as still in
-        // progress.
+        AdCompletionDelegate callback = ins.fullscreenCallback;
+        // Cleared before the callback, so a request made inside the callback starts afresh.
         ins.fullscreenList = null;
         ins.fullscreenCallback = null;
+        if (callback != null) {
+            callback(code);
+        }
     }
 }

@@ -151,7 +151,7 @@ public class GoogleAnalyticsController : MonoBehaviour, IAnalyticsProviderContro
 		// "challenge/result/12/failed".
 		ga.logPageView("challenge/result/" + e.challengeId + "/" + (e.won ? "cleared" : "failed"));
 		
-		if (!e.won)
+		if (!e.won && e.firstSession)
 		{
 			ga.logPageView("firstSession/failedXChallenges/" + PlayerData.i.GetStat(StatType.CHALLENGES_FAILED).totalValue.ToString("000"));
 		}

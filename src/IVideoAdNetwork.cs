@@ -1,4 +1,5 @@
 public interface IVideoAdNetwork : IAdNetwork
 {
 	void ShowVideoAd(AdCompletionDelegate callback);
+	bool VideoAdAvailable();
 }

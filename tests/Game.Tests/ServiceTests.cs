@@ -56,6 +56,47 @@ public class ServiceTests : GameTest
 		Assert.Contains("\"userId\":\"" + PlayerData.GetUserID() + "\"", line);
 	}
 
+	// What the analytics and ad stand-ins print while the action runs.
+	static string Printed(Action action)
+	{
+		TextWriter console = Console.Out;
+		var printed = new StringWriter();
+		Console.SetOut(printed);
+		try { action(); }
+		finally { Console.SetOut(console); }
+		return printed.ToString();
+	}
+
+	[Fact]
+	public void ALostChallengeIsCountedUnderTheFirstSessionOnlyInIt()
+	{
+		Launcher.Launch(dataPath, port);
+		Assert.Contains("page firstSession/failedXChallenges/", Printed(() => AnalyticsComponent.LogLevel(false)));
+
+		// The player comes back an hour later, which starts a second session, and loses again.
+		PlayerData.i.lastTimePlayed = DateTime.Now.AddHours(-1).Ticks;
+		string printed = Printed(() => AnalyticsComponent.LogLevel(false));
+		Assert.Contains("page players/grouped/playedXSessions/2-5", printed);
+		Assert.Contains("page challenge/result/", printed);
+		Assert.DoesNotContain("firstSession/", printed);
+	}
+
+	// An interstitial network alone: the ad controller is ready but has no video to offer, and a
+	// request for one is answered all the same.
+	[Fact]
+	public void WithoutAVideoNetworkNoVideoIsOfferedAndARequestIsAnswered()
+	{
+		GameObject ads = new GameObject("ads");
+		ads.AddComponent<RevMobController>();
+		ads.AddComponent<AdController>();
+		Host.Frame();
+		Assert.True(AdController.IsReady());
+		Assert.False(AdController.IsVideoAdAvailable());
+		AdCompletionCode? code = null;
+		AdController.ShowVideoAd(c => code = c);
+		Assert.Equal(AdCompletionCode.NOTHING_TO_SHOW, code);
+	}
+
 	// A purchase through the program's store controller; the billing stand-in answers on a later frame.
 	static string Buy(IAPItem iap)
 	{
