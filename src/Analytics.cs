@@ -37,7 +37,7 @@ public class AnalyticsComponent : MonoBehaviour
 
 	// Define the cut-outs for the history data dimensions.
 	static int[] coinsGroups = new int[] { 0, 1000, 2000, 5000, 10000, 20000, 50000, 100000, 200000, 500000, 1000000 };
-	static int[] challengeGroups = new int[] { 0, 5, 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000, 20000, 50000, 10000 };
+	static int[] challengeGroups = new int[] { 0, 5, 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000, 20000, 50000, 100000 };
 	
 	static int[] challengeCompletedGroups = new int[] { 0, 1, 2, 5, 10, 15, 20, 25, 30, 35, 40, 45, 50, 70, 100, 120, 150, 175, 200 };
 	static int[] sessionsGroups = new int[] { 0, 1, 2, 5, 10, 15, 20, 25, 30, 35, 40, 45, 50, 100 };
@@ -121,7 +121,7 @@ public class AnalyticsComponent : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Counts a new daily active player when the day-of-year differs from the last recorded play.
+	/// Counts a new daily active player when the calendar date differs from the last recorded play.
 	/// Counts a new session when more than 30 minutes have passed since then. Example: last play at
 	/// 10:00, now 10:45, so the gap is 45 minutes and a session is counted.
 	/// </summary>
@@ -133,7 +133,7 @@ public class AnalyticsComponent : MonoBehaviour
 		var lastTime = new DateTime(PlayerData.i.lastTimePlayed);
 		var ts = new TimeSpan(nowTime.Ticks - lastTime.Ticks);
 
-		if(lastTime.DayOfYear != nowTime.DayOfYear)
+		if(lastTime.Date != nowTime.Date)
 		{
 			// It's a  new day!
 			Debug.Log("New DAU!");

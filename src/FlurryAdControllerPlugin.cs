@@ -20,7 +20,7 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
             }
             return;
         }
-        // The callback stays set after it fires, so later Flurry events call it again.
+        // Cleared when it fires, so only the first Flurry event of this request reaches it.
         this.callback = callback;
         FlurryAndroid.displayAd(this.flurryZone, FlurryAdPlacement.INTERSTITIAL, (long) timeoutMs);
     }
@@ -30,7 +30,9 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
             Debug.Log("OnSpaceFailedToReceiveAd: " + obj);
         }
         if (callback != null) {
-            callback(AdCompletionCode.NOTHING_TO_SHOW);
+            AdCompletionDelegate done = callback;
+            callback = null;
+            done(AdCompletionCode.NOTHING_TO_SHOW);
         }
     }
 
@@ -39,7 +41,9 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
             Debug.Log("OnAdNotAvailable: " + obj);
         }
         if (callback != null) {
-            callback(AdCompletionCode.NOTHING_TO_SHOW);
+            AdCompletionDelegate done = callback;
+            callback = null;
+            done(AdCompletionCode.NOTHING_TO_SHOW);
         }
     }
 
@@ -48,7 +52,9 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
             Debug.Log("OnRenderFailed: " + obj);
         }
         if (callback != null) {
-            callback(AdCompletionCode.NOTHING_TO_SHOW);
+            AdCompletionDelegate done = callback;
+            callback = null;
+            done(AdCompletionCode.NOTHING_TO_SHOW);
         }
     }
 
@@ -58,7 +64,9 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
         }
         if (callback != null) {
             // Closing the ad is counted as a successful show.
-            callback(AdCompletionCode.SUCCESS);
+            AdCompletionDelegate done = callback;
+            callback = null;
+            done(AdCompletionCode.SUCCESS);
         }
     }
 
@@ -67,7 +75,9 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
             Debug.Log("OnApplicationExitFromFlurry: " + obj);
         }
         if (callback != null) {
-            callback(AdCompletionCode.NOTHING_TO_SHOW);
+            AdCompletionDelegate done = callback;
+            callback = null;
+            done(AdCompletionCode.NOTHING_TO_SHOW);
         }
     }
 

@@ -162,7 +162,7 @@ public sealed class MongoRestConnector : MonoBehaviour
 	{
 		requestTimedOut = false;
 		// An empty string means success. The send loop treats both null and empty as no error.
-		requestError = String.Empty;
+		string error = String.Empty;
 		
 		bool isDone = false;
 		
@@ -172,7 +172,7 @@ public sealed class MongoRestConnector : MonoBehaviour
 			
 			if (request.exception != null)
 			{
-				requestError = r.exception.ToString();
+				error = r.exception.ToString();
 			} 
 			else 
 			{
@@ -183,11 +183,11 @@ public sealed class MongoRestConnector : MonoBehaviour
 					Hashtable jsonResponse = (Hashtable)JSON.JsonDecode(request.response.Bytes);
 					
 					if (jsonResponse.ContainsKey("error"))
-						requestError = (string)jsonResponse["error"];
+						error = (string)jsonResponse["error"];
 				}
 				catch(Exception exc)
 				{
-					requestError = exc.ToString();
+					error = exc.ToString();
 				}
 			}
 			isDone = true;
@@ -204,6 +204,8 @@ public sealed class MongoRestConnector : MonoBehaviour
 		{
 			yield return null;
 		}
+		// Read once here, so a late callback of a timed-out request cannot touch the next request.
+		requestError = error;
 		
 		if (Time.realtimeSinceStartup >= timeoutCompletion)
 		{

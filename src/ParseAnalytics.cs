@@ -125,7 +125,7 @@ public sealed class ParseAnalytics : MonoBehaviour
 	
 	public HTTP.Request Request(string eventName, string payLoad)
 	{	
-		string uri = baseURL + "/classes/Event_" + eventName;
+		string uri = baseURL + "/classes/" + eventClassPrefix + eventName;
 		HTTP.Request r = new HTTP.Request("POST", uri);
 		
 		// Every request carries both credentials. If either one is empty, Init has already refused
@@ -146,7 +146,7 @@ public sealed class ParseAnalytics : MonoBehaviour
 	{
 		requestTimedOut = false;
 		// An empty string means success. The send loop treats both null and empty as no error.
-		requestError = String.Empty;
+		string error = String.Empty;
 		
 		bool isDone = false;
 		
@@ -156,7 +156,7 @@ public sealed class ParseAnalytics : MonoBehaviour
 			
 			if (request.exception != null)
 			{
-				requestError = r.exception.ToString();
+				error = r.exception.ToString();
 			} 
 			else 
 			{
@@ -167,11 +167,11 @@ public sealed class ParseAnalytics : MonoBehaviour
 					Hashtable jsonResponse = (Hashtable)JSON.JsonDecode(request.response.Bytes);
 					
 					if (jsonResponse.ContainsKey("error"))
-						requestError = (string)jsonResponse["error"];
+						error = (string)jsonResponse["error"];
 				}
 				catch(Exception exc)
 				{
-					requestError = exc.ToString();
+					error = exc.ToString();
 				}
 			}
 			isDone = true;
@@ -188,6 +188,8 @@ public sealed class ParseAnalytics : MonoBehaviour
 		{
 			yield return null;
 		}
+		// Read once here, so a late callback of a timed-out request cannot touch the next request.
+		requestError = error;
 		
 		if (Time.realtimeSinceStartup >= timeoutCompletion)
 		{
