@@ -462,14 +462,14 @@ public abstract class BaseVehicle : MonoBehaviour
 			}
 		} else {
 			
-			// The assassin target car skips segments not flagged for special cars.
+			// The assassin target car skips segments not flagged for special cars, up to the last one.
 			if (GameSetup.chal.type == ChallengeType.Assassin && type == GameSetup.chal.data.carType)
 			{
-				RoadSegment nextSegment;
+				RoadSegment nextSegment = segment;
 				do
 				{
-					nextSegment = segment.GetNextSegment() as RoadSegment;
-				} while (!nextSegment.specialCarAllowed);
+					nextSegment = nextSegment.GetNextSegment() as RoadSegment;
+				} while (!nextSegment.specialCarAllowed && !nextSegment.IsLastSegment());
 				
 				SetRoadSegment(nextSegment);
 			}
@@ -631,7 +631,7 @@ public abstract class BaseVehicle : MonoBehaviour
 			BaseVehicle anotherCar = collider.gameObject.transform.parent.GetComponent<BaseVehicle>() as BaseVehicle;
 			
 			// A near miss is a bumper trigger left by a car on an unrelated road.
-			if (anotherCar.segment != segment && !segment.leadsTo(anotherCar.segment, 0))
+			if (segment != null && anotherCar.segment != segment && !segment.leadsTo(anotherCar.segment, 0))
 			{
 				Vector3 pos = collider.transform.position + (transform.position - collider.transform.position)/2;
 				

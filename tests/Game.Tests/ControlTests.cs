@@ -170,6 +170,18 @@ public class ControlTests : RoundTest
 		Assert.True(Stat(StatType.CARS_EXPLODED) > 0);
 	}
 
+	[Fact]
+	public void TheAssassinTargetSkipsARoadNotMeantForSpecialCars()
+	{
+		Play("a8", NoTraffic);
+		// Freeway: 3 leads to 16, then 17; 16 is closed to special cars.
+		var roads = LevelData.roads[GameSetup.currentLevelInt].segments;
+		roads[16].specialCarAllowed = false;
+		Car target = Inject(GameSetup.chal.data.carType, 3);
+		Assert.True(Until(() => target.segment != roads[3], 10));
+		Assert.Same(roads[17], target.segment);
+	}
+
 	static Car[] Cars() { return GameObject.FindGameObjectsWithTag("Car").Select(g => g.GetComponent<Car>()).ToArray(); }
 
 	// The upgrade owned (if any), and the vehicle's first-sight tutorial already seen.
