@@ -125,9 +125,11 @@ public class BezierRoadSegment:RoadSegment {
 	}
 	
 	public override Vector3 GetCrashVelocity(BaseVehicle c) {
-		// Converts distance covered to a sample index; unlike the getters below this does not
-		// clamp, so distance at or past Length() overruns _cos.
+		// Converts distance covered to a sample index; like the getters below, distance at or past
+		// Length() reads the last sample.
 		int index = Mathf.FloorToInt(c.segmentDistanceCovered*100);		
+		if(index>=_nbPoints)
+			index = _nbPoints-1;
 		return new Vector3(c.scalarVelocity*_cos[index],c.scalarVelocity*_sin[index],0f);
 	}
 	

@@ -1,12 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// timer is never assigned here, so it starts at 0 and the bomb is destroyed on its first frame
-/// unless something else sets it.
+/// Counts down three seconds, one watch frame a second, then the bomb is destroyed.
 /// </summary>
 public class Bomb : MonoBehaviour {
 
-    float timer;
+    float timer = 3;
     public PackedSprite spriteWatch;
 
     void Start()

@@ -70,6 +70,7 @@ public class MathUtil
 		else {
 		    a=-1*a;
 		}
-		return a;
+		// The steps above give the angle turning clockwise; the diagram's turns counter-clockwise.
+		return -a;
 	}
 }

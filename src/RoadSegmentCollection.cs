@@ -300,9 +300,9 @@ public class RoadSegmentCollection {
         // Determine the total length
         float totalLength = 0;
         RoadSegment seg = startingSegment;
-        // The length follows only the first next segment at each branch, and a cycle in _leadsTo
-        // would make this loop never end.
-        while (seg != null)
+        // The length follows only the first next segment at each branch and, like the searches
+        // above, stops at 100 units, so a cycle in _leadsTo ends too.
+        while (seg != null && totalLength < 100f)
         {
             totalLength += seg.Length();
             if (seg._leadsTo.Length > 0)

@@ -31,9 +31,9 @@ public class RoadSegmentMover : MonoBehaviour
     public void Init(RoadSegment segment, float distanceInSegment, float speed, bool rotate)
     {
         scalarVelocity = speed;
+        this.rotate = rotate;
         SetRoadSegment(segment, distanceInSegment);
         myTransform = transform;
-        this.rotate = rotate;
     }
     void FixedUpdate()
     {
