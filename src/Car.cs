@@ -82,6 +82,7 @@ public class Car : BaseVehicle  {
 		sprite.Color = Color.white;
 		ChangeBrakeLights(false);
 		canTapAnimate = true;
+		tutorialChecked = false;
 		// Layer 0 undoes the crashed or beaming layer a pooled car may still carry.
 		ChangeBodyLayer(0);
 		if (transform.FindChild("select")!=null) {
@@ -226,8 +227,8 @@ public class Car : BaseVehicle  {
 					selectGizmo.Hide();
 				}
 			}
-			crashed = true;
             ChangeBrakeLights(false);
+			crashed = true;
 			rigidbody.interpolation = RigidbodyInterpolation.None;
 			DeactivateAttachedRoadSensor();
 			if (segment != null) {
@@ -474,6 +475,8 @@ public class Car : BaseVehicle  {
 		if (frontBumperDetector != null) { frontBumperDetector.gameObject.active=false; }
 		yield return null;
 		yield return null;
+		// A car that crashed meanwhile keeps its sensors off.
+		if (crashed) yield break;
 		AddFrontSensor();
 		if (frontBumperDetector != null) { frontBumperDetector.gameObject.active=true; }
 	}

@@ -50,6 +50,7 @@ public class TimeDelorean : Car
 			if (this.crashed || this.beingBeamed)
 			{
 				this.speeding = false;
+				return;
 			}
 			// Dropping below 6x ends the run, but the timer still adds this frame.
 			if (this.scalarVelocity < this.intrinsicScalarSpeed * 6f)
