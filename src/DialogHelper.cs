@@ -30,6 +30,8 @@ public class DialogHelper : MonoBehaviour {
 	static Dictionary<string, DialogHelper> dicDialogs = new Dictionary<string,DialogHelper>();
 	
 	DialogResponse response;
+	// Set while the dialog slides out, so a second tap does not answer again.
+	bool callingOut;
 	
 	void Awake()
 	{
@@ -68,6 +70,8 @@ public class DialogHelper : MonoBehaviour {
 	
 	public virtual void OnButtonYes()
 	{
+		if(callingOut)
+			return;
 		SolvaRaAudioManager.PlayButton();
 		response = DialogResponse.YES;
 		StartCoroutine(CallOut());
@@ -75,6 +79,8 @@ public class DialogHelper : MonoBehaviour {
 	
 	public virtual void OnButtonNo()
 	{
+		if(callingOut)
+			return;
 		SolvaRaAudioManager.PlayButton();
 		response = DialogResponse.NO;
 		StartCoroutine(CallOut());
@@ -82,6 +88,8 @@ public class DialogHelper : MonoBehaviour {
 	
 	public virtual void OnButtonOk()
 	{
+		if(callingOut)
+			return;
 		SolvaRaAudioManager.PlayButton();
 		response = DialogResponse.OK;
 		StartCoroutine(CallOut());
@@ -167,6 +175,7 @@ public class DialogHelper : MonoBehaviour {
 	// start animate decent to center
 	public void CallIn(DialogResponseDelegate callback)
 	{
+		callingOut = false;
 		DialogManager.OnCallIn(callback);
 		
 		float w = MenuGameManager.SCREEN_WIDTH;
@@ -193,6 +202,7 @@ public class DialogHelper : MonoBehaviour {
 	// start animate fling from center
 	public System.Collections.IEnumerator CallOut()
 	{
+		callingOut = true;
 		float w = MenuGameManager.SCREEN_WIDTH;
 		
 		AnimatePosition.Do (gameObject,

@@ -196,6 +196,7 @@ public class MenuGameManager : MonoBehaviour {
 				panelMainMenu.Play("dismiss", true);
 				panelMainMenuCharacters.Play("dismiss", true);
 				panelTitle.Play("dismiss", true);
+				panelTitleBackground.Play("dismiss", true);
 				panelBackButton.Play("bring in", true);
 			}
 			
@@ -345,13 +346,13 @@ public class MenuGameManager : MonoBehaviour {
 		// With no challenge played, the menu stays on the main screen.
 		if (gameChallenge == null) return;
 
-		state = MenuState.CHALLENGES;
-		
 		Challenge updatedChallenge = ChallengeMaster.GetChallengeById(gameChallenge.data.id);
 
 		if (updatedChallenge==null){
 			return;
 		}
+
+		state = MenuState.CHALLENGES;
 
 		int worldId = updatedChallenge.data.world;
 		

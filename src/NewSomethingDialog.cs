@@ -69,6 +69,7 @@ public class NewSomethingDialog : DialogHelper
 		
 		ins.arrow.gameObject.SetActiveRecursively(true);
 		ins.halo.gameObject.SetActiveRecursively(true);
+		ins.image.gameObject.SetActiveRecursively(true);
 		
 		ins.halo.transform.position = pointTo;
 		

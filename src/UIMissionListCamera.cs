@@ -117,11 +117,11 @@ public class UIMissionListCamera : IgnoreTimeScale
             // Snaps or tweens back to tweenTarget, not to the widget bounds. The 0.0001 squared
             // threshold (0.01 units) keeps the float noise left by a finished tween from starting
             // a new one every frame.
-            if (((Vector3)mTrans.position - tweenTarget).sqrMagnitude > 0.0001f )
+            if (((Vector3)mTrans.localPosition - tweenTarget).sqrMagnitude > 0.0001f )
             {
                  if (immediate)
                 {
-                    mTrans.position = (Vector3)tweenTarget;
+                    mTrans.localPosition = (Vector3)tweenTarget;
                 }
                 else
                 {
@@ -266,9 +266,9 @@ public class UIMissionListCamera : IgnoreTimeScale
             mMomentum += scale * (mScroll * 20f);
             mScroll = NGUIMath.SpringLerp(mScroll, 0f, 20f, delta);
 
-            // While coasting, the direction follows momentum; positive x momentum gives -1, as the
+            // While coasting, the direction follows momentum; negative x momentum gives -1, as the
             // drag does for camera movement.
-            if (mMomentum.x > 0) { ChallengeTilesLoader.moveDir = -1; }
+            if (mMomentum.x < 0) { ChallengeTilesLoader.moveDir = -1; }
             else                { ChallengeTilesLoader.moveDir = 1; }
 
             if ((mMomentum.magnitude > 0.01f))

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class WorldPanel : MonoBehaviour {
 
     /// <summary>
-    /// Static, so every panel created adds itself and stays listed for the life of the domain.
+    /// Static: every panel adds itself when it wakes and is removed when it is destroyed.
     /// </summary>
     static List<WorldPanel> worlds;
 
@@ -22,6 +22,11 @@ public class WorldPanel : MonoBehaviour {
     {
         // Registered in Awake so UpdateWorlds reaches panels even before their own Start.
         worlds.Add(this);
+    }
+
+    void OnDestroy()
+    {
+        worlds.Remove(this);
     }
 
 	// Use this for initialization
@@ -46,7 +51,9 @@ public class WorldPanel : MonoBehaviour {
         // A challenge counts as beaten once its best score reaches the first goal; it shows as,
         // say, "3/10".
         int beatCount = 0;
-        // Runs only after Start has filled worldChallenges; an earlier call throws on null.
+        // A call before Start fetches the world's challenges here.
+        if (worldChallenges == null)
+            worldChallenges = ChallengeMaster.GetChallengesByWorld(id);
         foreach (Challenge chal in worldChallenges)
         {
             if (chal.mpd.bestScore >= chal.data.goals[0])

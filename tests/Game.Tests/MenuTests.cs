@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -47,7 +49,9 @@ public class MenuTests : GameTest
 		Host.PressKey(KeyCode.Escape);
 		Host.Run(1);
 		Assert.Equal("Time to go?", Label("dialog default/text"));
-		Click("dialog default/button no", 1);
+		// A quick second tap, even on the other button, does not answer again.
+		Click("dialog default/button no");
+		Click("dialog default/button yes", 1);
 		Assert.False(Shown("dialog default"));
 		Assert.False(Host.QuitRequested);
 		Host.PressKey(KeyCode.Escape);
@@ -112,6 +116,8 @@ public class MenuTests : GameTest
 	public void DraggingTheGridPagesIt()
 	{
 		ToMenu();
+		// The UI root scaled to the screen as NGUI scales it.
+		GameObject.Find("UI Root").transform.localScale = Vector3.one * (2f / 768);
 		Click("button play main", 1);
 		Click("world 1/button play", 1);
 		Transform camera = GameObject.Find("Camera Mission List").transform;
@@ -119,6 +125,10 @@ public class MenuTests : GameTest
 		Drag("panel A/tile 7", -800);
 		Assert.Equal(1, ChallengeTilesLoader.currentPanelIndex);
 		Assert.Equal("Challenges 16-18", PageTitle());
+		Assert.Equal(1400, camera.localPosition.x, 1);
+		// Coasting keeps the drag's direction; at rest on its page the camera has nothing to constrain.
+		Assert.Equal(1, ChallengeTilesLoader.moveDir);
+		Assert.False(camera.GetComponent<UIMissionListCamera>().ConstrainToBounds(true));
 		Assert.Equal(1400, camera.localPosition.x, 1);
 		Assert.True(Shown("panel B/tile 3"));
 		Assert.False(Shown("panel B/tile 4"));
@@ -132,6 +142,26 @@ public class MenuTests : GameTest
 		Assert.Equal(0, ChallengeTilesLoader.currentPanelIndex);
 		Assert.Equal("Challenges 1-15", PageTitle());
 		Assert.Equal(0, camera.localPosition.x, 1);
+		Assert.Equal(-1, ChallengeTilesLoader.moveDir);
+	}
+
+	// With the single menu type, play goes straight to the grid and back to the main screen.
+	[Fact]
+	public void TheSingleMenuTypeGoesStraightToTheGrid()
+	{
+		Globals.menuType = MenuType.Single;
+		ToMenu();
+		Click("button play main", 1);
+		Assert.True(Shown("Camera Mission List"));
+		Assert.False(Shown("Camera World Selection"));
+		Assert.Equal("Challenges 1-15", PageTitle());
+		Assert.True(GameObject.Find("title background").transform.localPosition.x < -MenuGameManager.SCREEN_WIDTH / 2);
+		Assert.True(GameObject.Find("game title").transform.localPosition.x < -MenuGameManager.SCREEN_WIDTH / 2);
+
+		Click("button back/Image Button", 1);
+		Assert.Equal(MenuGameManager.MenuState.MAIN_MENU, MenuGameManager.i.state);
+		Assert.Equal(0, GameObject.Find("title background").transform.localPosition.x, 1);
+		Assert.False(Shown("Camera Mission List"));
 	}
 
 	// A round of that challenge started as the menu starts it behind its expiry check, then left
@@ -164,5 +194,27 @@ public class MenuTests : GameTest
 		Assert.Equal(1, ChallengeTilesLoader.currentPanelIndex);
 		Assert.Equal("Challenges 16-18", PageTitle());
 		Assert.False(MenuGameManager.SaveVars.loadSave);
+
+		// The world panels listed are the reloaded menu's own, not the destroyed ones too.
+		Click("button back/Image Button", 1);
+		Assert.Equal("0/18", Label("world 1/label completion"));
+		var worlds = (List<WorldPanel>)typeof(WorldPanel).GetField("worlds", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Assert.Equal(2, worlds.Count);
+	}
+
+	// The new power's dialog at the start of round b2 (super bombs) shows the power's image once it
+	// has slid in.
+	[Fact]
+	public void ANewPowerDialogShowsItsImage()
+	{
+		ToMenu();
+		SceneTransitions.StartGame(ChallengeMaster.GetChallengeById("b2"));
+		for (int f = 0; f < 30 && (SceneGameManager.i == null || SceneGameManager.i.state != SceneGameManager.STATE_PREGAME); f++) Host.Frame();
+		Assert.True(Shown("dialog controls tutorial", 1));
+		Click("dialog controls tutorial/button ok");
+		Assert.True(Shown("dialog new something", 1));
+		Host.Run(0.5f);
+		Assert.True(Shown("dialog new something/arrow"));
+		Assert.True(Shown("dialog new something/image container/image"));
 	}
 }
