@@ -31,6 +31,7 @@ public class CaptureScreen : MonoBehaviour
 	void OnDestroy()
 	{
 		Object.Destroy(captureTexture);
+		Object.Destroy(screenShot);
 	}
 	
 	public void TakeShot()

@@ -233,7 +233,7 @@ public class ChallengeTilesLoader : MonoBehaviour {
 		gridPositions = new Vector3[NB_LEVELS_PER_ROW*NB_ROWS];
 		for (int i = 0; i < NB_LEVELS_PER_ROW*NB_ROWS; i++) {
 			Vector3 pos = new Vector3(-gridWidth/2+TILE_WIDTH/2+(i%NB_LEVELS_PER_ROW)*(gridWidth/NB_LEVELS_PER_ROW+LEVEL_SPACING_X),
-				gridHeight/2-(i/NB_LEVELS_PER_ROW)*(gridHeight/NB_LEVELS_PER_ROW+LEVEL_SPACING_Y)+GRID_SPACING_TOP,
+				gridHeight/2-(i/NB_LEVELS_PER_ROW)*(gridHeight/NB_ROWS+LEVEL_SPACING_Y)+GRID_SPACING_TOP,
 				-10);
 			gridPositions[i] = pos;
 		}

@@ -83,10 +83,10 @@ public class InitializationManager : MonoBehaviour {
 
 		string s = string.Empty;
 		
-		// In testing builds s gets the real message, but the label is only written in the other
-		// branch.
+		// In testing builds the label gets the real message.
 		if (AppSettings.TESTING) {
 			s = message;
+			labelMessage.text = s;
 		} else {
 			if (Time.realtimeSinceStartup - lastFunnyMessage > FUNNY_MESSAGE_TIMER) {
 				lastFunnyMessage = Time.realtimeSinceStartup;
