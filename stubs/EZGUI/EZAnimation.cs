@@ -6,7 +6,7 @@ public abstract class EZAnimation
 {
 	// To: from the current value to the given one (From is used the same way by the game).
 	// FromTo: from the given start (or the current value) to the given end.
-	// By: from the current value by the given amount; with a start given, from it to the end.
+	// By: from the given start (or the current value) by the given amount.
 	public enum ANIM_MODE { To, From, FromTo, By }
 
 	public delegate float Interpolator(float time, float start, float delta, float duration);
@@ -52,7 +52,7 @@ public abstract class EZAnimation
 		Vector3 current = Value;
 		switch (mode) {
 		case ANIM_MODE.FromTo: startValue = hasStart ? startValue : current; endValue = given; break;
-		case ANIM_MODE.By: if (!hasStart) { startValue = current; endValue = current + given; } else endValue = given; break;
+		case ANIM_MODE.By: if (!hasStart) startValue = current; endValue = startValue + given; break;
 		default: startValue = current; endValue = given; break;
 		}
 	}
