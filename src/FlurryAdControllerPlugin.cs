@@ -30,9 +30,7 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
             Debug.Log("OnSpaceFailedToReceiveAd: " + obj);
         }
         if (callback != null) {
-            AdCompletionDelegate done = callback;
-            callback = null;
-            done(AdCompletionCode.NOTHING_TO_SHOW);
+            Answer(AdCompletionCode.NOTHING_TO_SHOW);
         }
     }
 
@@ -41,9 +39,7 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
             Debug.Log("OnAdNotAvailable: " + obj);
         }
         if (callback != null) {
-            AdCompletionDelegate done = callback;
-            callback = null;
-            done(AdCompletionCode.NOTHING_TO_SHOW);
+            Answer(AdCompletionCode.NOTHING_TO_SHOW);
         }
     }
 
@@ -52,9 +48,7 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
             Debug.Log("OnRenderFailed: " + obj);
         }
         if (callback != null) {
-            AdCompletionDelegate done = callback;
-            callback = null;
-            done(AdCompletionCode.NOTHING_TO_SHOW);
+            Answer(AdCompletionCode.NOTHING_TO_SHOW);
         }
     }
 
@@ -64,9 +58,7 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
         }
         if (callback != null) {
             // Closing the ad is counted as a successful show.
-            AdCompletionDelegate done = callback;
-            callback = null;
-            done(AdCompletionCode.SUCCESS);
+            Answer(AdCompletionCode.SUCCESS);
         }
     }
 
@@ -75,10 +67,15 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
             Debug.Log("OnApplicationExitFromFlurry: " + obj);
         }
         if (callback != null) {
-            AdCompletionDelegate done = callback;
-            callback = null;
-            done(AdCompletionCode.NOTHING_TO_SHOW);
+            Answer(AdCompletionCode.NOTHING_TO_SHOW);
         }
+    }
+
+    // Clears the callback before calling it, so only the first Flurry event of a request reaches it.
+    private void Answer(AdCompletionCode code) {
+        AdCompletionDelegate done = callback;
+        callback = null;
+        done(code);
     }
 
     // Use this for initialization
