@@ -201,20 +201,4 @@ public class MenuTests : GameTest
 		var worlds = (List<WorldPanel>)typeof(WorldPanel).GetField("worlds", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		Assert.Equal(2, worlds.Count);
 	}
-
-	// The new power's dialog at the start of round b2 (super bombs) shows the power's image once it
-	// has slid in.
-	[Fact]
-	public void ANewPowerDialogShowsItsImage()
-	{
-		ToMenu();
-		SceneTransitions.StartGame(ChallengeMaster.GetChallengeById("b2"));
-		for (int f = 0; f < 30 && (SceneGameManager.i == null || SceneGameManager.i.state != SceneGameManager.STATE_PREGAME); f++) Host.Frame();
-		Assert.True(Shown("dialog controls tutorial", 1));
-		Click("dialog controls tutorial/button ok");
-		Assert.True(Shown("dialog new something", 1));
-		Host.Run(0.5f);
-		Assert.True(Shown("dialog new something/arrow"));
-		Assert.True(Shown("dialog new something/image container/image"));
-	}
 }

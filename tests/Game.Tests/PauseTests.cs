@@ -165,6 +165,10 @@ public class PauseTests : RoundTest
 		Click("dialog controls tutorial/button ok");
 		Assert.True(Shown("dialog new something", 1));
 		Assert.StartsWith("SUPER BOMBS", Label("dialog new something/text"));
+		// Once slid in, the dialog shows the power's image with its arrow.
+		Host.Run(0.5f);
+		Assert.True(Shown("dialog new something/arrow"));
+		Assert.True(Shown("dialog new something/image container/image"));
 
 		// The rule: the challenge's world, an order reached, and the round's mode.
 		Assert.Contains(ItemMaster.CheckUnlockAtLevelStart(ChallengeMaster.GetChallengeById("b4")), i => i.data.id == "upgrade-devil-2");
