@@ -7,11 +7,11 @@ public class SceneTransitions {
 	/// <summary>
 	/// Input stays blocked until the menu calls UnblockInput on its next Start.
 	/// </summary>
-	public static void StartGame ( Challenge m ) {
+	public static void StartGame ( Challenge challenge ) {
 		UICamera.blockInput = true;
 		
 		LoadingScreen.Show();
-		GameSetup.StartGame( m );
+		GameSetup.StartGame( challenge );
 	}
 	
 	public static void StartNextChallenge () {

@@ -7,7 +7,7 @@ public class ScoreUIManager : MonoBehaviour {
 	private static ScoreUIManager ins;								// static reference to this script
 
 	private UILabel labelSubScore;							// the label that appears below the score (ei: "Directly saved!")
-	private UILabel labelTimer1;							// label that shows the timer (in timer mode)
+	private UILabel labelTimer;							// label that shows the timer (in timer mode)
 	private UILabel labelScore;								// the score label
 	private UILabel labelScoreGoal;							// the goal the player needs to reach
 	private UILabel labelCash;								// the current cash the player has
@@ -54,14 +54,14 @@ public class ScoreUIManager : MonoBehaviour {
 		// locate all the labels (it's important that the labels are named properly)
 		ins.labelScore=GameObject.Find("label score").GetComponent<UILabel>();
 		ins.labelCash=GameObject.Find("label cash").GetComponent<UILabel>();
-		ins.labelTimer1=GameObject.Find("label timer").GetComponent<UILabel>();
+		ins.labelTimer=GameObject.Find("label timer").GetComponent<UILabel>();
 		ins.labelSubScore=GameObject.Find("label score description").GetComponent<UILabel>();
 		ins.labelScoreGoal=GameObject.Find("label score goal").GetComponent<UILabel>();
 		ins.goCashDisplayCoins=GameObject.Find("cash display coins").gameObject;
 		ins.goCenterAnchor=GameObject.Find("center ui anchor").gameObject;
 		
 		// Captured before any punch, so OnLowTimer can reset the label to its base size each time.
-		ins.origLabelScale=ins.labelTimer1.transform.localScale;
+		ins.origLabelScale=ins.labelTimer.transform.localScale;
 		
 		ins.onScreenCharacter=GameObject.Find("on screen character").GetComponent<UISprite>();
 		
@@ -80,16 +80,16 @@ public class ScoreUIManager : MonoBehaviour {
 		// adjust some stuff depending on the game mode
 		switch(gameMode) {
 		case ChallengeType.Save:
-			ins.labelSubScore.text=Local.s(0);
+			ins.labelSubScore.text=Local.s(Local.UI_ScoreDesc_SavedCars);
 			break;
 		case ChallengeType.Crash:
-			ins.labelSubScore.text=Local.s(2);
+			ins.labelSubScore.text=Local.s(Local.UI_ScoreDesc_CarExplored);
 			break;
 		case ChallengeType.Assassin:
-			ins.labelSubScore.text=Local.s(1);
+			ins.labelSubScore.text=Local.s(Local.UI_ScoreDesc_SavedBuses);
 			break;
 		case ChallengeType.Survival:
-			ins.labelSubScore.text=Local.s(3);
+			ins.labelSubScore.text=Local.s(Local.UI_ScoreDesc_TimeSurvived);
 			break;
 		}
 		
@@ -99,7 +99,7 @@ public class ScoreUIManager : MonoBehaviour {
 			ins.goTimer.SetActiveRecursively(false);
 		}
 		
-		ins.labelTimer1.text=string.Empty;
+		ins.labelTimer.text=string.Empty;
 		
 		UpdateGoalUI();
 	}
@@ -151,7 +151,7 @@ public class ScoreUIManager : MonoBehaviour {
 		// Only Crash mode shows a countdown; other modes leave the label empty.
 		switch(gameMode) {
 		case ChallengeType.Crash:
-			ins.labelTimer1.text=TimeStrings.ToTime(endGameTime-gameTimer);
+			ins.labelTimer.text=TimeStrings.ToTime(endGameTime-gameTimer);
 			break;	
 		}
 	}
@@ -160,8 +160,8 @@ public class ScoreUIManager : MonoBehaviour {
 		SolvaRaAudioManager.Play(SolvaRaAudioManager.ins.crashTimerBeep);
 		
 		// add in the flair for timers
-		ins.labelTimer1.transform.localScale=ins.origLabelScale;
-		PunchScale.Do(ins.labelTimer1.gameObject, new Vector3(200,200,200),0.5f,0, null, null);
+		ins.labelTimer.transform.localScale=ins.origLabelScale;
+		PunchScale.Do(ins.labelTimer.gameObject, new Vector3(200,200,200),0.5f,0, null, null);
 	}
 	
 	// hides the score and timer ui while the game over
@@ -171,7 +171,7 @@ public class ScoreUIManager : MonoBehaviour {
 		ins.labelScore.gameObject.active=false;
 		ins.labelScoreGoal.gameObject.active=false;
 		ins.labelSubScore.gameObject.active=false;
-		ins.labelTimer1.gameObject.active=false;
+		ins.labelTimer.gameObject.active=false;
 		ins.labelCash.gameObject.active=false;
 		ins.onScreenCharacter.gameObject.active=false;
 		ins.goCashDisplayCoins.active=false;
@@ -181,7 +181,7 @@ public class ScoreUIManager : MonoBehaviour {
 	public static void ShowPlusOne() {
 		// The effect is reparented to the score label's parent and positioned in its local space,
 		// about 100 units above the label with some jitter.
-		GameObject scoreOne=VisualEffectManager.i.Show(VisualEffectManager.PLUS_ONE, Vector3.one, Quaternion.identity,0);
+		GameObject scoreOne=VisualEffectManager.i.Show(VisualEffectManager.PLUS_ONE, Vector3.one, Quaternion.identity,VisualEffectManager.LOC_ABOVE);
 		
 		scoreOne.transform.parent=ins.labelScore.transform.parent;
 

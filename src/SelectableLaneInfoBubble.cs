@@ -24,9 +24,9 @@ public class SelectableLaneInfoBubble : MonoBehaviour
 	{		
 		// The delegate an earlier showing of this pooled bubble added is taken off first, so they do
 		// not stack.
-		IUIObject obj = (IUIObject) this.GetComponent(typeof(IUIObject));		
-		obj.RemoveInputDelegate(MyDelegate);
-		obj.AddInputDelegate(MyDelegate);
+		IUIObject uiObject = (IUIObject) this.GetComponent(typeof(IUIObject));		
+		uiObject.RemoveInputDelegate(OnBubbleInput);
+		uiObject.AddInputDelegate(OnBubbleInput);
 				
 		segment = _segment;				
 		
@@ -75,7 +75,7 @@ public class SelectableLaneInfoBubble : MonoBehaviour
 		ObjectPool.instance.PoolObject(this.gameObject);
 	}
 	
-	private void MyDelegate(ref POINTER_INFO ptr)
+	private void OnBubbleInput(ref POINTER_INFO ptr)
 	{
 		
 	}

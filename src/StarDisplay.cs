@@ -2,26 +2,26 @@ using UnityEngine;
 
 public class StarDisplay : MonoBehaviour {
 	
-		UILabel labelCoins;
+		UILabel labelStars;
 
 	// Use this for initialization
 	void Start () {
-		PlayerData.i.GetStat(StatType.STARS_COLLECTED).addListener(OnCashChange);
-		labelCoins = GetComponent<UILabel>();
+		PlayerData.i.GetStat(StatType.STARS_COLLECTED).addListener(OnStarsChange);
+		labelStars = GetComponent<UILabel>();
 		// The starting value comes from PlayerData.starsEarned, while later updates use the stat's
 		// total.
-		UpdateCoins(PlayerData.starsEarned);
+		UpdateStars(PlayerData.starsEarned);
 	}
 	
-	public void OnCashChange(float current, float total){
-		UpdateCoins((int)total);
+	public void OnStarsChange(float current, float total){
+		UpdateStars((int)total);
 	}
 	
 	void OnDestroy () {
-		PlayerData.i.GetStat(StatType.STARS_COLLECTED).removeListener(OnCashChange);
+		PlayerData.i.GetStat(StatType.STARS_COLLECTED).removeListener(OnStarsChange);
 	}
 	
-	void UpdateCoins (int amount) {
-		labelCoins.text = amount.ToString();
+	void UpdateStars (int amount) {
+		labelStars.text = amount.ToString();
 	}
 }

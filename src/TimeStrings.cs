@@ -8,9 +8,9 @@ public class TimeStrings {
 		if(val <= 0) val = 0;
 		
 		// Drops the fraction, so 125.9 gives "2:05"; negatives show "0:00".
-		int f = (int)val;
-		int m = f/60;
-		int s = f%60;
+		int totalSeconds = (int)val;
+		int m = totalSeconds/60;
+		int s = totalSeconds%60;
 				
 		return m+":"+s.ToString("00");
 	}

@@ -99,10 +99,10 @@ public class UIMissionListCamera : IgnoreTimeScale
         min = mCam.ScreenToWorldPoint(min);
         max = mCam.ScreenToWorldPoint(max);
 
-        Vector2 v1 = new Vector2(mBounds.min.x, mBounds.min.y);
-        Vector2 v2 = new Vector2(mBounds.max.x, mBounds.max.y);
+        Vector2 boundsMin = new Vector2(mBounds.min.x, mBounds.min.y);
+        Vector2 boundsMax = new Vector2(mBounds.max.x, mBounds.max.y);
 
-        return NGUIMath.ConstrainRect(v1, v2, min, max);
+        return NGUIMath.ConstrainRect(boundsMin, boundsMax, min, max);
 
     }
 
@@ -117,11 +117,11 @@ public class UIMissionListCamera : IgnoreTimeScale
             // Snaps or tweens back to tweenTarget, not to the widget bounds. The 0.0001 squared
             // threshold (0.01 units) keeps the float noise left by a finished tween from starting
             // a new one every frame.
-            if (((Vector3)mTrans.localPosition - tweenTarget).sqrMagnitude > 0.0001f )
+            if ((mTrans.localPosition - tweenTarget).sqrMagnitude > 0.0001f )
             {
                  if (immediate)
                 {
-                    mTrans.localPosition = (Vector3)tweenTarget;
+                    mTrans.localPosition = tweenTarget;
                 }
                 else
                 {
@@ -176,7 +176,7 @@ public class UIMissionListCamera : IgnoreTimeScale
         {
             // Turns screen pixels into UI units; with a manual height of 640 on a 1280-pixel
             // screen, a 10-pixel drag moves 5 units.
-            delta *= ((float)mRoot.manualHeight / (float)Screen.height);
+            delta *= ((float)mRoot.manualHeight / Screen.height);
 
         }
      
