@@ -114,9 +114,9 @@ public class CarData
 
     public static CarData FromPlayerData(CarType type)
     {
-        CarData ct = new CarData(type);
-        ct.Load();
-        return ct;
+        CarData cd = new CarData(type);
+        cd.Load();
+        return cd;
     }
 
     public string ToStringFull(){

@@ -218,10 +218,10 @@ public class CarDataMaster
     // helper to ensure compatibility with existing save file
     private static void InitializeData(bool forceUpdate)
     {
-        string[] arr = PlayerPrefsEx.GetStringArray(KEY);
+        string[] savedTypes = PlayerPrefsEx.GetStringArray(KEY);
 		// A null array means no saved list exists yet. Forcing reloads the bundled JSON and writes
 		// every car.
-		if(arr == null || forceUpdate)
+		if(savedTypes == null || forceUpdate)
         {
             UpdateFromJSON(InitialData.ItemListFromJSON(InitialData.carData));
 
@@ -232,11 +232,11 @@ public class CarDataMaster
         } // no saved list / forced, rebuild from InitialData
         else
         {
-            foreach(string sType in arr)
+            foreach(string sType in savedTypes)
             {
                 // Names come from type.ToString() in Save, and this Parse is case-sensitive, so
                 // renaming a CarType member makes loading throw.
-                CarType type = (CarType)(int) System.Enum.Parse(typeof(CarType), sType);
+                CarType type = (CarType) System.Enum.Parse(typeof(CarType), sType);
                 CarData cd = GetCarDataByType(type);
                 if(cd == null)
                 {
@@ -262,7 +262,7 @@ public class CarDataMaster
 		foreach(Hashtable h in items)
 		{
 			CarType carType = CarTypeFromString(System.Convert.ToString(h["type"]));
-			CarFlags size = (CarFlags)System.Convert.ToInt32(h["size"]);
+			CarFlags flags = (CarFlags)System.Convert.ToInt32(h["size"]);
 
 			string itemId = System.Convert.ToString(h["itemId"]);
 			string prefabName = System.Convert.ToString(h["prefab"]);
@@ -296,7 +296,7 @@ public class CarDataMaster
             cd.explosionThreshold = expThres;
 
 			cd.itemId = itemId;
-			cd.flags = size;
+			cd.flags = flags;
 			cd.speedRange = speedRange;
             cd.prefabName = prefabName;
 			cd.mode = mode;
@@ -362,7 +362,7 @@ public class CarDataMaster
     /// </summary>
     public static CarType CarTypeFromString(string str)
     {
-        return (CarType)(int) System.Enum.Parse(typeof(CarType), str, true);
+        return (CarType) System.Enum.Parse(typeof(CarType), str, true);
     }
 
     /// <summary>

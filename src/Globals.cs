@@ -345,7 +345,7 @@ public class ChallengeMaster
         allChallenges.Sort(new SortOnOrder());
 
         //preopen first two challenge
-        for (int i = 0; i < 2; ++i)
+        for (int i = 0; i < Globals.NumberOfWorlds; ++i)
         {
             var world = GetChallengesByWorld(i);
             if (world.Count > 0)

@@ -66,33 +66,33 @@ public class ItemMaster
     /// </summary>
     public static Item GetLastOwnedItemInProgression(string subid)
     {
-        int triedLevel = -1;
-        Item triedItem = null;
+        int bestLevel = -1;
+        Item bestItem = null;
 
         foreach (var name in dicUnlockables.Keys)
         {
             if (name.StartsWith(subid) && dicUnlockables[name].owned)
             {
-                int val = -1;
-                int.TryParse(name.Substring(name.LastIndexOf("-") + 1), out val);
-                // The triedLevel < 0 test makes the first match win even when its suffix is
+                int level = -1;
+                int.TryParse(name.Substring(name.LastIndexOf("-") + 1), out level);
+                // The bestLevel < 0 test makes the first match win even when its suffix is
                 // unparsed.
-                if (triedLevel < 0 || val > triedLevel)
+                if (bestLevel < 0 || level > bestLevel)
                 {
-                    triedLevel = val;
-                    triedItem = dicUnlockables[name];
+                    bestLevel = level;
+                    bestItem = dicUnlockables[name];
                 }
             }
         }
 
-        return triedItem;
+        return bestItem;
     }
 
     public static Item GetItemByCarType(CarType type)
     {
-        CarData tempdata = CarDataMaster.GetCarDataByType(type);
-        if (tempdata != null)
-            return ItemMaster.GetItemById(tempdata.itemId);
+        CarData carData = CarDataMaster.GetCarDataByType(type);
+        if (carData != null)
+            return ItemMaster.GetItemById(carData.itemId);
         else
             return null;
     }
@@ -141,9 +141,9 @@ public class ItemMaster
             UpdateFromJSON(InitialData.ItemListFromJSON(InitialData.itemData));
 
             // Stored values then override the freshly parsed JSON definitions.
-            foreach (var id in dicUnlockables.Values)
+            foreach (var item in dicUnlockables.Values)
             {
-                id.data.SyncWithPlayerData();
+                item.data.SyncWithPlayerData();
             }
         }
         else // Normal case; most of the time, we load everything from playerprefs
@@ -161,9 +161,9 @@ public class ItemMaster
         }
 
         // Runs after either load path so items whose conditions were met while absent unlock now.
-        foreach (var id in dicUnlockables.Values)
+        foreach (var item in dicUnlockables.Values)
         {
-            id.CheckForUnlock();
+            item.CheckForUnlock();
         }
     }
 
@@ -173,52 +173,52 @@ public class ItemMaster
         // dropped first.
         PreviewLabs.PlayerPrefs.DeleteKey(KEY); // We might be adding new or removing existing items, so always update the key names list
 
-        foreach (Hashtable item in items)
+        foreach (Hashtable h in items)
         {
-            string itemId = (string)item["itemId"];
-            string categoryName = (string)item["categoryName"];
-            string displayName = (string)item["displayName"];
-            string spriteName = (string)item["spriteName"];
-            int world = Convert.ToInt32(item["unlockWorldId"]);
-            int levelToUnlock = Convert.ToInt32(item["levelToUnlock"]);
-            int amountToGive = Convert.ToInt32(item["amountToGive"]);
-            var modes = (ChallengeType)Convert.ToInt32(item["unlockValidModes"]);
-            bool unlockOnLevelStart = (bool)item["unlockOnLevelStart"];
-            bool tutorialOnStart = (bool)item["tutorialOnStart"];
-            int tutorialPriority = Convert.ToInt32(item["tutorialPriority"]);
+            string itemId = (string)h["itemId"];
+            string categoryName = (string)h["categoryName"];
+            string displayName = (string)h["displayName"];
+            string spriteName = (string)h["spriteName"];
+            int world = Convert.ToInt32(h["unlockWorldId"]);
+            int levelToUnlock = Convert.ToInt32(h["levelToUnlock"]);
+            int amountToGive = Convert.ToInt32(h["amountToGive"]);
+            var modes = (ChallengeType)Convert.ToInt32(h["unlockValidModes"]);
+            bool unlockOnLevelStart = (bool)h["unlockOnLevelStart"];
+            bool tutorialOnStart = (bool)h["tutorialOnStart"];
+            int tutorialPriority = Convert.ToInt32(h["tutorialPriority"]);
 
             if (categoryName == null)
                 categoryName = string.Empty;
             if (displayName == null)
                 displayName = string.Empty;
 
-            Item triedItem = GetItemById(itemId);
-            if (triedItem == null)
+            Item item = GetItemById(itemId);
+            if (item == null)
             {
                 // New items read back any stored definition, so stored values replace the JSON
                 // ones just passed in.
-                triedItem = new Item(new ItemData(itemId, categoryName, displayName, world, levelToUnlock, unlockOnLevelStart, modes, amountToGive, spriteName, 
+                item = new Item(new ItemData(itemId, categoryName, displayName, world, levelToUnlock, unlockOnLevelStart, modes, amountToGive, spriteName, 
                     tutorialOnStart, tutorialPriority));
-                dicUnlockables.Add(itemId, triedItem);
-                triedItem.data.SyncWithPlayerData();
+                dicUnlockables.Add(itemId, item);
+                item.data.SyncWithPlayerData();
             }
             else // In case we're updating, update the related variables as well
             {
                 // Existing items take the JSON values directly; this is how forceUpdate refreshes
                 // definitions over stored ones.
-                triedItem.data.category = categoryName;
-                triedItem.data.name = displayName;
-                triedItem.data.unlockWorldId = world;
-                triedItem.data.levelToUnlock = levelToUnlock;
-                triedItem.data.amountToGive = amountToGive;
-                triedItem.data.spriteName = spriteName;
-                triedItem.data.unlockOnLevelStart = unlockOnLevelStart;
-                triedItem.data.unlockValidModes = modes;
-                triedItem.data.showTutorialOnStart = tutorialOnStart;
-                triedItem.data.tutorialPriority = tutorialPriority;
+                item.data.category = categoryName;
+                item.data.name = displayName;
+                item.data.unlockWorldId = world;
+                item.data.levelToUnlock = levelToUnlock;
+                item.data.amountToGive = amountToGive;
+                item.data.spriteName = spriteName;
+                item.data.unlockOnLevelStart = unlockOnLevelStart;
+                item.data.unlockValidModes = modes;
+                item.data.showTutorialOnStart = tutorialOnStart;
+                item.data.tutorialPriority = tutorialPriority;
             }
 
-            triedItem.CheckForUnlock();
+            item.CheckForUnlock();
         }
     }
 

@@ -51,9 +51,9 @@ public class ItemPlayerData
         changeListeners += callback;
     }
     
-    public void RemoveListener(ChangeLister f)
+    public void RemoveListener(ChangeLister callback)
     {
-        changeListeners -= f;
+        changeListeners -= callback;
     }
 
     public void SyncWithPlayerData()

@@ -221,7 +221,7 @@ public class SolvaRaAudioManager : MonoBehaviour {
 
 	public static void StopAll() {
 		// Guards against calls before Start has built the pool or after this object is gone.
-		if (ins == null || ins.sources == null || ins.sources.Length < 5) {
+		if (ins == null || ins.sources == null || ins.sources.Length < MAX_SOURCES) {
 			return;
 		}
 

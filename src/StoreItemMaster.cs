@@ -161,7 +161,7 @@ public class StoreItemMaster {
 		
 		Debug.Log("Store Data: parsing " + items.Count + " items");
 		
-		List<string> customItems = new List<string>();
+		List<string> receivedIds = new List<string>();
 		
 		foreach (Hashtable hts in items) {
 			string storeId = (string)hts["storeItemId"];
@@ -179,7 +179,7 @@ public class StoreItemMaster {
 			string parent = hts.Get("parentStoreItemId", string.Empty);
 			string spriteName = hts.Get("spriteName", "unknown");
 			
-			customItems.Add(storeId);
+			receivedIds.Add(storeId);
 			
 			StoreItem storeItem = GetStoreItemById(storeId);
 			if (storeItem == null) {
@@ -206,7 +206,7 @@ public class StoreItemMaster {
 		foreach (string key in allStoreItems.Keys) {
 			// Any id absent from this payload is removed, so the payload must list the full
 			// catalogue, not a delta.
-			if (!customItems.Contains(key) || allStoreItems[key].item == null)
+			if (!receivedIds.Contains(key) || allStoreItems[key].item == null)
 				toRemove.Add(key);
 		}
 		Debug.Log("Removing StoreItem from the list: " + toRemove.Count);

@@ -11,7 +11,7 @@ public class UnlockHelper {
 	private static UnlockSuccessfulDelegate unlockSuccessCallback;
 
 
-	public static void TryToUnlockWithCoins (Challenge m, UnlockSuccessfulDelegate successCallback)
+	public static void TryToUnlockWithCoins (Challenge mission, UnlockSuccessfulDelegate successCallback)
 	{
 
 	}
