@@ -115,8 +115,7 @@ public class BonusBar : MonoBehaviour {
 			}
 			
             // maxAmount must be non-zero or the slider value is not finite.
-            float value = amount / maxAmount;
-            energyBar.sliderValue = value;
+            energyBar.sliderValue = amount / maxAmount;
 		}
 	}
 	
@@ -142,24 +141,24 @@ public class BonusBar : MonoBehaviour {
 		yield return new WaitForSeconds(.3f);
 		flash.gameObject.active = false;
 		
-		BonusType bt = BonusType.Bomb;
+		BonusType bonusType = BonusType.Bomb;
 		switch (GameSetup.chal.data.type) {
 		case ChallengeType.Assassin:
-			bt = BonusType.TrafficBreak;
+			bonusType = BonusType.TrafficBreak;
 			break;
 		case ChallengeType.Crash:
-			bt = BonusType.TimeExtension;
+			bonusType = BonusType.TimeExtension;
 			break;
 		case ChallengeType.Save:
-			bt = BonusType.TrafficBreak;
+			bonusType = BonusType.TrafficBreak;
 			break;
 		case ChallengeType.Survival:
-			bt = BonusType.TrafficBreak;
+			bonusType = BonusType.TrafficBreak;
 			break;
 		}
 		GameObject pickup = ObjectPool.instance.GetObjectForType("prefabBonusPickup", false);
 		SolvaRaAudioManager.Play(SolvaRaAudioManager.ins.bonus);
-		pickup.GetComponent<BonusPickup>().Init(bt, new BonusPickupCallback(this.BonusPickedUp));
+		pickup.GetComponent<BonusPickup>().Init(bonusType, new BonusPickupCallback(this.BonusPickedUp));
 		pickup.GetComponent<RoadSegmentMover>().Init(segment.bubblePointSegment, segment.bubblePointInSegmentDistance, 1f, false);
 	}
 	

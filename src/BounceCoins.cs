@@ -5,7 +5,7 @@ public class BounceCoins : MonoBehaviour {
 	public float range = 0.1f;
 	public float speed = 0.1f;
 	
-	private Transform myTrasform;
+	private Transform myTransform;
 	private Vector3 factor;
 	private bool anim;
 	private float baseFactor;
@@ -15,16 +15,16 @@ public class BounceCoins : MonoBehaviour {
 	/// range and back.
 	/// </summary>
 	void Start() {
-		myTrasform = transform;
-		baseFactor = myTrasform.localScale.x;
+		myTransform = transform;
+		baseFactor = myTransform.localScale.x;
 		// Only x and y pulse; the depth keeps its own scale.
-		factor = myTrasform.localScale;
+		factor = myTransform.localScale;
 		PlayerData.i.GetStat(StatType.CASH_EARNED).addListener(new Stat.ChangeLister(OnCashChange));
 	}
 	
 	void OnEnable() {
 		// Start adds the listener the first time; this puts back the one OnDisable took off.
-		if (myTrasform != null)
+		if (myTransform != null)
 			PlayerData.i.GetStat(StatType.CASH_EARNED).addListener(new Stat.ChangeLister(OnCashChange));
 	}
 	
@@ -50,7 +50,7 @@ public class BounceCoins : MonoBehaviour {
 			if (factor.x <= baseFactor) {
 				anim = false;
 			}
-			myTrasform.localScale = factor;
+			myTransform.localScale = factor;
 		}
 	}
 }

@@ -64,8 +64,8 @@ public class ChallengeTile : MonoBehaviour {
 	/// challengeNumber is shown as the number, counting from 1; an inactive tile is turned back on
 	/// first.
 	/// </summary>
-	public void AssignChallenge(Challenge m, int challengeNumber) {
-		this.challenge = m;
+	public void AssignChallenge(Challenge challenge, int challengeNumber) {
+		this.challenge = challenge;
 
 		if (!this.gameObject.active) {
 			this.gameObject.SetActiveRecursively(true);

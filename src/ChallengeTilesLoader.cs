@@ -85,7 +85,7 @@ public class ChallengeTilesLoader : MonoBehaviour {
 		worldChallenges = ChallengeMaster.GetChallengesByWorld(worldId);
 		// Rounds up so a partial last page still gets a panel, e.g. 16 challenges at 15 per page
 		// gives 2 pages. Zero challenges gives 0 pages.
-		nbPanels = Mathf.CeilToInt((float)worldChallenges.Count / (float)NB_TILES_PER_PAGE);
+		nbPanels = Mathf.CeilToInt((float)worldChallenges.Count / NB_TILES_PER_PAGE);
 		
 		// init panels
 		foreach (ChallengePanel panel in ins.challengePanels) {
@@ -232,10 +232,9 @@ public class ChallengeTilesLoader : MonoBehaviour {
 		float gridWidth = AspectRatios.GetCalculatedRatio()*gridHeight;
 		gridPositions = new Vector3[NB_LEVELS_PER_ROW*NB_ROWS];
 		for (int i = 0; i < NB_LEVELS_PER_ROW*NB_ROWS; i++) {
-			Vector3 pos = new Vector3(-gridWidth/2+TILE_WIDTH/2+(i%NB_LEVELS_PER_ROW)*(gridWidth/NB_LEVELS_PER_ROW+LEVEL_SPACING_X),
+			gridPositions[i] = new Vector3(-gridWidth/2+TILE_WIDTH/2+(i%NB_LEVELS_PER_ROW)*(gridWidth/NB_LEVELS_PER_ROW+LEVEL_SPACING_X),
 				gridHeight/2-(i/NB_LEVELS_PER_ROW)*(gridHeight/NB_ROWS+LEVEL_SPACING_Y)+GRID_SPACING_TOP,
 				-10);
-			gridPositions[i] = pos;
 		}
 	}
 }

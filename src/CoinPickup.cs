@@ -9,13 +9,13 @@ public class CoinPickup : MonoBehaviour {
 	private Vector3 curve;
 	private Vector2 start, end, control;
 	
-	private float TIME_TO_ANIMATE = 0.5f;
+	private float timeToAnimate = 0.5f;
 	/// <summary>
 	/// The control point lies up to 2 units left of and below the coin display.
 	/// </summary>
 	public void Init(int value, Vector3 spawnPoint, float animTime = 0.5f) {
 		this.value = value;
-		TIME_TO_ANIMATE =animTime;
+		timeToAnimate =animTime;
 		transform.position = spawnPoint;
 		timer = 0;
 		
@@ -28,7 +28,7 @@ public class CoinPickup : MonoBehaviour {
 	
 	public void Init(int value, Vector3 spawnPoint, Vector3 control, float animTime = 0.5f) {
 		this.value = value;
-		TIME_TO_ANIMATE =animTime;
+		timeToAnimate =animTime;
 		transform.position = spawnPoint;
 		timer = 0;
 		
@@ -43,12 +43,12 @@ public class CoinPickup : MonoBehaviour {
 		curve.z = -16;
 		
 		// This overrides the animTime passed to Init, so every flight takes 0.75 seconds.
-		TIME_TO_ANIMATE = 0.75f;
+		timeToAnimate = 0.75f;
 		timer = 0;
 
-		while (timer < TIME_TO_ANIMATE) {
+		while (timer < timeToAnimate) {
 			timer += Time.deltaTime;
-			float bezierTime = timer / TIME_TO_ANIMATE;
+			float bezierTime = timer / timeToAnimate;
 			// Quadratic Bezier from start through control to end; t slightly above 1 on the last
 			// frame can overshoot end a little.
 			curve.x = (1f - bezierTime) * (1f - bezierTime) * start.x + 2f * bezierTime * (1 - bezierTime) * control.x + bezierTime * bezierTime * end.x;

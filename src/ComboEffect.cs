@@ -22,7 +22,7 @@ public class ComboEffect : MonoBehaviour {
 	private float lastEffectTimer;
 	
 	private const float DELAY_BEFORE_HIDING = 0f;
-	private static Dictionary<string, ComboEffect> dic = new Dictionary<string, ComboEffect>();
+	private static Dictionary<string, ComboEffect> effectsByName = new Dictionary<string, ComboEffect>();
 	
 	private UILabel comboValue;
 	private UISprite comboText;
@@ -38,10 +38,10 @@ public class ComboEffect : MonoBehaviour {
 	
 	void Awake() {
 		// The latest instance for a lookup name replaces any earlier one.
-		if (dic.ContainsKey(lookupName)) {
-			dic[lookupName] = this;
+		if (effectsByName.ContainsKey(lookupName)) {
+			effectsByName[lookupName] = this;
 		} else {
-			dic.Add(lookupName, this);
+			effectsByName.Add(lookupName, this);
 		}
 	}
 	
@@ -152,6 +152,6 @@ public class ComboEffect : MonoBehaviour {
 	
 	public static ComboEffect GetByName(string name) {
 		// Throws KeyNotFoundException for an unregistered name.
-		return dic[name];
+		return effectsByName[name];
 	}
 }

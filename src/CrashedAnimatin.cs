@@ -25,7 +25,7 @@ public class CrashedAnimatin : MonoBehaviour
 	
 	public IEnumerator Animate()
 	{
-		int hidden = hides;
+		int hidesAtStart = hides;
 		leftCar.SetActiveRecursively(true);
 		rightCar.SetActiveRecursively(true);
 		
@@ -38,19 +38,19 @@ public class CrashedAnimatin : MonoBehaviour
 			new Vector3(MenuGameManager.SCREEN_WIDTH, 0f, 0f), rightCarPosition,
 			new EZAnimation.Interpolator(EZAnimation.linear), 0.4f, 0f);
 		yield return new WaitForSeconds(0.4f);
-		if (hides != hidden)
+		if (hides != hidesAtStart)
 			yield break;
 		
 		explosion.gameObject.SetActiveRecursively(true);
 		PunchScale.Do(explosion, new Vector3(200.7f, 200.7f, 200.7f), 1f, 0f);
 		yield return new WaitForSeconds(0.3f);
-		if (hides != hidden)
+		if (hides != hidesAtStart)
 			yield break;
 		
 		text.active = true;
 		PunchScale.Do(text, new Vector3(200.7f, 200.7f, 200.7f), 1.5f, 0f);
 		yield return new WaitForSeconds(1f);
-		if (hides != hidden)
+		if (hides != hidesAtStart)
 			yield break;
 		
 		Hide();

@@ -35,9 +35,9 @@ public class DialogManager : MonoBehaviour {
 	public static void OnDialogDismissed(DialogResponse response)
 	{
 		stack --;
-		DialogResponseDelegate function = (DialogResponseDelegate)callbacks.Dequeue();
-		if(function != null)
-			function(response);
+		DialogResponseDelegate callback = callbacks.Dequeue();
+		if(callback != null)
+			callback(response);
 		
 		if(stack <= 0 && ins.uiCamera != null)
 		{

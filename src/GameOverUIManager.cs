@@ -149,16 +149,16 @@ private GameObject btnNextLevel;
 		// assign the labels with the correct values depending on the game mode
 		switch (chal.type) {
 		case ChallengeType.Save:
-			ins.labelScoreText.text=Local.s(0);
+			ins.labelScoreText.text=Local.s(Local.UI_ScoreDesc_SavedCars);
 			break;
 		case ChallengeType.Crash:
-			ins.labelScoreText.text=Local.s(2);
+			ins.labelScoreText.text=Local.s(Local.UI_ScoreDesc_CarExplored);
 			break;
 		case ChallengeType.Assassin:
-			ins.labelScoreText.text=Local.s(1);
+			ins.labelScoreText.text=Local.s(Local.UI_ScoreDesc_SavedBuses);
 			break;
 		case ChallengeType.Survival:
-			ins.labelScoreText.text=Local.s(3);
+			ins.labelScoreText.text=Local.s(Local.UI_ScoreDesc_TimeSurvived);
 			break;
 		}
 		ins.labelScoreValue.text=scoreStr;

@@ -41,7 +41,7 @@ public class IPowerButton : MonoBehaviour {
         UpdateState();
 
         // Visuals
-        ((GameObject)gameObject).transform.localScale = origScale;
+        gameObject.transform.localScale = origScale;
         PunchScale.Do(gameObject, new Vector3(0.7f, 0.7f, 0.7f), 0.4f, 0);
     }
 
@@ -88,7 +88,7 @@ public class IPowerButton : MonoBehaviour {
         // calling a destroyed button.
         relatedItem.pd.AddListener(OnCounterStatChanged);
         counterValue = relatedItem.pd.quantity;
-        origScale = ((GameObject)gameObject).transform.localScale;
+        origScale = gameObject.transform.localScale;
         DeactivateButton();
         UpdateState();
 

@@ -143,7 +143,7 @@ public class InGameCashManager : MonoBehaviour {
 		}
 	}
 	
-	private static Vector3 temp;											// global temp vector3 (small optimization)
+	private static Vector3 coinDirection;											// global temp vector3 (small optimization)
 	
 	// works like a fountain
 	private static IEnumerator CoinExplosion(Vector3 start, float range, int coinsToPop, int valuePerCoin) {
@@ -156,11 +156,11 @@ public class InGameCashManager : MonoBehaviour {
 			// still around the circle, only not evenly.
 			float angle=Random.Range(0,360);
 			
-			temp.x=Mathf.Cos(angle);
-			temp.y=Mathf.Sin(angle);
-			temp.z=0;							// explode in the final direction (only 1 shot)
+			coinDirection.x=Mathf.Cos(angle);
+			coinDirection.y=Mathf.Sin(angle);
+			coinDirection.z=0;							// explode in the final direction (only 1 shot)
 			
-			coin.GetComponent<CoinPickup>().Init(valuePerCoin, start, start+temp*range, 0.5f);
+			coin.GetComponent<CoinPickup>().Init(valuePerCoin, start, start+coinDirection*range, 0.5f);
 			
 			// Fountain coins come five times faster than streamed ones, every 0.02s.
 			yield return new WaitForSeconds(UPDATE_DELAY/5);					// pause until next coin

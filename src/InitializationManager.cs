@@ -81,17 +81,13 @@ public class InitializationManager : MonoBehaviour {
 			Log.init("Loading message: " + message);
 		}
 
-		string s = string.Empty;
-		
 		// In testing builds the label gets the real message.
 		if (AppSettings.TESTING) {
-			s = message;
-			labelMessage.text = s;
+			labelMessage.text = message;
 		} else {
 			if (Time.realtimeSinceStartup - lastFunnyMessage > FUNNY_MESSAGE_TIMER) {
 				lastFunnyMessage = Time.realtimeSinceStartup;
-				s = funnyMessages[Random.Range (0, funnyMessages.Length)];
-				labelMessage.text = s;
+				labelMessage.text = funnyMessages[Random.Range (0, funnyMessages.Length)];
 			}
 		}
 	}
@@ -270,8 +266,8 @@ public class InitializationManager : MonoBehaviour {
 		Debug.Log("Persistent Object: ObjectPool");
 		yield return null;
 		SetInitMessage("Object Pool");
-		GameObject op = (GameObject)GameObject.Instantiate(prefabObjectPool);
-		op.transform.parent = persObject.transform;
+		GameObject objectPool = (GameObject)GameObject.Instantiate(prefabObjectPool);
+		objectPool.transform.parent = persObject.transform;
 
 		yield return new WaitForSeconds(0.1f);
 		SetInitMessage("Loading Screen");
@@ -302,8 +298,8 @@ public class InitializationManager : MonoBehaviour {
 		storeCon.transform.parent = persObject.transform;
 
 		Debug.Log("Persistent Object: ObjectPool");
-		GameObject op = (GameObject)GameObject.Instantiate(prefabObjectPool);
-		op.transform.parent = persObject.transform;
+		GameObject objectPool = (GameObject)GameObject.Instantiate(prefabObjectPool);
+		objectPool.transform.parent = persObject.transform;
 
 		GameObject loadingScreen = (GameObject)GameObject.Instantiate(prefabLoadingScreen);
 		loadingScreen.transform.parent = persObject.transform;

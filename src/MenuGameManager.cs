@@ -40,7 +40,7 @@ public class MenuGameManager : MonoBehaviour {
 	public GameObject tracker;
 	public bool restoringState = false;
 	
-	bool firstTime = false;
+	bool firstFrameDone = false;
 	bool restoreState = false;
 	
 	PredefAnimation panelMainMenu;
@@ -60,7 +60,7 @@ public class MenuGameManager : MonoBehaviour {
 	/// rather than at launch.
 	/// </summary>
 	void Awake () {
-		firstTime = false;
+		firstFrameDone = false;
 		i = this;
 		
 		showLoadingVars = new Hashtable();
@@ -117,8 +117,8 @@ public class MenuGameManager : MonoBehaviour {
 	/// InitMenu and HideGrid have run.
 	/// </summary>
 	void Update () {
-		if (firstTime == false) {
-			firstTime=true;
+		if (firstFrameDone == false) {
+			firstFrameDone=true;
 			Globals.menuLoaded = true;
 			Debug.Log("Menu load complete: "+Time.realtimeSinceStartup);
 		}
@@ -282,9 +282,9 @@ public class MenuGameManager : MonoBehaviour {
 	}
 	
 	public string selectedTileMissionId;
-	public static void SelectMissionTile ( ChallengeTile tile, Challenge m ) {
+	public static void SelectMissionTile ( ChallengeTile tile, Challenge challenge ) {
 		SolvaRaAudioManager.PlayButton();
-		i.selectedTileMissionId = m.data.id;
+		i.selectedTileMissionId = challenge.data.id;
 		i.OnPlayMission();
 	}
 	
