@@ -62,9 +62,9 @@ public class AnalyticsComponent : MonoBehaviour
 		flurry.Init(this, "0.8.2");
 		providers.Add(flurry);
 
-		var amplitute = gameObject.AddComponent<AmplitudeController>();
-		amplitute.Init(this);
-		providers.Add(amplitute);
+		var amplitude = gameObject.AddComponent<AmplitudeController>();
+		amplitude.Init(this);
+		providers.Add(amplitude);
 
 		var mongo = gameObject.AddComponent<MongoAnalytics>();
 		mongo.Init(this, "0.8.2", AppSettings.STORE);
@@ -375,11 +375,11 @@ public class AnalyticsComponent : MonoBehaviour
 	/// gives "1000-2000", and 1000000 or more gives "1000000plus". A value below the first edge
 	/// matches no range and also gets the "plus" label.
 	/// </summary>
-	static string GetGroup(int coins, int[] group)
+	static string GetGroup(int val, int[] group)
 	{
 		for (int i = 1; i < group.Length; ++i)
 		{
-			if (coins >= group[i-1] && coins < group[i])
+			if (val >= group[i-1] && val < group[i])
 			{
 				return group[i-1] + "-" + group[i];
 			}

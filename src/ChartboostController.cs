@@ -62,12 +62,12 @@ public class ChartboostController : AdNetwork, IInterstitialAdNetwork {
         Log.ads("ChartBoost: didCacheMoreAppsEvent");
     }
 
-    void didFinishInterstitialEvent(string param) {
-        Log.ads("ChartBoost: didFinishInterstitialEvent: " + param);
+    void didFinishInterstitialEvent(string location) {
+        Log.ads("ChartBoost: didFinishInterstitialEvent: " + location);
     }
 
-    void didFinishMoreAppsEvent(string param) {
-        Log.ads("ChartBoost: didFinishMoreAppsEvent: " + param );
+    void didFinishMoreAppsEvent(string location) {
+        Log.ads("ChartBoost: didFinishMoreAppsEvent: " + location );
     }
 
     void didCloseMoreAppsEvent() {

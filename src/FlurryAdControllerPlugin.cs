@@ -22,39 +22,39 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
         }
         // Cleared when it fires, so only the first Flurry event of this request reaches it.
         this.callback = callback;
-        FlurryAndroid.displayAd(this.flurryZone, FlurryAdPlacement.INTERSTITIAL, (long) timeoutMs);
+        FlurryAndroid.displayAd(this.flurryZone, FlurryAdPlacement.INTERSTITIAL, timeoutMs);
     }
 
-    private void OnSpaceFailedToReceiveAd(string obj) {
+    private void OnSpaceFailedToReceiveAd(string adSpace) {
         if (AdController.IsDebugLog()) {
-            Debug.Log("OnSpaceFailedToReceiveAd: " + obj);
+            Debug.Log("OnSpaceFailedToReceiveAd: " + adSpace);
         }
         if (callback != null) {
             Answer(AdCompletionCode.NOTHING_TO_SHOW);
         }
     }
 
-    private void OnAdNotAvailable(string obj) {
+    private void OnAdNotAvailable(string adSpace) {
         if (AdController.IsDebugLog()) {
-            Debug.Log("OnAdNotAvailable: " + obj);
+            Debug.Log("OnAdNotAvailable: " + adSpace);
         }
         if (callback != null) {
             Answer(AdCompletionCode.NOTHING_TO_SHOW);
         }
     }
 
-    private void OnRenderFailed(string obj) {
+    private void OnRenderFailed(string adSpace) {
         if (AdController.IsDebugLog()) {
-            Debug.Log("OnRenderFailed: " + obj);
+            Debug.Log("OnRenderFailed: " + adSpace);
         }
         if (callback != null) {
             Answer(AdCompletionCode.NOTHING_TO_SHOW);
         }
     }
 
-    private void OnAdClosed(string obj) {
+    private void OnAdClosed(string adSpace) {
         if (AdController.IsDebugLog()) {
-            Debug.Log("OnAdClosed: " + obj);
+            Debug.Log("OnAdClosed: " + adSpace);
         }
         if (callback != null) {
             // Closing the ad is counted as a successful show.
@@ -62,9 +62,9 @@ public class FlurryAdControllerPlugin : AdNetwork, IInterstitialAdNetwork
         }
     }
 
-    private void OnApplicationExitFromFlurry(string obj) {
+    private void OnApplicationExitFromFlurry(string adSpace) {
         if (AdController.IsDebugLog()) {
-            Debug.Log("OnApplicationExitFromFlurry: " + obj);
+            Debug.Log("OnApplicationExitFromFlurry: " + adSpace);
         }
         if (callback != null) {
             Answer(AdCompletionCode.NOTHING_TO_SHOW);

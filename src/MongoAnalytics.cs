@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 {
-	private MongoRestConnector pa;
+	private MongoRestConnector connector;
 	
 	public MongoAnalytics()
 	{
@@ -17,28 +17,28 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 	{
 		// Init on this component can destroy this whole GameObject if another connector has
 		// already registered itself.
-		pa = gameObject.AddComponent<MongoRestConnector>();
-		pa.rememberPlayerBetweenSessions = true;
+		connector = gameObject.AddComponent<MongoRestConnector>();
+		connector.rememberPlayerBetweenSessions = true;
 
 		// Debug and testing builds write to a separate collection.
 		if (UnityEngine.Debug.isDebugBuild || AppSettings.TESTING)
 		{
-			pa.mongoDbCollection = "ev_test";
+			connector.mongoDbCollection = "ev_test";
 		}
 		else
 		{
-			pa.mongoDbCollection = "ev";
+			connector.mongoDbCollection = "ev";
 		}
 
 		// This flag only changes the "c" field that the connector adds to each event.
 		if (Application.systemLanguage == SystemLanguage.Chinese)
-			pa.china = true;
+			connector.china = true;
 
-		pa.version = version;
-		pa.platform = platform;
+		connector.version = version;
+		connector.platform = platform;
 		// Init stops early when version or platform is empty, so both must be set before this
 		// call.
-		pa.Init();
+		connector.Init();
 		
 		
 		// Handlers are registered even when the connector's Init returned early.
@@ -72,7 +72,7 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 	void OnMonetization(object sender, MonetizationEvent e)
 	{
 		// Dictionary keys become JSON field names, so renaming a key changes the stored documents.
-		pa.logEvent("monetization", new Dictionary<string, object>() {
+		connector.logEvent("monetization", new Dictionary<string, object>() {
 			{"userId", e.userId},
 			{"eventDate", e.eventDate},
 			{"name", e.name},
@@ -82,7 +82,7 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 
 	void OnCoinsEarnedMilestone(object sender, CoinsEarnedMilestoneEvent e)
 	{
-		pa.logEvent("milestone_earned", new Dictionary<string, object>() {
+		connector.logEvent("milestone_earned", new Dictionary<string, object>() {
 			{"userId", e.userId},
 			{"eventDate", e.eventDate},
 			{"completed", e.challengesCompleted},
@@ -96,7 +96,7 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 
 	void OnCoinsSpentMilestone(object sender, CoinsSpentMilestoneEvent e)
 	{
-		pa.logEvent("milestone_spent", new Dictionary<string, object>() {
+		connector.logEvent("milestone_spent", new Dictionary<string, object>() {
 			{"userId", e.userId},
 			{"eventDate", e.eventDate},
 			{"completed", e.challengesCompleted},
@@ -110,7 +110,7 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 
 	void OnChallengeFailMilestone(object sender, ChallengesMilestoneEvent e)
 	{
-		pa.logEvent("milestone_fails", new Dictionary<string, object>() {
+		connector.logEvent("milestone_fails", new Dictionary<string, object>() {
 			{"userId", e.userId},
 			{"eventDate", e.eventDate},
 			{"completed", e.challengesCompleted},
@@ -128,7 +128,7 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 
 	void OnVirtualPurchase(object sender, VirtualPurchaseEvent e)
 	{
-		pa.logEvent("purchase", new Dictionary<string, object>() {
+		connector.logEvent("purchase", new Dictionary<string, object>() {
 			{"userId", e.userId},
 			{"eventDate", e.eventDate},
 			{"completed", e.challengesCompleted},
@@ -145,7 +145,7 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 
 	void OnNewSession(object sender, AnalyticsEvent e)
 	{
-		pa.logEvent("session", new Dictionary<string, object>() {
+		connector.logEvent("session", new Dictionary<string, object>() {
 			{"userId", e.userId},
 			{"eventDate", e.eventDate},
 		});
@@ -153,7 +153,7 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 
 	void OnIAP(object sender, InAppPurchaseEvent e)
 	{
-		pa.logEvent("iap", new Dictionary<string, object>() {
+		connector.logEvent("iap", new Dictionary<string, object>() {
 			{"userId", e.userId},
 			{"eventDate", e.eventDate},
 			{"completed", e.challengesCompleted},
@@ -172,7 +172,7 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 	
 	void OnChallengeCompleted(object sender, ChallengeCompletedEvent e)
 	{
-		pa.logEvent("challenge_completed", new Dictionary<string, object>() {
+		connector.logEvent("challenge_completed", new Dictionary<string, object>() {
 			{"userId", e.userId},
 			{"eventDate", e.eventDate},
 			{"challengeId", e.challengeId},
@@ -184,7 +184,7 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 	
 	void OnChallengePlayed(object sender, ChallengePlayedEvent e)
 	{
-		pa.logEvent("challenge_played", new Dictionary<string, object>() {
+		connector.logEvent("challenge_played", new Dictionary<string, object>() {
 			{"userId", e.userId},
 			{"eventDate", e.eventDate},
 			{"challengeId", e.challengeId},
@@ -198,7 +198,7 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 	
 	private void OnStoreVisit(object o, StoreVisitEvent e)
 	{	
-		pa.logEvent("store_visit", new Dictionary<string, object>() {
+		connector.logEvent("store_visit", new Dictionary<string, object>() {
 			{"userId", e.userId},
 			{"eventDate", e.eventDate},
 			{"challengesCompleted", e.challengesCompleted},
@@ -210,7 +210,7 @@ public class MongoAnalytics : MonoBehaviour, IAnalyticsProviderController
 	
 	private void OnNewPlayer(object o, AnalyticsEvent e)
 	{
-		pa.logEvent("new_player", new Dictionary<string, object>() {{"userId", e.userId}, {"eventDate", e.eventDate},
+		connector.logEvent("new_player", new Dictionary<string, object>() {{"userId", e.userId}, {"eventDate", e.eventDate},
 		});
 	}
 }

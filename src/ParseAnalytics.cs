@@ -114,8 +114,7 @@ public sealed class ParseAnalytics : MonoBehaviour
 			parameters["version"] = version;
 		}
 		
-		Hashtable hashOrder = new Hashtable(parameters);
-		string jsonString = JSON.JsonEncode(hashOrder);
+		string jsonString = JSON.JsonEncode(new Hashtable(parameters));
 		
 		_requestQueueEventName.Enqueue(eventName);
 		_requestQueuePayload.Enqueue(jsonString);
@@ -261,9 +260,7 @@ public sealed class ParseAnalytics : MonoBehaviour
 			string[] storeArray = new string[queue.Count];
 			queue.CopyTo(storeArray, 0);
 			// For example, entries a and b are stored as "a||~||b".
-			string stringForDefaults = string.Join(_archivedURLSeperator, storeArray);
-			
-			PlayerPrefs.SetString(key, stringForDefaults);
+			PlayerPrefs.SetString(key, string.Join(_archivedURLSeperator, storeArray));
 			queue.Clear();
 		}
 	}

@@ -44,9 +44,9 @@ public class RestAreaManager : MonoBehaviour {
 	}
 	
 	protected void AddStatToList(string label,string val){
-		UIListItemContainer stat1 = ((UIListItemContainer)statList.CreateItem(statItemPrefab));
-		stat1.gameObject.SetActiveRecursively(true);
-		SpriteText[] texts = stat1.GetComponentsInChildren<SpriteText>();
+		UIListItemContainer statItem = ((UIListItemContainer)statList.CreateItem(statItemPrefab));
+		statItem.gameObject.SetActiveRecursively(true);
+		SpriteText[] texts = statItem.GetComponentsInChildren<SpriteText>();
 		texts[0].Text = label;
 		texts[1].Text = val;
 	}
@@ -116,8 +116,7 @@ public class RestAreaManager : MonoBehaviour {
 
 	public void WatchVideo_Ask() {
 		 if(AdController.IsVideoAdAvailable()){
-			int amount = Globals.Data.coinsForVideo;
-			DialogHelper.ShowDialog("rest area", new string[] {"Watch a video and earn "+amount+" coins?",string.Empty,"WATCH","NO"},DialogType.YESNO,delegate(DialogResponse response) {
+			DialogHelper.ShowDialog("rest area", new string[] {"Watch a video and earn "+Globals.Data.coinsForVideo+" coins?",string.Empty,"WATCH","NO"},DialogType.YESNO,delegate(DialogResponse response) {
 				if(response==DialogResponse.YES){
 					WatchVideo_ShowVideo();
                 }
@@ -138,7 +137,7 @@ public class RestAreaManager : MonoBehaviour {
 			DialogHelper.ShowDialog("rest area", new string[] {"There are no videos to show now. Try again later.", "CONTINUE",string.Empty,string.Empty },DialogType.ALERT, null);
 		}else{
 			// Coins are added only when the reward dialog is dismissed.
-			DialogHelper.ShowDialog("give-coins", new string[] {amount+"", "OK",string.Empty,string.Empty },DialogType.ALERT,delegate(DialogResponse response2) {
+			DialogHelper.ShowDialog("give-coins", new string[] {amount+"", "OK",string.Empty,string.Empty },DialogType.ALERT,delegate(DialogResponse response) {
 				AnalyticsComponent.Monetization("watch-video-completed",Globals.Data.coinsForVideo);
 				PlayerData.i.AddCash(amount,true);
 				SolvaRaAudioManager.PlayCoinRegister();
@@ -162,9 +161,9 @@ public class RestAreaManager : MonoBehaviour {
 	public GameObject[] listsToUpdate;
 	
 	public void UpdateStoreItems() {
-		foreach(GameObject lists in listsToUpdate){
+		foreach(GameObject list in listsToUpdate){
 			// Lists without an UpdateList method are skipped rather than raising an error.
-			lists.SendMessage("UpdateList",SendMessageOptions.DontRequireReceiver);
+			list.SendMessage("UpdateList",SendMessageOptions.DontRequireReceiver);
 			
 		}
 	}

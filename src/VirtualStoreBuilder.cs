@@ -40,7 +40,7 @@ public class VirtualStoreBuilder : MonoBehaviour, IUpadatableList{
 		GetComponent<UITable>().Reposition();
 	}
 	
-	void AddItem(StoreItem u, string name)
+	void AddItem(StoreItem item, string name)
     {
         //spawn the item object
         VirtualStoreItem newItem = (GameObject.Instantiate(this.listItem) as GameObject).GetComponent<VirtualStoreItem>();
@@ -52,7 +52,7 @@ public class VirtualStoreBuilder : MonoBehaviour, IUpadatableList{
         newItem.gameObject.SetLayerRecursively(this.gameObject.layer);
 
         //set data
-        newItem.item = u;
+        newItem.item = item;
 
         //add button delegate
         newItem.onClick += new VirtualStoreItem.VirtualStoreItemClickDelegate(OnClick);
@@ -201,10 +201,10 @@ public class VirtualStoreBuilder : MonoBehaviour, IUpadatableList{
 		RestAreaManager.i.UpdateStoreItems();
 		
 		// force unlock for world 1 and 2
-		for(int i=0;i<2;i++){
-			List<Challenge> a = ChallengeMaster.GetChallengesByWorld(i);
-			if(a.Count>0){
-				a[0].mpd.forceUnlocked = true;	
+		for(int i=0;i<Globals.NumberOfWorlds;i++){
+			List<Challenge> worldChallenges = ChallengeMaster.GetChallengesByWorld(i);
+			if(worldChallenges.Count>0){
+				worldChallenges[0].mpd.forceUnlocked = true;	
 			}
 		}
 		
@@ -217,9 +217,9 @@ public class VirtualStoreBuilder : MonoBehaviour, IUpadatableList{
 		int world = -1;
 		// Same two-digit suffix rule as the listing; a failed parse gives world 0.
 		int.TryParse(itemId.Substring(itemId.Length-2),out world);
-		List<Challenge> w = ChallengeMaster.GetChallengesByWorld(world);
-		if(w!=null){
-		foreach(Challenge c in w){
+		List<Challenge> worldChallenges = ChallengeMaster.GetChallengesByWorld(world);
+		if(worldChallenges!=null){
+		foreach(Challenge c in worldChallenges){
 				// Only the first locked challenge in the world is unlocked per purchase.
 				if(!c.IsUnlocked()){
 					c.mpd.forceUnlocked = true;

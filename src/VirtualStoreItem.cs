@@ -24,9 +24,9 @@ public class VirtualStoreItem : MonoBehaviour {
 	}
 	
 	public void Clicked(){
-		StoreItem i = item.GetFirstNotOwned();
-		if(onClick!=null && i!=null){
-			onClick(i);	
+		StoreItem firstNotOwned = item.GetFirstNotOwned();
+		if(onClick!=null && firstNotOwned!=null){
+			onClick(firstNotOwned);	
 		}
 	}
 	
@@ -45,11 +45,11 @@ public class VirtualStoreItem : MonoBehaviour {
 			if(world>=0){
 				string worldName = world==0 ? "\"Guardian Angel\"" : "\"Devil's Advocate\"";
 				
-				List<Challenge> w = ChallengeMaster.GetChallengesByWorld(world);
-				if(w!=null){
+				List<Challenge> worldChallenges = ChallengeMaster.GetChallengesByWorld(world);
+				if(worldChallenges!=null){
 					// The description names the first locked challenge of that world; if all are
 					// unlocked it keeps its last text.
-					foreach(Challenge c in w){
+					foreach(Challenge c in worldChallenges){
 						if(!c.IsUnlocked()){
 							labelDescription.text = item.data.description.Replace("__WORLD__",worldName).Replace("__CHALLENGE__",c.GetMissionNumber().ToString());
 							break;
@@ -141,8 +141,8 @@ public class VirtualStoreItem : MonoBehaviour {
 						
 						// When every stage is owned the bar is shown full and the item counts as
 						// fully upgraded.
-						StoreItem e = item.GetFirstNotOwned();
-						if(e==null){
+						StoreItem firstNotOwned = item.GetFirstNotOwned();
+						if(firstNotOwned==null){
 							labelPrice.gameObject.active = false;
 							progressBar.numberOfSteps = 2;
 							progressBar.sliderValue = 1f;
@@ -151,12 +151,12 @@ public class VirtualStoreItem : MonoBehaviour {
 							coins.gameObject.active = false;
 						}else{
 							goSoldStamp.active = false;
-							labelPrice.text = e.data.price.ToString();
+							labelPrice.text = firstNotOwned.data.price.ToString();
 							// Steps span the parent plus all children plus the empty start; with 3
 							// children and 2 owned, 5 steps and value 2/4 = 0.5.
 							progressBar.numberOfSteps = item.children.Count+2;
-							progressBar.sliderValue = ((float)item.CountOwnedChildren()/((float)(item.children.Count+1)));
-							labelDescription.text = e.data.description;
+							progressBar.sliderValue = ((float)item.CountOwnedChildren()/(item.children.Count+1));
+							labelDescription.text = firstNotOwned.data.description;
 						} 
 					}
 				}
