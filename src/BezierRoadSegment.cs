@@ -13,7 +13,7 @@ public class BezierRoadSegment:RoadSegment {
 	protected float _length;
 	public int _nbPoints;
 	
-	public BezierRoadSegment(float p1x, float p1y, float p2x, float p2y, float p3x, float p3y,int speedLimit, float timeToStop,int[] leadsTo,int zorder, int activeafter, CarFlags alllowedVehicles, bool small, bool addSensor):base(p1x,p1y,p3x,p3y,speedLimit,timeToStop,leadsTo,zorder,activeafter,alllowedVehicles,small,addSensor) {
+	public BezierRoadSegment(float p1x, float p1y, float p2x, float p2y, float p3x, float p3y,int speedLimit, float timeToStop,int[] leadsTo,int zorder, int activeafter, CarFlags allowedVehicles, bool small, bool addSensor):base(p1x,p1y,p3x,p3y,speedLimit,timeToStop,leadsTo,zorder,activeafter,allowedVehicles,small,addSensor) {
 		_middleX = p2x;
 		_middleY = p2y;
 		init();
@@ -45,8 +45,8 @@ public class BezierRoadSegment:RoadSegment {
 		
 		// Hold the last accepted point; -100 acts as a far sentinel so the first sample at t = 0
 		// is always kept.
-		float segmentChangeMinAngle = -100;
-		float segmentChangeMinAngle2 = -100;
+		float lastX = -100;
+		float lastY = -100;
 		int nbPoints = 0;
 		// Samples are kept only when at least 0.01 units from the previous one, giving about 100
 		// points per unit of arc length.
@@ -58,31 +58,31 @@ public class BezierRoadSegment:RoadSegment {
 		// the distance filter rather than from t.
 		for(float t=0;t < 1f;t+=0.00005f) {
 			
-			float m = _startX + t*_diffx1;
-			float n = _startY + t*_diffy1;
+			float leg1X = _startX + t*_diffx1;
+			float leg1Y = _startY + t*_diffy1;
 			
-			float po = _middleX + t*_diffx2;
-			float q = _middleY + t*_diffy2;
+			float leg2X = _middleX + t*_diffx2;
+			float leg2Y = _middleY + t*_diffy2;
 			
 			
 			//intersetion which produces the point on the curve
-			float cx=m+t*(po-m);
-			float cy=n+t*(q-n);
+			float cx=leg1X+t*(leg2X-leg1X);
+			float cy=leg1Y+t*(leg2Y-leg1Y);
 			
 			
 			
-			if(MathUtil.squaredDistanceLargerThan(segmentChangeMinAngle,segmentChangeMinAngle2,cx,cy,minSquaredDist)) {
+			if(MathUtil.squaredDistanceLargerThan(lastX,lastY,cx,cy,minSquaredDist)) {
 				
 				xPoints.Add(cx);
 				yPoints.Add(cy);
 				
-				angles.Add(Mathf.Atan2(q - n,po - m));
+				angles.Add(Mathf.Atan2(leg2Y - leg1Y,leg2X - leg1X));
 				cosA.Add(Mathf.Cos(angles[nbPoints]));
 				sinA.Add(Mathf.Sin(angles[nbPoints]));
 				
 				
-				segmentChangeMinAngle = cx;
-				segmentChangeMinAngle2 = cy;
+				lastX = cx;
+				lastY = cy;
 				
 				nbPoints++;
 			}
@@ -91,11 +91,11 @@ public class BezierRoadSegment:RoadSegment {
 		
 		// Appends the exact end point unless the last sample is within 0.005 units (0.000025
 		// squared); its heading is taken from the previous sample.
-		if(MathUtil.squaredDistanceLargerThan(segmentChangeMinAngle,segmentChangeMinAngle2,_endX,_endY,0.000025f)) {			
+		if(MathUtil.squaredDistanceLargerThan(lastX,lastY,_endX,_endY,0.000025f)) {			
 			
 			xPoints.Add(_endX);
 			yPoints.Add(_endY);
-			angles.Add(Mathf.Atan2(_endY - segmentChangeMinAngle2,_endX-segmentChangeMinAngle));
+			angles.Add(Mathf.Atan2(_endY - lastY,_endX-lastX));
 			cosA.Add(Mathf.Cos(angles[nbPoints]));
 			sinA.Add(Mathf.Sin(angles[nbPoints]));
 		}
@@ -106,7 +106,7 @@ public class BezierRoadSegment:RoadSegment {
 		_nbPoints = xPoints.Count;
 		// Length is derived from the sample count: 250 points give 2.5 units, matching the
 		// 100-per-unit indexing.
-		_length = (float)_nbPoints/100f;
+		_length = _nbPoints/INDEX_PER_POINTS;
 		_xPoints = new float[_nbPoints];
 		_yPoints = new float[_nbPoints];
 		_angles = new float[_nbPoints];
@@ -127,7 +127,7 @@ public class BezierRoadSegment:RoadSegment {
 	public override Vector3 GetCrashVelocity(BaseVehicle c) {
 		// Converts distance covered to a sample index; like the getters below, distance at or past
 		// Length() reads the last sample.
-		int index = Mathf.FloorToInt(c.segmentDistanceCovered*100);		
+		int index = Mathf.FloorToInt(c.segmentDistanceCovered*INDEX_PER_POINTS);		
 		if(index>=_nbPoints)
 			index = _nbPoints-1;
 		return new Vector3(c.scalarVelocity*_cos[index],c.scalarVelocity*_sin[index],0f);
@@ -146,7 +146,7 @@ public class BezierRoadSegment:RoadSegment {
 	/// last one.
 	/// </summary>
 	public override float GetAngleAt(float index) {
-		index*=100f;
+		index*=INDEX_PER_POINTS;
 		if(index>=_nbPoints) {
 			return _angles[_nbPoints-1];
 		} else {
@@ -155,7 +155,7 @@ public class BezierRoadSegment:RoadSegment {
 	}
 	
 	public override float GetCosAt(float index) {	
-		index*=100f;
+		index*=INDEX_PER_POINTS;
 		if(index>=_nbPoints) {
 			return _cos[_nbPoints-1];
 		} else {
@@ -164,7 +164,7 @@ public class BezierRoadSegment:RoadSegment {
 	}
 	
 	public override float GetSinAt(float index) {
-		index*=100f;
+		index*=INDEX_PER_POINTS;
 		if(index>=_nbPoints) {
 			return _sin[_nbPoints-1];
 		} else {
@@ -174,7 +174,7 @@ public class BezierRoadSegment:RoadSegment {
 	
 	
 	public override float GetXAt(float index) {
-		index*=100f;
+		index*=INDEX_PER_POINTS;
 		if(index>=_nbPoints) {
 			return _xPoints[_nbPoints-1];
 		} else {
@@ -183,7 +183,7 @@ public class BezierRoadSegment:RoadSegment {
 	}
 	
 	public override float GetYAt(float index) {
-		index*=100f;
+		index*=INDEX_PER_POINTS;
 		if(index>=_nbPoints) {
 			return _yPoints[_nbPoints-1];
 		} else {

@@ -21,8 +21,7 @@ class EventPoint
 			int.TryParse(parts[0], out score);
 			for(int i = 1; i < parts.Length; i++)
 			{
-				string part = parts[i];
-				string[] eventVars = part.Trim().Split(new char[] { ' ' });
+				string[] eventVars = parts[i].Trim().Split(new char[] { ' ' });
 				if(eventVars == null || eventVars.Length <= 0)
 					continue;
 				

@@ -14,7 +14,7 @@ public class Explosion
     		explosionRadius *= PowerData.boostExplosive;
     	}
     	
-    	Vector3 explostionPosition = position;
+    	Vector3 explosionPosition = position;
     	GameObject[] cars = GameObject.FindGameObjectsWithTag("Car");
     	foreach(GameObject car in cars)
     	{
@@ -25,22 +25,22 @@ public class Explosion
       
 	    // The test is a square box, not a circle: both the x and the y distance have to be inside
 	    // the radius.
-	    float distance = Mathf.Abs(car.transform.position.x - explostionPosition.x);
+	    float distance = Mathf.Abs(car.transform.position.x - explosionPosition.x);
 	    if (distance < explosionRadius)
 	    {
-	      distance = Mathf.Abs(car.transform.position.y - explostionPosition.y);
+	      distance = Mathf.Abs(car.transform.position.y - explosionPosition.y);
 	      if (distance < explosionRadius)
 	      {
 	        // Cars without a rigidbody are not affected.
 	        if(car.rigidbody)
 	        {
-	          car.GetComponent<Car>().ApplyExplosionDamage(explostionPosition, 
+	          car.GetComponent<Car>().ApplyExplosionDamage(explosionPosition, 
 	            explosionDamage, explosionForce, explosionRadius);
 	        }
 	      }
 	    }
 	  }
-	  GameObject go = VisualEffectManager.i.ShowAndPlayEZAnim(12, explostionPosition, Quaternion.identity);
+	  GameObject go = VisualEffectManager.i.ShowAndPlayEZAnim(VisualEffectManager.EXPLOSION_1, explosionPosition, Quaternion.identity);
 	  if(go != null)
 	  {	 
 	  	go.transform.Rotate(0,0,Random.Range(-90f,90f));

@@ -55,8 +55,8 @@ public class GameInputManager : MonoBehaviour
    		dicLastTap = new Dictionary<int, float>();
     
     
-		IUIObject ob = (IUIObject) GetComponent(typeof(IUIObject));
-		ob.AddInputDelegate(new EZInputDelegate(this.MyDelegate));
+		IUIObject uiObject = (IUIObject) GetComponent(typeof(IUIObject));
+		uiObject.AddInputDelegate(new EZInputDelegate(this.OnPointerInput));
 		float dpi = Screen.dpi;
 		// A dpi of 0 means the platform could not report it, so 150 is assumed.
 		if(dpi == 0)
@@ -65,7 +65,7 @@ public class GameInputManager : MonoBehaviour
 			dpi = 150;
 		}
 			
-		float heighInches = (float) Screen.height / dpi;
+		float heighInches = Screen.height / dpi;
 
 		// Assumes the screen height spans 7.68 world units. For example, a 960 px screen at 240
 		// dpi is 4 inches tall, which gives 1.92 units per inch.
@@ -79,7 +79,7 @@ public class GameInputManager : MonoBehaviour
 		Debug.Log("dpi: " + dpi + " -- heighInches: " + heighInches + " -- worldCoordsPerInch: " + worldCoordsPerInch);
     }    
     
-   	private void MyDelegate(ref POINTER_INFO ptr)
+   	private void OnPointerInput(ref POINTER_INFO ptr)
    	{
    		Vector3 screenPos = Vector3.one;
    		Vector3 worldPos = Vector3.one;
@@ -110,7 +110,7 @@ public class GameInputManager : MonoBehaviour
    			
    			// Any touch while not in play state 0, or while paused by a timeScale of 0, forgets
    			// the held car so that no stale swipe fires later.
-   			if(state == 0 && Time.timeScale != 0f)
+   			if(state == SceneGameManager.STATE_NORMAL_PLAY && Time.timeScale != 0f)
    				NormalStateProcessInput(screenPos, worldPos, type, ptr.id);
    			else
    			{
@@ -127,17 +127,17 @@ public class GameInputManager : MonoBehaviour
     {
     	if(!SceneTransitions.inAddedLevel && Input.GetKeyDown (KeyCode.Escape)) 
     	{ 
-    		if(SceneGameManager.simulationPaused || SceneGameManager.i.state == 4)
+    		if(SceneGameManager.simulationPaused || SceneGameManager.i.state == SceneGameManager.STATE_GAMEOVER_UI)
     		{	
     			SceneGameManager.i.Quit();
     		}
-    		else if(SceneGameManager.i.state == 0)
+    		else if(SceneGameManager.i.state == SceneGameManager.STATE_NORMAL_PLAY)
     			SceneGameManager.i.OnPauseButton();
     	}
     
     	// Clears pointer tracking once when leaving play state. Checking only slot 0 keeps this
     	// from repeating every frame.
-    	if(SceneGameManager.i.state != 0 && pointerLookup[0] != -1)
+    	if(SceneGameManager.i.state != SceneGameManager.STATE_NORMAL_PLAY && pointerLookup[0] != -1)
     	{
 			for(int i = 0; i < MAX_POINTER; i++)
     		{
@@ -228,8 +228,7 @@ public class GameInputManager : MonoBehaviour
     
     protected void TapCar(Car c)
     {
-		int nearestCarId = c.GetInstanceID();
-		dicLastTap[nearestCarId] = Time.realtimeSinceStartup;
+		dicLastTap[c.GetInstanceID()] = Time.realtimeSinceStartup;
 		c.Tap();    
     }
     
@@ -255,13 +254,13 @@ public class GameInputManager : MonoBehaviour
   		float nearestDist = maxDist * maxDist;
   		GameObject nearestCar = null;
   		
-	  	foreach(GameObject gameObject in carList)
+	  	foreach(GameObject carObject in carList)
 	  	{
-	    	if(!MathUtil.squaredDistanceLargerThan(pos.x, pos.y, gameObject.transform.position.x, gameObject.transform.position.y, nearestDist))
+	    	if(!MathUtil.squaredDistanceLargerThan(pos.x, pos.y, carObject.transform.position.x, carObject.transform.position.y, nearestDist))
       		{
-        		nearestDist = MathUtil.distance(pos.x, pos.y, gameObject.transform.position.x, gameObject.transform.position.y); 
+        		nearestDist = MathUtil.distance(pos.x, pos.y, carObject.transform.position.x, carObject.transform.position.y); 
         		nearestDist = nearestDist * nearestDist;                   
-        		nearestCar = gameObject;
+        		nearestCar = carObject;
       		}
     	}
     	if(nearestCar != null)

@@ -88,7 +88,7 @@ public abstract class RoadSegment:BaseSegment{
 	public Vector3 end;
 	public Vector3 start;
 	
-	public RoadSegment(float startX, float startY, float endX, float endY, int speedLimit, float timeToStop,int[] leadsTo, int zorder, int activeafter, CarFlags alllowedVehicles, bool smallSensor, bool addSensor) {
+	public RoadSegment(float startX, float startY, float endX, float endY, int speedLimit, float timeToStop,int[] leadsTo, int zorder, int activeafter, CarFlags allowedVehicles, bool smallSensor, bool addSensor) {
 		_startX = startX;
 		_startY = startY;
 		_endX = endX;
@@ -100,7 +100,7 @@ public abstract class RoadSegment:BaseSegment{
 		_leadsTo = leadsTo;
 		this.zorder = zorder;
 		addChangeLayerSensor=addSensor;
-		_allowedSizes  = alllowedVehicles;
+		_allowedSizes  = allowedVehicles;
 		this.smallSensor=smallSensor;
 		
 		// Public start/end carry the depth as z = -zorder; _start/_end stay at z = 0.
@@ -205,7 +205,6 @@ public abstract class RoadSegment:BaseSegment{
 	public override BaseSegment GetNextSegment() {
 		// Picks a successor uniformly: Random.Range with ints excludes the max, so the index lies
 		// in 0..Length-1. An empty _leadsTo throws, so check IsLastSegment first.
-		int i = _leadsTo[(int)Mathf.Floor(Random.Range(0,_leadsTo.Length))];
-		return roadCollection.segments[i];
+		return roadCollection.segments[_leadsTo[(int)Mathf.Floor(Random.Range(0,_leadsTo.Length))]];
 	}
 }

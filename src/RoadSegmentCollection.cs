@@ -211,7 +211,7 @@ public class RoadSegmentCollection {
             return;
         }
         // Determine next route, and set the next route for the car...
-        int randomLeadTo = segment._leadsTo[(int)(Mathf.Floor((float) Random.Range(0, segment._leadsTo.Length)))];
+        int randomLeadTo = segment._leadsTo[(int)(Mathf.Floor(Random.Range(0, segment._leadsTo.Length)))];
         // An index outside segments ends the car's route instead of throwing.
         if (randomLeadTo >= 0 && randomLeadTo < segments.Count)
         {
@@ -237,7 +237,7 @@ public class RoadSegmentCollection {
             Debug.Log("no valid segment found for type: " + type);
             return null;
         }
-        int indexToUse = (int)Mathf.Floor((float)Random.Range(0, count));
+        int indexToUse = (int)Mathf.Floor(Random.Range(0, count));
         count = 0;
 
         for (int i = 0; i < startingSegments.Count; ++i)
@@ -289,7 +289,7 @@ public class RoadSegmentCollection {
         return null;
     }
 
-    public Vector3 GetRandomPositionAlongRandowmPath()
+    public Vector3 GetRandomPositionAlongRandomPath()
     {
         // This throws if startingSegments is empty, for example before CompleteInitialization.
         return GetRandomPositionAlongPath(startingSegments[Random.Range(0, startingSegments.Count)]);
@@ -334,8 +334,7 @@ public class RoadSegmentCollection {
                 float offset = restDistance;
                 // z is the negative of zorder, so segments with a higher zorder sit nearer the
                 // camera.
-                Vector3 pos = new Vector3(seg.GetXAt(offset), seg.GetYAt(offset), -seg.zorder);
-                return pos;
+                return new Vector3(seg.GetXAt(offset), seg.GetYAt(offset), -seg.zorder);
             }
             restDistance -= seg.Length();
             if (seg._leadsTo.Length > 0)

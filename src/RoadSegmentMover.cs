@@ -73,7 +73,7 @@ public class RoadSegmentMover : MonoBehaviour
             {
                 // Curve points are sampled every 0.01 units of distance, so distance times 100
                 // gives the array index.
-                current100th = (int)Mathf.Floor(segmentDistanceCovered * 100);
+                current100th = (int)Mathf.Floor(segmentDistanceCovered * BaseSegment.INDEX_PER_POINTS);
                 if (current100th < 0) {
                     current100th = 0;
                 }
@@ -81,7 +81,7 @@ public class RoadSegmentMover : MonoBehaviour
                 if (desiredDistance > segmentLength) {
                     desiredDistance = segmentLength;
                 }
-                desired100th = (int)Mathf.Floor(desiredDistance * 100);
+                desired100th = (int)Mathf.Floor(desiredDistance * BaseSegment.INDEX_PER_POINTS);
                 // Capped to the last sample so the index never goes past the arrays.
                 if (desired100th >= bezNbPoints) {
                     desired100th = bezNbPoints - 1;
@@ -167,8 +167,8 @@ public class RoadSegmentMover : MonoBehaviour
         if (collider.gameObject.tag == "ChangeLayerSensor")
         {
             float newZ = 0;
-            ChangeLayerSensorData levelCarChanger = collider.gameObject.GetComponent<ChangeLayerSensorData>();
-            newZ = levelCarChanger.z;
+            ChangeLayerSensorData sensorData = collider.gameObject.GetComponent<ChangeLayerSensorData>();
+            newZ = sensorData.z;
             // Only Z changes, to move the vehicle onto the layer depth the sensor gives.
             if (transform.position.z != newZ) transform.Translate(0, 0, newZ - transform.position.z);
         }

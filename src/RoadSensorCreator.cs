@@ -32,10 +32,10 @@ public class RoadSensorCreator:MonoBehaviour
 			sensor.gameObject.SetActiveRecursively(true);
 			sensor.layer=LayerMask.NameToLayer("RoadSensors");
 			sensor.tag = "ChangeLayerSensor";
-			ChangeLayerSensorData cd=sensor.AddComponent<ChangeLayerSensorData>();
+			ChangeLayerSensorData sensorData=sensor.AddComponent<ChangeLayerSensorData>();
 			// Negated so the sensor sits at the same z as the segment's points (start and end use
 			// -zorder).
-			cd.z=-segment.zorder;
+			sensorData.z=-segment.zorder;
 		}
 		
 		// Only crash challenges mark road ends; a segment with no successors gets an exit sensor

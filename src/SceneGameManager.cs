@@ -544,7 +544,7 @@ public class SceneGameManager : MonoBehaviour
 				carsOnTheRoad++;
 			}
 			
-			EventManager.ins.UpdateManager((int)score);
+			EventManager.ins.UpdateManager(score);
 			// decrease counters
 			injectionTimer -= Time.deltaTime;
 			numberOfCarsIncreaseTimer -= Time.deltaTime;
@@ -670,13 +670,13 @@ public class SceneGameManager : MonoBehaviour
 			return;
 		}
 		
-		bool sscore = false;
+		bool countsAsSave = false;
 		switch (gameMode) {
 		case ChallengeType.Save:
-			sscore = true;
+			countsAsSave = true;
 			break;
 		case ChallengeType.Survival:
-			sscore = true;
+			countsAsSave = true;
 			break;
 		case ChallengeType.Assassin:
 			// In Assassin mode a target car reaching its exit counts as a save, which ends the
@@ -686,14 +686,14 @@ public class SceneGameManager : MonoBehaviour
 			}
 			break;
 		}
-		if (sscore) {
-			int c = veh.GetScoreValue();
-			PlayerData.i.incStat(StatType.CAR_SAVED, c);
+		if (countsAsSave) {
+			int points = veh.GetScoreValue();
+			PlayerData.i.incStat(StatType.CAR_SAVED, points);
 			InGameCashManager.OnCarSaved(veh);
 			
 			SolvaRaAudioManager.PlayIncreaseCounter();
 			
-			for (int i = 0; i < c; i++) {
+			for (int i = 0; i < points; i++) {
 				ScoreUIManager.ShowPlusOne();
 			}
 		}
@@ -762,11 +762,11 @@ public class SceneGameManager : MonoBehaviour
 		
 	}
 	
-	protected static void AllVehiclesToKinematics(bool val) {
+	protected static void AllVehiclesToKinematics(bool kinematic) {
 		foreach (string tag in SceneGameManager.vehicleTags) {
 			GameObject[] cars = GameObject.FindGameObjectsWithTag(tag);
 			foreach (GameObject go in cars)  {
-				if (val) {
+				if (kinematic) {
 					go.GetComponent<BaseVehicle>().DisableRigidBody();
 				} else {
 					go.GetComponent<BaseVehicle>().EnableRigidBody();
@@ -797,7 +797,7 @@ public class SceneGameManager : MonoBehaviour
 		foreach (GameObject go in gos) {
 			Vector3 pos = new Vector3(go.transform.position.x, go.transform.position.y, -14f);
 			
-			VisualEffectManager.i.Show(13, pos, Quaternion.identity);
+			VisualEffectManager.i.Show(VisualEffectManager.BEAM_UP, pos, Quaternion.identity);
 			
 			FadeSprite.Do(go.GetComponent<Car>().GetSprite(), EZAnimation.ANIM_MODE.To, Color.clear, EZAnimation.linear, 1f, 0f, null, null);
 		}
@@ -873,11 +873,11 @@ public class SceneGameManager : MonoBehaviour
 		}
 		
 		cashCollected = (int) PlayerData.i.GetStat(StatType.CASH_EARNED).currentGameValue;
-		int stars = InGameCashManager.ApplyCashChallengeCompletionBonus(challenge.StarsEarned (score));
+		int completionBonus = InGameCashManager.ApplyCashChallengeCompletionBonus(challenge.StarsEarned (score));
 		
 		// Cash before this round is the total minus this round's collected cash and the completion
 		// bonus. It is used to detect milestone crossings.
-		cashEarnedBeforeMission = (int) PlayerData.i.GetStat(StatType.CASH_EARNED).totalValue - stars - cashCollected;
+		cashEarnedBeforeMission = (int) PlayerData.i.GetStat(StatType.CASH_EARNED).totalValue - completionBonus - cashCollected;
 		cashEarnedCurrent = (int) PlayerData.i.GetStat(StatType.CASH_EARNED).totalValue;
 		
 		PlayerData.i.incStat (StatType.CHALLENGES_PLAYED, 1);
@@ -897,7 +897,7 @@ public class SceneGameManager : MonoBehaviour
 
 		// The callback saves and logs once the results UI is done. SaveAndLogChallenge guards
 		// against running twice.
-		GameOverUIManager.OnGameOver(challenge, ScoreUIManager.GetScoreString(score, gameTimer), challenge.StarsEarned(score), cashCollected, stars, newBestScore, won, () => {
+		GameOverUIManager.OnGameOver(challenge, ScoreUIManager.GetScoreString(score, gameTimer), challenge.StarsEarned(score), cashCollected, completionBonus, newBestScore, won, () => {
 			SaveAndLogChallenge();
 		});
 

@@ -5,8 +5,7 @@ public class TimeExtensionEvent : SceneEvent
 {
 	public static TimeExtensionEvent Create(string[] vars, GameObject go)
 	{
-		TimeExtensionEvent ev = go.AddComponent<TimeExtensionEvent>();
-		return ev;
+		return go.AddComponent<TimeExtensionEvent>();
 	}
 	
 	public override void StartEvent()

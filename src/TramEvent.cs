@@ -5,8 +5,7 @@ public class TramEvent : SceneEvent
 {
 	public static TramEvent Create(string[] vars, GameObject go)
 	{
-		TramEvent ev = go.AddComponent<TramEvent>();
-		return ev;
+		return go.AddComponent<TramEvent>();
 	}
 	
 	void Start()

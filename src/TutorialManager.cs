@@ -39,8 +39,7 @@ public class TutorialManager : MonoBehaviour {
     {
         // The query is deferred, so the unlock and tutorialShown filters are evaluated when the
         // caller enumerates it, not when this method returns.
-        System.Collections.Generic.IEnumerable<Item> orderedList =
-            from Item i in ItemMaster.dicUnlockables.Values
+        return from Item i in ItemMaster.dicUnlockables.Values
             where 
                 i.unlocked && // This item must be unlocked (not much sense to show a tutorial if it is not unlocked)
                  !i.pd.tutorialShown && // this item hasn't been shown yet
@@ -48,8 +47,6 @@ public class TutorialManager : MonoBehaviour {
                 (i.data.unlockValidModes & c.type) != 0 // This tutorial must be for this kind of challenge
             orderby i.data.tutorialPriority
             select i;
-
-        return orderedList;
     }
 
 
