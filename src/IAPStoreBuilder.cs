@@ -37,7 +37,7 @@ public class IAPStoreBuilder : MonoBehaviour, IUpadatableList {
 		GetComponent<UITable>().Reposition();
 	}
 	
-	void AddItem(IAPItem u, string name)
+	void AddItem(IAPItem item, string name)
     {
         //spawn the item object
         IAPStoreItem newItem = (GameObject.Instantiate(this.listItem) as GameObject).GetComponent<IAPStoreItem>();
@@ -49,7 +49,7 @@ public class IAPStoreBuilder : MonoBehaviour, IUpadatableList {
         newItem.gameObject.SetLayerRecursively(this.gameObject.layer);
 
         //set data
-        newItem.iap = u;
+        newItem.iap = item;
 
         //add button delegate
         newItem.onClick = new IAPStoreItem.IAPStoreItemClickDelegate(OnClick);
@@ -66,7 +66,7 @@ public class IAPStoreBuilder : MonoBehaviour, IUpadatableList {
         newItem.transform.localScale = scale;
 
         newItem.name = name;
-		if(u.id=="free-rate"){
+		if(item.id=="free-rate"){
 			// Kept so HideRate can remove this row after the player rates.
 			itemRate = newItem;	
 		}

@@ -128,8 +128,8 @@ public class IAPItemData
                 _itemsList = new Dictionary<Item, int>();
                 try
                 {
-                    Dictionary<string, int> il = JsonReader.Deserialize<Dictionary<string, int>>(items);
-                    foreach (string itemId in il.Keys)
+                    Dictionary<string, int> quantities = JsonReader.Deserialize<Dictionary<string, int>>(items);
+                    foreach (string itemId in quantities.Keys)
                     {
                         var item = ItemMaster.GetItemById(itemId);
                         if (item == null)
@@ -139,7 +139,7 @@ public class IAPItemData
                         }
                         else
                         {
-                            _itemsList.Add(item, il[itemId]);
+                            _itemsList.Add(item, quantities[itemId]);
                         }
                     }            
                 }

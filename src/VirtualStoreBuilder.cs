@@ -186,11 +186,11 @@ public class VirtualStoreBuilder : MonoBehaviour, IUpadatableList{
 		}
 		
 		// reset iap -- TEST only, owned not consumable can't be set to false after purchase
-		foreach(IAPItem itd in IAPItemMaster.iapItems){
+		foreach(IAPItem iapItem in IAPItemMaster.iapItems){
 			// Only owned non-consumables are consumed here so they can be bought again.
-			if(itd.owned && !itd.data.consumable){
-				GoogleIAB.consumeProduct(itd.data.googleKey);
-				itd.ipd.owned = false;
+			if(iapItem.owned && !iapItem.data.consumable){
+				GoogleIAB.consumeProduct(iapItem.data.googleKey);
+				iapItem.ipd.owned = false;
 			}
 		}
 		
