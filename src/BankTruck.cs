@@ -30,8 +30,8 @@ public class BankTruck : Car
 		
 		// When driving above base speed the truck uses the fast drop distance; the default of 999
 		// there means it rarely drops coins while boosted.
-		float temp = (scalarVelocity > intrinsicScalarSpeed) ? (bankValues[DISTANCE_FAST]) : (bankValues[DISTANCE_SLOW]);
-		if (totalDistanceCovered - lastCoinDropDistance >= temp)
+		float dropDistance = (scalarVelocity > intrinsicScalarSpeed) ? (bankValues[DISTANCE_FAST]) : (bankValues[DISTANCE_SLOW]);
+		if (totalDistanceCovered - lastCoinDropDistance >= dropDistance)
 		{
 			InGameCashManager.DropBankTruckCoin(transform.position, (int) bankValues[COINS_PER_DROP]);
 			lastCoinDropDistance = totalDistanceCovered;

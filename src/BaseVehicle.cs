@@ -38,7 +38,7 @@ public abstract class BaseVehicle : MonoBehaviour
 	public RoadSegment segment;
 	
 	protected static Vector3 carForward = new Vector3(1, 0, 0);
-	protected static Vector3 zeroVector = new Vector3(0, 100, 0);
+	protected static Vector3 parkedPosition = new Vector3(0, 100, 0);
 	
 	private static int SWIPE_SPEED = 6;
 	private static int layerBumperTrigger = LayerMask.NameToLayer("AntiCollisionReceptor");
@@ -136,7 +136,7 @@ public abstract class BaseVehicle : MonoBehaviour
 		rigidbody.angularVelocity = Vector3.zero;
 		
 		rigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
-		transform.position = zeroVector;
+		transform.position = parkedPosition;
 		totalDistanceCovered = 0;
 		
 		// All three speeds start equal, so no acceleration runs until SetTargetSpeed is called;
@@ -360,27 +360,27 @@ public abstract class BaseVehicle : MonoBehaviour
 			{
 				// Curves are sampled at 100 points per unit length, so a distance of 1.234 maps to
 				// index 123.
-				int cpt = (int)(segmentDistanceCovered * 100); //current point
-				if (cpt < 0) // really should never happen but sometime it does...
-					cpt = 0;
+				int currentPoint = (int)(segmentDistanceCovered * 100); //current point
+				if (currentPoint < 0) // really should never happen but sometime it does...
+					currentPoint = 0;
 				
-				float temp = segmentDistanceCovered;
-				temp += trail;
-				if (temp > segmentLength)
-					temp = segmentLength;
+				float newDistance = segmentDistanceCovered;
+				newDistance += trail;
+				if (newDistance > segmentLength)
+					newDistance = segmentLength;
 				
-				int cpt2 = (int)(temp*100); //final point, after this loop
+				int finalPoint = (int)(newDistance*100); //final point, after this loop
 				// The index is clamped to the last sampled point so rounding at the segment end
 				// cannot overrun the arrays.
-				if (cpt2 >= bezNbPoints)
-					cpt2 = bezNbPoints-1;
+				if (finalPoint >= bezNbPoints)
+					finalPoint = bezNbPoints-1;
 				
-				currentPos.x = xPoints[cpt2];
-				currentPos.y = yPoints[cpt2];
+				currentPos.x = xPoints[finalPoint];
+				currentPos.y = yPoints[finalPoint];
 				currentPos.z = myTransform.position.z;
 				
-				rigidbody.MoveRotation(angles[cpt2]);
-				segmentDistanceCovered = temp;
+				rigidbody.MoveRotation(angles[finalPoint]);
+				segmentDistanceCovered = newDistance;
 			}
 			
 			if (segmentDistanceCovered >= segmentLength)
@@ -492,12 +492,11 @@ public abstract class BaseVehicle : MonoBehaviour
 		
 		if (segment is RoadSegment)
 		{
-			RoadSegment seg_temp = segment as RoadSegment;
 			// Curves flagged for a small sensor get the short box, others the long one; only cars
 			// that can follow carry the sensor.
 			if (canFollow) //setup the smallFrontSensor correctly: small or big
 			{
-				if (seg_temp.smallSensor)
+				if (segment.smallSensor)
 				{
 					smallFrontSensor.transform.localPosition = smallSensorPos;
 					smallFrontSensor.size = smallSensorSize;
@@ -542,11 +541,11 @@ public abstract class BaseVehicle : MonoBehaviour
 		else
 			if (collider.gameObject.tag == "CarFrontSensor" && !crashed)
 		{
-			BaseVehicle anotherCar = collider.gameObject.transform.parent.GetComponent<BaseVehicle>() as BaseVehicle;
-			float temp = Mathf.Abs(Vector3.Angle(anotherCar.GetTravelDirection(), GetTravelDirection()));
+			BaseVehicle anotherCar = collider.gameObject.transform.parent.GetComponent<BaseVehicle>();
+			float angle = Mathf.Abs(Vector3.Angle(anotherCar.GetTravelDirection(), GetTravelDirection()));
 			
 			if (!crashed && !anotherCar.IsStopped() && anotherCar.followingCar == null 
-				&& (temp < 10 || anotherCar.segment == segment || anotherCar.segment.leadsTo(segment, 0)))
+				&& (angle < 10 || anotherCar.segment == segment || anotherCar.segment.leadsTo(segment, 0)))
 			{
 				// The car behind is told to follow only when it is at least as fast; the larger
 				// the speed gap, the shorter its braking time.
@@ -569,13 +568,13 @@ public abstract class BaseVehicle : MonoBehaviour
 		else
 			if (collider.gameObject.layer == layerBumperTrigger)
 		{
-			BaseVehicle anotherCar = collider.gameObject.transform.parent.GetComponent<BaseVehicle>() as BaseVehicle;
+			BaseVehicle anotherCar = collider.gameObject.transform.parent.GetComponent<BaseVehicle>();
 			
-			float temp = Mathf.Abs(Vector3.Angle(anotherCar.GetTravelDirection(), GetTravelDirection()));
+			float angle = Mathf.Abs(Vector3.Angle(anotherCar.GetTravelDirection(), GetTravelDirection()));
 			
 			// Bumper contacts only count for cars going the same way, on the same segment, or on
 			// the segment ahead.
-			if (temp < 10 || anotherCar.segment == segment || segment.leadsTo(anotherCar.segment, 0))
+			if (angle < 10 || anotherCar.segment == segment || segment.leadsTo(anotherCar.segment, 0))
 			{
 				if (followingCar == anotherCar)
 				{
@@ -601,7 +600,7 @@ public abstract class BaseVehicle : MonoBehaviour
 		else
 			if (collider.gameObject.tag == "ChangeLayerSensor")
 		{
-			float zOrder = ((ChangeLayerSensorData) collider.gameObject.GetComponent<ChangeLayerSensorData>()).z;
+			float zOrder = collider.gameObject.GetComponent<ChangeLayerSensorData>().z;
 			if (transform.position.z != zOrder)
 			{
 				transform.Translate(0, 0, zOrder - transform.position.z);
@@ -628,18 +627,18 @@ public abstract class BaseVehicle : MonoBehaviour
 	{
 		if (collider.gameObject.layer == layerBumperTrigger && !crashed)
 		{
-			BaseVehicle anotherCar = collider.gameObject.transform.parent.GetComponent<BaseVehicle>() as BaseVehicle;
+			BaseVehicle anotherCar = collider.gameObject.transform.parent.GetComponent<BaseVehicle>();
 			
 			// A near miss is a bumper trigger left by a car on an unrelated road.
 			if (segment != null && anotherCar.segment != segment && !segment.leadsTo(anotherCar.segment, 0))
 			{
 				Vector3 pos = collider.transform.position + (transform.position - collider.transform.position)/2;
 				
-				GameObject discSprite = VisualEffectManager.i.Show(Random.value < 0.5f ? 22 : 23, pos, Quaternion.identity);
+				GameObject discSprite = VisualEffectManager.i.Show(Random.value < 0.5f ? VisualEffectManager.CLOSE_CALL : VisualEffectManager.NEAR_MISS, pos, Quaternion.identity);
 				
 				Punch(0.5f);
 				
-				((BaseVehicle)collider.transform.parent.GetComponent<Car>()).Punch(0.5f);
+				collider.transform.parent.GetComponent<Car>().Punch(0.5f);
 				
 				SolvaRaAudioManager.Play(SolvaRaAudioManager.ins.nearMiss, 1, false, false, false);
 				InGameCashManager.OnCloseCall(pos);
@@ -688,15 +687,15 @@ public abstract class BaseVehicle : MonoBehaviour
 	
 	private void UpdateFollow()
 	{
-		Vector3 delta = transform.position;
-		Vector3 temp = followingCar.transform.position;
+		Vector3 myPos = transform.position;
+		Vector3 leaderPos = followingCar.transform.position;
 		
-		delta.z = 0;
-		temp.z = 0;
+		myPos.z = 0;
+		leaderPos.z = 0;
 		
 		// The squared 2D distance is used so it can be compared with the squared distance stored
 		// by Follow.
-		float carDist = (delta.x-temp.x)*(delta.x-temp.x) + (delta.y-temp.y)*(delta.y-temp.y);
+		float carDist = (myPos.x-leaderPos.x)*(myPos.x-leaderPos.x) + (myPos.y-leaderPos.y)*(myPos.y-leaderPos.y);
 		
 		// Following ends when the leader is gone, has crashed, has moved beyond the starting gap,
 		// or is more than 2 faster.
@@ -797,7 +796,7 @@ public abstract class BaseVehicle : MonoBehaviour
 			return;
 		
 		if (stopAnim == null)
-			stopAnim = VisualEffectManager.i.Show(0, transform.position + new Vector3(-0.2f, 0.2f, 0f));
+			stopAnim = VisualEffectManager.i.Show(VisualEffectManager.EFFECT_STOPWATCH, transform.position + new Vector3(-0.2f, 0.2f, 0f));
 		
 		// A new stop only overrides when the car isn't stopped or the new time is longer.
 		if (stoppedTimer <= 0 || time > stoppedTimer)
@@ -815,7 +814,7 @@ public abstract class BaseVehicle : MonoBehaviour
 			ChangeBrakeLights(true);
 			
 			if (Random.value < 0.25)
-				VisualEffectManager.i.Show(5, transform.position);
+				VisualEffectManager.i.Show(VisualEffectManager.EXP_EEK, transform.position);
 		}
 		else
 		{ 
@@ -868,12 +867,12 @@ public abstract class BaseVehicle : MonoBehaviour
 					{
 						case 0:
 						{
-							signStyle = 3; //interdit != signal
+							signStyle = VisualEffectManager.EXP_BEEP; //interdit != signal
 							break;
 						}
 						case 1:
 						{
-							signStyle = 6;
+							signStyle = VisualEffectManager.EXP_EXPLETIVES;
 							break;
 						}
 					}
@@ -912,17 +911,17 @@ public abstract class BaseVehicle : MonoBehaviour
 		{
 			case 0:
 			{ 
-				style = 10; 
+				style = VisualEffectManager.EXP_VROOM; 
 				break;
 			}
 			case 1:
 			{ 
-				style = 4; 
+				style = VisualEffectManager.EXP_BRMM; 
 				break;
 			}				
 			case 2:
 			{ 
-				style = 8; 
+				style = VisualEffectManager.EXP_RRMMM; 
 				break; 
 			}
 		}
@@ -946,7 +945,7 @@ public abstract class BaseVehicle : MonoBehaviour
 	{
 		if (type != CarType.Moto)
 		{
-			VisualEffectManager.i.Show(1, transform.position + transform.TransformDirection(carForward * - 0.2f), transform.rotation, 1);
+			VisualEffectManager.i.Show(VisualEffectManager.EFFECT_SKIDMARKS, transform.position + transform.TransformDirection(carForward * - 0.2f), transform.rotation, VisualEffectManager.LOC_BELOW);
 		}
 	}
 	

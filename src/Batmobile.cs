@@ -10,6 +10,6 @@ public class Batmobile : Car
 	
 	protected override void AddSkidMarks()
 	{
-		VisualEffectManager.i.Show(25, transform.position + transform.TransformDirection(carForward * - 0.2f), transform.rotation, 1);
+		VisualEffectManager.i.Show(VisualEffectManager.FLAME_TIRE_MARKS, transform.position + transform.TransformDirection(carForward * - 0.2f), transform.rotation, VisualEffectManager.LOC_BELOW);
 	}
 }

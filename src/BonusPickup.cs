@@ -18,9 +18,9 @@ public class BonusPickup : MonoBehaviour
 		this.sprite = base.transform.Find("sprite");
 		this.sprite.GetComponent<PackedSprite>().SetFrame((int)type, 0);
 		// Scales between 0.9 and 1.15 endlessly (-1 duration), ping-ponging.
-		EZAnimation ezanimation = AnimateScale.Do(this.sprite.gameObject, EZAnimation.ANIM_MODE.FromTo, new Vector3(0.9f, 0.9f, 1f), new Vector3(1.15f, 1.15f, 1f), new EZAnimation.Interpolator(EZAnimation.linear), -1f, 0f, null, null);
-		ezanimation.pingPong = true;
-		((AutoSpriteControlBase)base.GetComponent<UIButtonBase>()).SetInputDelegate(new EZInputDelegate(this.InputDelegate));
+		EZAnimation pulse = AnimateScale.Do(this.sprite.gameObject, EZAnimation.ANIM_MODE.FromTo, new Vector3(0.9f, 0.9f, 1f), new Vector3(1.15f, 1.15f, 1f), new EZAnimation.Interpolator(EZAnimation.linear), -1f, 0f, null, null);
+		pulse.pingPong = true;
+		base.GetComponent<UIButtonBase>().SetInputDelegate(new EZInputDelegate(this.InputDelegate));
 		base.GetComponent<RoadSegmentMover>().onEndOfSegments = new RoadSegmentMover.EndOfSegmentsDelegate(this.OnEndOfRoad);
 		this.poof = base.transform.Find("poof");
 		this.sprite.gameObject.active = true;

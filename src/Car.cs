@@ -77,7 +77,7 @@ public class Car : BaseVehicle  {
 		beingBeamed = false;
 		body = transform.FindChild("body").gameObject;
 		body.transform.localScale = new Vector3(1, 1, 1);
-		sprite = (PackedSprite)transform.FindChild("sprite").GetComponent<PackedSprite>();
+		sprite = transform.FindChild("sprite").GetComponent<PackedSprite>();
 		sprite.RevertToStatic();
 		sprite.Color = Color.white;
 		ChangeBrakeLights(false);
@@ -86,10 +86,10 @@ public class Car : BaseVehicle  {
 		// Layer 0 undoes the crashed or beaming layer a pooled car may still carry.
 		ChangeBodyLayer(0);
 		if (transform.FindChild("select")!=null) {
-			selectGizmo = (CarSelectGizmo)transform.FindChild("select").GetComponent<CarSelectGizmo>();
+			selectGizmo = transform.FindChild("select").GetComponent<CarSelectGizmo>();
 			selectGizmo.Init();
 			// check if under challenge
-			if (SceneGameManager.i.state == 0) {
+			if (SceneGameManager.i.state == SceneGameManager.STATE_NORMAL_PLAY) {
 				if (GameSetup.chal.type == ChallengeType.Assassin && type == GameSetup.chal.data.carType) {
 					selectGizmo.Show(1);
 				}
@@ -174,7 +174,7 @@ public class Car : BaseVehicle  {
 			Item item = ItemMaster.GetItemByCarType(this.type);
 			if (	(item != null)
 			&&		(!item.pd.tutorialShown)
-			&&		(SceneGameManager.i.state == 0)	) {
+			&&		(SceneGameManager.i.state == SceneGameManager.STATE_NORMAL_PLAY)	) {
 				StartCoroutine(TutorialManager.ShowVehicleTutorial(this.transform.position, item));
 			}
 		}
@@ -185,7 +185,7 @@ public class Car : BaseVehicle  {
 			if (trailTimer <=0) {
 				// Each puff gets a random roll between 0 and 358 degrees so the trail does not
 				// look repeated.
-				GameObject puff = VisualEffectManager.i.ShowAndPlayEZAnim(2, transform.position, Quaternion.Euler(0, 0, (float)Random.Range(0,359)), 0); 
+				GameObject puff = VisualEffectManager.i.ShowAndPlayEZAnim(VisualEffectManager.EFFECT_SMOKE, transform.position, Quaternion.Euler(0, 0, (float)Random.Range(0,359)), VisualEffectManager.LOC_ABOVE); 
 				puff.GetComponent<PackedSprite>().PlayAnim(0);
 				trailTimer = TRAIL_PUFF_DELAY;
 				smokePuffs--;
@@ -280,7 +280,7 @@ public class Car : BaseVehicle  {
 			PlayerData.i.incStat(StatType.CRASHED_WITH_TRAM, 1);
 			tramHit = true;
 		} else if (theCollision.gameObject.tag == "Car") {
-			Car carScript = (Car)theCollision.gameObject.GetComponent<Car>();
+			Car carScript = theCollision.gameObject.GetComponent<Car>();
 			// Between two cars that have not crashed, the one with the higher damage factor
 			// crashes. On a tie the slower one crashes, and on a full tie this car crashes.
 			if ( (!crashed) && (!carScript.crashed) ) {
@@ -330,9 +330,9 @@ public class Car : BaseVehicle  {
 		if (body != null) {
 			// ensure change doesn't take us across threshold
 	        if ((GetDamageLevel(damage) != GetDamageLevel(damage + damageToAdd)) && (sprite.textureAnimations.Length>0)) {
-				int newDamage = GetDamageLevel(damage + damageToAdd);
-	            sprite.SetFrame(newDamage);
-				body.transform.localScale = bodyScalingPerSkin[newDamage];
+				int newDamageLevel = GetDamageLevel(damage + damageToAdd);
+	            sprite.SetFrame(newDamageLevel);
+				body.transform.localScale = bodyScalingPerSkin[newDamageLevel];
 			}
 		}
 	    damage += damageToAdd;
@@ -355,14 +355,14 @@ public class Car : BaseVehicle  {
 		// A caption shows only when the damage is above 2 and at least 5 real seconds have gone by
 		// since the last one; the roll of 0 to 4 shows nothing 2 times in 5.
 		if ((dmg>2) && ((lastExpletive+DELAY_BETWEEN_EXPLETIVES) < Time.realtimeSinceStartup)) {
-			int si = 0;
+			int style = 0;
 			switch(Random.Range(0, 5)){
-				case 0: si = 9; break;
-				case 1: si = 11; break;
-				case 2: si = 6; break;
+				case 0: style = VisualEffectManager.EXP_THUMP; break;
+				case 1: style = VisualEffectManager.EXP_WHAM; break;
+				case 2: style = VisualEffectManager.EXP_EXPLETIVES; break;
 			}
-			if (si!=0) {
-				VisualEffectManager.i.Show(si, transform.position);
+			if (style!=0) {
+				VisualEffectManager.i.Show(style, transform.position);
 				lastExpletive = Time.realtimeSinceStartup;
 			}
 		}
@@ -388,10 +388,10 @@ public class Car : BaseVehicle  {
 		if ( (GameSetup.chal.type == ChallengeType.Assassin) || (GameSetup.chal.type == ChallengeType.Crash)) {
 			Transform fireball = transform.Find("prefabFireball");
 			if (fireball == null) {
-				GameObject obj = ObjectPool.instance.GetObjectForType("prefabFireball", false);
-				obj.transform.parent = transform;
-				obj.transform.localPosition = new Vector3(0, 0, 0.1f);
-				obj.transform.localRotation = Quaternion.identity;
+				GameObject newFireball = ObjectPool.instance.GetObjectForType("prefabFireball", false);
+				newFireball.transform.parent = transform;
+				newFireball.transform.localPosition = new Vector3(0, 0, 0.1f);
+				newFireball.transform.localRotation = Quaternion.identity;
 				StartCoroutine(ApplyCharacterEffect());
 			}
 		} else {
@@ -434,7 +434,7 @@ public class Car : BaseVehicle  {
         StopAllCoroutines();
 	}
 	protected IEnumerator WaitForBeamToComplete() {
-		VisualEffectManager.i.Show(13, transform.position);
+		VisualEffectManager.i.Show(VisualEffectManager.BEAM_UP, transform.position);
 		FadeSprite.Do(GetSprite(), EZAnimation.ANIM_MODE.To, Color.clear, EZAnimation.linear, 0.5f);
 		yield return new WaitForSeconds(0.5f);
 		// Called after the 0.5 s fade, so the beamed car leaves as though it had reached the end
@@ -520,7 +520,7 @@ public class Car : BaseVehicle  {
 				BeamUp ();
 			}
         }
-        GameObject visual = VisualEffectManager.i.Show(27, transform.position);
+        GameObject visual = VisualEffectManager.i.Show(VisualEffectManager.DOUBLE_TAP_VISUAL, transform.position);
 		if (visual != null) {
 			visual.GetComponent<DoubleTapVisual>().UpdateState(doubleTapSucceded);
 	        visual.transform.Translate(0, 0, -5);
@@ -529,7 +529,7 @@ public class Car : BaseVehicle  {
 		}
     }
 	protected void ShowNoControl() {
-		GameObject visual = VisualEffectManager.i.Show(26, transform.position);
+		GameObject visual = VisualEffectManager.i.Show(VisualEffectManager.NO_CONTROL, transform.position);
 		visual.transform.parent = transform;
 	}
 	
@@ -552,12 +552,12 @@ public class Car : BaseVehicle  {
 	private SpriteText damageText;
 	public void AddDamageText() {
 		if (damageText == null) {
-			GameObject obj = new GameObject("damage text");
-			obj.transform.parent = transform;
+			GameObject textObject = new GameObject("damage text");
+			textObject.transform.parent = transform;
 			// Z of -21 puts the text in front of the car's sprite.
-			obj.transform.localPosition = new Vector3(0,0,-21);
-			obj.transform.rotation = Quaternion.identity;
-			damageText = obj.AddComponent<SpriteText>();
+			textObject.transform.localPosition = new Vector3(0,0,-21);
+			textObject.transform.rotation = Quaternion.identity;
+			damageText = textObject.AddComponent<SpriteText>();
 			damageText.Text = damage.ToString ("0");
 			damageText.SetCharacterSize(0.3f);
 			damageText.CharacterSpacing = 0.8f;

@@ -13,20 +13,20 @@ public class CarFactory {
         for (int i = 0; i < NB_CARS_TRACKER; i++) lastCarsInjected[i] = CarType.None;
     }
 
-	public static bool injectCar(CarType requestedType, RoadSegment s = null) {
+	public static bool injectCar(CarType requestedType, RoadSegment segment = null) {
 		// retrieve continuous segment of size
 		CarFlags sizeDesired = CarDataMaster.GetAllCarSizeIn(requestedType);
         int nbTries = 0;
-        if (s == null)
+        if (segment == null)
 		do {
-			s = LevelData.roads[GameSetup.currentLevelInt].findRandomStartingForType(sizeDesired);
-			if (s == null) break;
+			segment = LevelData.roads[GameSetup.currentLevelInt].findRandomStartingForType(sizeDesired);
+			if (segment == null) break;
 			nbTries++;
-		} while (!(s.IsEntranceOpen()) && (nbTries<20));
-		if ((s == null) || (nbTries>20)) { // last should never happen
+		} while (!(segment.IsEntranceOpen()) && (nbTries<20));
+		if ((segment == null) || (nbTries>20)) { // last should never happen
 			return false;
 		}
-		if (!(s.IsEntranceOpen())) {
+		if (!(segment.IsEntranceOpen())) {
 			return false;
 		} // last should never happen
 		
@@ -39,7 +39,7 @@ public class CarFactory {
 				nbTries++;
 				data = CarDataMaster.GetRandomCarData(requestedType);
 				if (data != null) {
-					if (!s.isVehicleAllowed(data.flags)) {
+					if (!segment.isVehicleAllowed(data.flags)) {
 				    	data = null;
 				    } else if (nbTries<5) {
 				        if ((lastCarsInjected[0] == data.type) || (lastCarsInjected[1] == data.type) || (lastCarsInjected[2] == data.type)) data = null;
@@ -60,7 +60,7 @@ public class CarFactory {
 			ObjectPool.instance.PoolObject(obj);
 			return false;
 		}
-		vehicle.Init(s, data);
+		vehicle.Init(segment, data);
         // History shifts by one so index 0 is always the newest type.
         for (int i = NB_CARS_TRACKER - 1; i > 0; i--) lastCarsInjected[i] = lastCarsInjected[i - 1];
         lastCarsInjected[0] = data.type;

@@ -23,7 +23,7 @@ public class Police : Car
 		}
 		this.StopCarsWithTag("Car");
 		this.StopCarsWithTag("Bulldozer");
-		SceneGameManager.i.PauseInjection(Police.specialValues[0]);
+		SceneGameManager.i.PauseInjection(Police.specialValues[STOP_TIME_INDEX]);
 		this.sprite.PlayAnim("siren");
 		this.sirenOn = true;
 		SolvaRaAudioManager.Play(SolvaRaAudioManager.ins.police, 1f, true, true, true);
@@ -31,16 +31,16 @@ public class Police : Car
 
 	private void StopCarsWithTag(string tag)
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag(tag);
+		GameObject[] cars = GameObject.FindGameObjectsWithTag(tag);
 		// Compared by instance ID so the police car never stops itself when it carries one of
 		// these tags.
 		int instanceID = base.gameObject.GetInstanceID();
-		foreach (GameObject gameObject in array)
+		foreach (GameObject car in cars)
 		{
-			if (gameObject.gameObject.GetInstanceID() != instanceID)
+			if (car.gameObject.GetInstanceID() != instanceID)
 			{
 				// Every object with the tag is assumed to have a Car component.
-				gameObject.GetComponent<Car>().Stop(Police.specialValues[0]);
+				car.GetComponent<Car>().Stop(Police.specialValues[STOP_TIME_INDEX]);
 			}
 		}
 	}
@@ -88,7 +88,7 @@ public class Police : Car
 			};
 		}
 		// The injection timer is cut to an int, so 20.7 becomes 20.
-		CarInjectionController.Update(CarType.Police, (int)Police.specialValues[1], true);
+		CarInjectionController.Update(CarType.Police, (int)Police.specialValues[INJECTION_TIMER_INDEX], true);
 		if (AppSettings.TESTING)
 		{
 			Debug.Log(string.Concat(new object[]

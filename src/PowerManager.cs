@@ -85,7 +85,7 @@ public class PowerManager : MonoBehaviour {
         SceneGameManager.i.PauseInjection(ins.stopTime);
         ins.stopPhase = true;
         ins.breakCheckTimer = ins.stopTime;
-        DisplayTimer.Show(Local.s(4));
+        DisplayTimer.Show(Local.s(Local.UI_PowerUp_SlowMo));
     }
 
     public static bool UseDoubleTapIfPossible()

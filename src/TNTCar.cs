@@ -10,9 +10,9 @@ public class TNTCar : Car
 		base.Init(segment, data);
 		// All three factors use the same multiplier; with the default of 1 the blast stays as in
 		// Car.
-		this.explosionDamageFactor *= TNTCar.specialValues[0];
-		this.explosionForceFactor *= TNTCar.specialValues[0];
-		this.explosionRadiusFactor *= TNTCar.specialValues[0];
+		this.explosionDamageFactor *= TNTCar.specialValues[BLAST_MULTIPLIER_INDEX];
+		this.explosionForceFactor *= TNTCar.specialValues[BLAST_MULTIPLIER_INDEX];
+		this.explosionRadiusFactor *= TNTCar.specialValues[BLAST_MULTIPLIER_INDEX];
 	}
 
 	protected override void Crash()
@@ -47,7 +47,7 @@ public class TNTCar : Car
 				0f
 			};
 		}
-		CarInjectionController.Update(CarType.TNT, (int)TNTCar.specialValues[1], true);
+		CarInjectionController.Update(CarType.TNT, (int)TNTCar.specialValues[INJECTION_TIMER_INDEX], true);
 		if (AppSettings.TESTING)
 		{
 			Debug.Log(string.Concat(new object[]
@@ -66,7 +66,7 @@ public class TNTCar : Car
 
 	private const int INJECTION_TIMER_INDEX = 1;
 
-	private const int STOP_TIME_INDEX = 0;
+	private const int BLAST_MULTIPLIER_INDEX = 0;
 
 	private static float[] specialValues;
 }

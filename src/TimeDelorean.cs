@@ -40,7 +40,7 @@ public class TimeDelorean : Car
 		base.UpdateVehicle();
 		// Speeding starts only while the car is intact, on the road and not already gone, so the
 		// effect fires at most once.
-		if (!this.speeding && !this.gone && !this.crashed && !this.beingBeamed && this.scalarVelocity > this.intrinsicScalarSpeed * 6f)
+		if (!this.speeding && !this.gone && !this.crashed && !this.beingBeamed && this.scalarVelocity > this.intrinsicScalarSpeed * MULT_THRESHOLD)
 		{
 			this.speeding = true;
 			this.speedTimer = 0f;
@@ -53,13 +53,13 @@ public class TimeDelorean : Car
 				return;
 			}
 			// Dropping below 6x ends the run, but the timer still adds this frame.
-			if (this.scalarVelocity < this.intrinsicScalarSpeed * 6f)
+			if (this.scalarVelocity < this.intrinsicScalarSpeed * MULT_THRESHOLD)
 			{
 				this.speeding = false;
 			}
 			// Example: at 60 fps about 30 fast frames pass before the 0.5 s limit.
 			this.speedTimer += Time.deltaTime;
-			if (this.speedTimer > 0.5f)
+			if (this.speedTimer > TELEPORT_TIME)
 			{
 				// In other challenge types the timer keeps running and nothing happens.
 				switch (GameSetup.chal.type)
@@ -74,7 +74,7 @@ public class TimeDelorean : Car
 				case ChallengeType.Crash:
 					// Index 0 is both the seconds added here and the injection timer, 70 by
 					// default.
-					SceneGameManager.ExtendTime(TimeDelorean.bankValues[0]);
+					SceneGameManager.ExtendTime(TimeDelorean.specialValues[0]);
 					base.StartCoroutine(this.PlayEffect());
 					SolvaRaAudioManager.PlayTimeExtension();
 					this.gone = true;
@@ -87,10 +87,10 @@ public class TimeDelorean : Car
 
 	private IEnumerator PlayEffect()
 	{
-		VisualEffectManager.i.Show(13, base.transform.position, Quaternion.identity, 0);
+		VisualEffectManager.i.Show(VisualEffectManager.BEAM_UP, base.transform.position, Quaternion.identity, VisualEffectManager.LOC_ABOVE);
 		FadeSprite.Do(this.GetSprite(), EZAnimation.ANIM_MODE.To, Color.clear, new EZAnimation.Interpolator(EZAnimation.linear), 0.5f, 0f, null, null);
 		this.ChangeBodyLayer(LayerMask.NameToLayer("Beaming Up"));
-		VisualEffectManager.i.Show(25, base.transform.position + base.transform.TransformDirection(BaseVehicle.carForward * -0.2f), base.transform.rotation, 1);
+		VisualEffectManager.i.Show(VisualEffectManager.FLAME_TIRE_MARKS, base.transform.position + base.transform.TransformDirection(BaseVehicle.carForward * -0.2f), base.transform.rotation, VisualEffectManager.LOC_BELOW);
 		// Waits for the 0.5 s fade before the car is removed.
 		yield return new WaitForSeconds(0.5f);
 		this.ReachEnfOfRoad();
@@ -100,15 +100,15 @@ public class TimeDelorean : Car
 	protected override void AddSkidMarks()
 	{
 		// A trail effect replaces the usual skid marks.
-		VisualEffectManager.i.Show(25, base.transform.position + base.transform.TransformDirection(BaseVehicle.carForward * -0.2f), base.transform.rotation, 1);
+		VisualEffectManager.i.Show(VisualEffectManager.FLAME_TIRE_MARKS, base.transform.position + base.transform.TransformDirection(BaseVehicle.carForward * -0.2f), base.transform.rotation, VisualEffectManager.LOC_BELOW);
 	}
 
 	public static void StaticGameInit()
 	{
-		TimeDelorean.bankValues = PowerData.GetOwnedPowerFromProgressionBySubId("delorean");
-		if (TimeDelorean.bankValues == null)
+		TimeDelorean.specialValues = PowerData.GetOwnedPowerFromProgressionBySubId("delorean");
+		if (TimeDelorean.specialValues == null)
 		{
-			TimeDelorean.bankValues = new float[]
+			TimeDelorean.specialValues = new float[]
 			{
 				70f,
 				0f,
@@ -120,19 +120,19 @@ public class TimeDelorean : Car
 				0f
 			};
 		}
-		CarInjectionController.Update(CarType.TimeExtension, (int)TimeDelorean.bankValues[0], true);
+		CarInjectionController.Update(CarType.TimeExtension, (int)TimeDelorean.specialValues[INJECTION_TIMER_INDEX], true);
 		if (AppSettings.TESTING)
 		{
 			Debug.Log(string.Concat(new object[]
 			{
 				"Delorean Powers: ",
-				TimeDelorean.bankValues[0],
+				TimeDelorean.specialValues[0],
 				" - ",
-				TimeDelorean.bankValues[1],
+				TimeDelorean.specialValues[1],
 				" - ",
-				TimeDelorean.bankValues[2],
+				TimeDelorean.specialValues[2],
 				" - ",
-				TimeDelorean.bankValues[3]
+				TimeDelorean.specialValues[3]
 			}));
 		}
 	}
@@ -153,7 +153,7 @@ public class TimeDelorean : Car
 
 	private static float timer;
 
-	private static float[] bankValues;
+	private static float[] specialValues;
 
 	private static bool enabled;
 }
