@@ -249,7 +249,7 @@ public abstract class BaseVehicle : MonoBehaviour
 	 * Pseudo virtual: what to do when reaching the end of the road
 	 * */
 	
-	public virtual void ReachEnfOfRoad()
+	public virtual void ReachEndOfRoad()
 	{
 		SceneGameManager.i.RemoveCarFromScene(this);
 		
@@ -448,7 +448,7 @@ public abstract class BaseVehicle : MonoBehaviour
 			if (segment.DeleteCarOnReachingEndOfRoad())
 			{
 				ProcessEndOfSegmentInternal();
-				ReachEnfOfRoad();
+				ReachEndOfRoad();
 			}
 			else
 			{

@@ -206,8 +206,8 @@ public class Car : BaseVehicle  {
 	protected override void ProcessEndOfSegmentInternal() {
         SceneGameManager.i.OnCarReachedEndOfSegment(this);
     }
-	public override void ReachEnfOfRoad() {
-		base.ReachEnfOfRoad();
+	public override void ReachEndOfRoad() {
+		base.ReachEndOfRoad();
 	}
 	protected override void NotInExpectedPosition () {
 		Crash ();
@@ -440,7 +440,7 @@ public class Car : BaseVehicle  {
 		// Called after the 0.5 s fade, so the beamed car leaves as though it had reached the end
 		// of the road.
 		SceneGameManager.i.OnCarReachedEndOfSegment(this);
-		ReachEnfOfRoad();
+		ReachEndOfRoad();
 	}
 
     private void PrepareToExplode() {

@@ -152,7 +152,7 @@ private GameObject btnNextLevel;
 			ins.labelScoreText.text=Local.s(Local.UI_ScoreDesc_SavedCars);
 			break;
 		case ChallengeType.Crash:
-			ins.labelScoreText.text=Local.s(Local.UI_ScoreDesc_CarExplored);
+			ins.labelScoreText.text=Local.s(Local.UI_ScoreDesc_CarExploded);
 			break;
 		case ChallengeType.Assassin:
 			ins.labelScoreText.text=Local.s(Local.UI_ScoreDesc_SavedBuses);

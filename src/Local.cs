@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class Local {
 	public const int UI_ScoreDesc_SavedCars = 0;
 	public const int UI_ScoreDesc_SavedBuses = 1;
-	public const int UI_ScoreDesc_CarExplored = 2;
+	public const int UI_ScoreDesc_CarExploded = 2;
 	public const int UI_ScoreDesc_TimeSurvived = 3;
 	public const int UI_PowerUp_SlowMo = 4;
 
@@ -21,7 +21,7 @@ public class Local {
 		strings = new Dictionary<int, string>();
 		// "Scores" screen
 		strings.Add(UI_ScoreDesc_SavedCars, "cars saved");
-		strings.Add(UI_ScoreDesc_CarExplored, "explosions");
+		strings.Add(UI_ScoreDesc_CarExploded, "explosions");
 		strings.Add(UI_ScoreDesc_SavedBuses, "explosions");
 		strings.Add(UI_ScoreDesc_TimeSurvived, "time survived");
 		strings.Add(UI_PowerUp_SlowMo, "traffic stop");

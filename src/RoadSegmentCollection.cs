@@ -207,7 +207,7 @@ public class RoadSegmentCollection {
         // If no lead to that means this car has reached the end of road...
         if (segment._leadsTo.Length == 0)
         {
-            car.ReachEnfOfRoad();
+            car.ReachEndOfRoad();
             return;
         }
         // Determine next route, and set the next route for the car...
@@ -219,7 +219,7 @@ public class RoadSegmentCollection {
         }
         else
         {
-            car.ReachEnfOfRoad();
+            car.ReachEndOfRoad();
         }
     } 
 

@@ -83,7 +83,7 @@ public class ScoreUIManager : MonoBehaviour {
 			ins.labelSubScore.text=Local.s(Local.UI_ScoreDesc_SavedCars);
 			break;
 		case ChallengeType.Crash:
-			ins.labelSubScore.text=Local.s(Local.UI_ScoreDesc_CarExplored);
+			ins.labelSubScore.text=Local.s(Local.UI_ScoreDesc_CarExploded);
 			break;
 		case ChallengeType.Assassin:
 			ins.labelSubScore.text=Local.s(Local.UI_ScoreDesc_SavedBuses);

@@ -93,7 +93,7 @@ public class TimeDelorean : Car
 		VisualEffectManager.i.Show(VisualEffectManager.FLAME_TIRE_MARKS, base.transform.position + base.transform.TransformDirection(BaseVehicle.carForward * -0.2f), base.transform.rotation, VisualEffectManager.LOC_BELOW);
 		// Waits for the 0.5 s fade before the car is removed.
 		yield return new WaitForSeconds(0.5f);
-		this.ReachEnfOfRoad();
+		this.ReachEndOfRoad();
 		yield break;
 	}
 
