@@ -360,7 +360,7 @@ public abstract class BaseVehicle : MonoBehaviour
 			{
 				// Curves are sampled at 100 points per unit length, so a distance of 1.234 maps to
 				// index 123.
-				int currentPoint = (int)(segmentDistanceCovered * 100); //current point
+				int currentPoint = (int)(segmentDistanceCovered * BaseSegment.INDEX_PER_POINTS); //current point
 				if (currentPoint < 0) // really should never happen but sometime it does...
 					currentPoint = 0;
 				
@@ -369,7 +369,7 @@ public abstract class BaseVehicle : MonoBehaviour
 				if (newDistance > segmentLength)
 					newDistance = segmentLength;
 				
-				int finalPoint = (int)(newDistance*100); //final point, after this loop
+				int finalPoint = (int)(newDistance*BaseSegment.INDEX_PER_POINTS); //final point, after this loop
 				// The index is clamped to the last sampled point so rounding at the segment end
 				// cannot overrun the arrays.
 				if (finalPoint >= bezNbPoints)
